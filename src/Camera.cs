@@ -1,4 +1,3 @@
-using Priberix3DPlayer;                       // for Vect3
 using System;
 using System.Collections.Generic;
 using System.Xml;

@@ -475,7 +475,7 @@ namespace JallaLin
 			{
 				Text = " Basic Parameters",
 				AutoSize = true,
-				BackColor = Color.FromArgb(197, 197, 197),
+				BackColor = System.Drawing.Color.FromArgb(197, 197, 197),
 				Dock = DockStyle.Fill,
 				ImageAlignment = ContentAlignment.MiddleLeft,
 			};

@@ -144,7 +144,7 @@ namespace JallaLin
 			{
 				Text = " Basic Parameters",
 				AutoSize = true,
-				BackColor = Color.FromArgb(197, 197, 197),
+				BackColor = System.Drawing.Color.FromArgb(197, 197, 197),
 				Dock = DockStyle.Fill,
 				Margin = new System.Windows.Forms.Padding(0, 0,  0, 0),
 				ImageAlignment = ContentAlignment.MiddleLeft,

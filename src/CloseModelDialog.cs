@@ -36,7 +36,7 @@ namespace JallaLin
             // Save, Don't save, Cancel from left to right.
             this.bottom.Controls.AddRange(new Control[] { this.cancel, this.ignore, this.save });
 
-            this.root = new TablePanel { AutoSize = true, BackColor = Color.FromArgb(197, 197, 197), ColumnCount = 1, Dock = DockStyle.Fill, RowCount = 2 };
+            this.root = new TablePanel { AutoSize = true, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), ColumnCount = 1, Dock = DockStyle.Fill, RowCount = 2 };
             this.root.Controls.AddRange(new Control[] { this.text, this.bottom });
 
             this.Controls.Add(this.root);

@@ -12,7 +12,7 @@ namespace JallaLin
     /// Dockable palette listing the active model's colours, with a button that merges redundant
     /// colours.
     /// </summary>
-    class ColorPalette : Palette<System.Drawing.Color>
+    class ColorPalette : Palette<Color>
     {
         /// <summary>
         /// Single shared instance, created on first use of the class.

@@ -5,7 +5,6 @@ using System.Windows.Forms.Layout;
 using System.Drawing;
 using Telerik.WinControls.UI;
 using Telerik.WinControls.UI.Docking;
-using JallaLin.Forms;
 
 namespace JallaLin
 {

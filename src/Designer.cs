@@ -97,7 +97,7 @@ namespace JallaLin
 			// A null model gives the bare product name as the title.
 			UpdateTitle (null);
 
-			BackColor = Color.FromArgb (151, 151, 151);
+			BackColor = System.Drawing.Color.FromArgb (151, 151, 151);
 
 			// parse command line
 			if (args.Length != 0)
@@ -218,7 +218,7 @@ namespace JallaLin
             OptionsForm.directoryinput_text = Options.Instance["Directory", "DefaultFolder"].Value.ToString();
             // Stored tint channels are 0-255 and are scaled to 0-1, for example (255, 128, 0, 255)
             // becomes (1, about 0.502, 0, 1).
-            OptionsForm.tint = new Priberix.Math.Vect4((((Priberix.Math.Vect4)Options.Instance["View", "SelectionTint"].Value).X) / 255d, (((Priberix.Math.Vect4)Options.Instance["View", "SelectionTint"].Value).Y) / 255d, (((Priberix.Math.Vect4)Options.Instance["View", "SelectionTint"].Value).Z) / 255d, (((Priberix.Math.Vect4)Options.Instance["View", "SelectionTint"].Value).A) / 255d);
+            OptionsForm.tint = new Vect4((((Vect4)Options.Instance["View", "SelectionTint"].Value).X) / 255d, (((Vect4)Options.Instance["View", "SelectionTint"].Value).Y) / 255d, (((Vect4)Options.Instance["View", "SelectionTint"].Value).Z) / 255d, (((Vect4)Options.Instance["View", "SelectionTint"].Value).A) / 255d);
             OptionsForm._3DSImporter_autoSmoothing_bool = (bool)Options.Instance["_3DSImporter", "AutoSmoothing"].Value;
             OptionsForm._3DSImporter_centerScene_bool = (bool)Options.Instance["_3DSImporter", "CenterScene"].Value;
             OptionsForm._3DSImporter_fixBadParity_bool = (bool)Options.Instance["_3DSImporter", "FixBadParity"].Value;
@@ -237,8 +237,8 @@ namespace JallaLin
             OptionsForm.snapshot_size = (Size)Options.Instance["Snapshot", "Dimensions"].Value;
             OptionsForm.snapshot_quality_int = (int)Options.Instance["Snapshot", "Quality"].Value;
             OptionsForm.camera_global_bool = (bool)Options.Instance["Camera", "GlobalDefaultPosition"].Value;
-            OptionsForm.camera_orientation = (Priberix.Math.Vect3)Options.Instance["Camera", "DefaultOrientation"].Value;
-            OptionsForm.camera_position = (Priberix.Math.Vect3)Options.Instance["Camera", "DefaultPosition"].Value;
+            OptionsForm.camera_orientation = (Vect3)Options.Instance["Camera", "DefaultOrientation"].Value;
+            OptionsForm.camera_position = (Vect3)Options.Instance["Camera", "DefaultPosition"].Value;
             OptionsForm.player_refreshPeriod_int = (int)Options.Instance["Player", "RefreshPeriod"].Value;
             OptionsForm.toolsPreferences_dragDropDefaultPosition_bool = (bool)Options.Instance["ToolsPreferences", "DragDropDefaultPosition"].Value;
             OptionsForm.toolsPreferences_snapDistance_double = (double)Options.Instance["ToolsPreferences", "SnapDistance"].Value;
@@ -289,7 +289,7 @@ namespace JallaLin
             // -1 in any channel means no background color, and the result is then (-1, -1, -1).
             // Otherwise each channel is scaled to 0-1, for example (51, 102, 153) becomes (0.2,
             // 0.4, 0.6).
-            OptionsForm.backColor = ((Priberix.Math.Vect3)Options.Instance["File", "BackColorValue"].Value).X != -1 && ((Priberix.Math.Vect3)Options.Instance["File", "BackColorValue"].Value).Y != -1 && ((Priberix.Math.Vect3)Options.Instance["File", "BackColorValue"].Value).Z != -1 ? new Priberix.Math.Vect3((((Priberix.Math.Vect3)Options.Instance["File", "BackColorValue"].Value).X) / 255d, (((Priberix.Math.Vect3)Options.Instance["File", "BackColorValue"].Value).Y) / 255d, (((Priberix.Math.Vect3)Options.Instance["File", "BackColorValue"].Value).Z) / 255d) : new Priberix.Math.Vect3(-1, -1, -1);
+            OptionsForm.backColor = ((Vect3)Options.Instance["File", "BackColorValue"].Value).X != -1 && ((Vect3)Options.Instance["File", "BackColorValue"].Value).Y != -1 && ((Vect3)Options.Instance["File", "BackColorValue"].Value).Z != -1 ? new Vect3((((Vect3)Options.Instance["File", "BackColorValue"].Value).X) / 255d, (((Vect3)Options.Instance["File", "BackColorValue"].Value).Y) / 255d, (((Vect3)Options.Instance["File", "BackColorValue"].Value).Z) / 255d) : new Vect3(-1, -1, -1);
             OptionsForm.playerSize_bool = (bool)Options.Instance["Web", "PlayerSize"].Value;
             OptionsForm.widthSize_int = (int)Options.Instance["Web", "Width"].Value;
             OptionsForm.heightSize_int = (int)Options.Instance["Web", "Height"].Value;
@@ -322,7 +322,7 @@ namespace JallaLin
             OptionsForm.heightBoxOG_int = (int)Options.Instance["OG", "Height"].Value;
             OptionsForm.checkBackColorOG_bool = (bool)Options.Instance["OG", "BackColor"].Value;
             // Same -1 rule and 0-255 scaling as the File background color.
-            OptionsForm.backColorBoxOG_Vect3 = ((Priberix.Math.Vect3)Options.Instance["OG", "BackColorValue"].Value).X != -1 && ((Priberix.Math.Vect3)Options.Instance["OG", "BackColorValue"].Value).Y != -1 && ((Priberix.Math.Vect3)Options.Instance["OG", "BackColorValue"].Value).Z != -1 ? new Priberix.Math.Vect3((((Priberix.Math.Vect3)Options.Instance["OG", "BackColorValue"].Value).X) / 255d, (((Priberix.Math.Vect3)Options.Instance["OG", "BackColorValue"].Value).Y) / 255d, (((Priberix.Math.Vect3)Options.Instance["OG", "BackColorValue"].Value).Z) / 255d) : new Priberix.Math.Vect3(-1, -1, -1);
+            OptionsForm.backColorBoxOG_Vect3 = ((Vect3)Options.Instance["OG", "BackColorValue"].Value).X != -1 && ((Vect3)Options.Instance["OG", "BackColorValue"].Value).Y != -1 && ((Vect3)Options.Instance["OG", "BackColorValue"].Value).Z != -1 ? new Vect3((((Vect3)Options.Instance["OG", "BackColorValue"].Value).X) / 255d, (((Vect3)Options.Instance["OG", "BackColorValue"].Value).Y) / 255d, (((Vect3)Options.Instance["OG", "BackColorValue"].Value).Z) / 255d) : new Vect3(-1, -1, -1);
             OptionsForm.fileExtensionMG_string = Options.Instance["MG", "FileExtension"].Value.ToString();
             OptionsForm.savePicturesQualityBoxMG_double = (double)Options.Instance["MG", "SavePicturesQuality"].Value;
             OptionsForm.checkPWDMG_bool = (bool)Options.Instance["MG", "SetPassword"].Value;
@@ -335,7 +335,7 @@ namespace JallaLin
             OptionsForm.heightBoxMG_int = (int)Options.Instance["MG", "Height"].Value;
             OptionsForm.checkBackColorMG_bool = (bool)Options.Instance["MG", "BackColor"].Value;
             // Same -1 rule and 0-255 scaling as the File background color.
-            OptionsForm.backColorBoxMG_Vect3 = ((Priberix.Math.Vect3)Options.Instance["MG", "BackColorValue"].Value).X != -1 && ((Priberix.Math.Vect3)Options.Instance["MG", "BackColorValue"].Value).Y != -1 && ((Priberix.Math.Vect3)Options.Instance["MG", "BackColorValue"].Value).Z != -1 ? new Priberix.Math.Vect3((((Priberix.Math.Vect3)Options.Instance["MG", "BackColorValue"].Value).X) / 255d, (((Priberix.Math.Vect3)Options.Instance["MG", "BackColorValue"].Value).Y) / 255d, (((Priberix.Math.Vect3)Options.Instance["MG", "BackColorValue"].Value).Z) / 255d) : new Priberix.Math.Vect3(-1, -1, -1);
+            OptionsForm.backColorBoxMG_Vect3 = ((Vect3)Options.Instance["MG", "BackColorValue"].Value).X != -1 && ((Vect3)Options.Instance["MG", "BackColorValue"].Value).Y != -1 && ((Vect3)Options.Instance["MG", "BackColorValue"].Value).Z != -1 ? new Vect3((((Vect3)Options.Instance["MG", "BackColorValue"].Value).X) / 255d, (((Vect3)Options.Instance["MG", "BackColorValue"].Value).Y) / 255d, (((Vect3)Options.Instance["MG", "BackColorValue"].Value).Z) / 255d) : new Vect3(-1, -1, -1);
 
             // Quick access indexes 0-8 must stay in the same order as the matching saves in the
             // closing handler.
@@ -433,10 +433,10 @@ namespace JallaLin
                         Text = note_support
                     });
 
-                    ribbon.QuickNotifyUpdatebutton.ButtonFillElement.BackColor = Color.Green;
-                    ribbon.QuickNotifyUpdatebutton.ButtonFillElement.BackColor2 = Color.Green;
-                    ribbon.QuickNotifyUpdatebutton.ButtonFillElement.BackColor3 = Color.Green;
-                    ribbon.QuickNotifyUpdatebutton.ButtonFillElement.BackColor4 = Color.Green;
+                    ribbon.QuickNotifyUpdatebutton.ButtonFillElement.BackColor = System.Drawing.Color.Green;
+                    ribbon.QuickNotifyUpdatebutton.ButtonFillElement.BackColor2 = System.Drawing.Color.Green;
+                    ribbon.QuickNotifyUpdatebutton.ButtonFillElement.BackColor3 = System.Drawing.Color.Green;
+                    ribbon.QuickNotifyUpdatebutton.ButtonFillElement.BackColor4 = System.Drawing.Color.Green;
                 }
                 else
                 {

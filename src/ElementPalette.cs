@@ -8,6 +8,7 @@ using Telerik.WinControls.UI;
 using Telerik.WinControls.UI.Localization;
 using Telerik.WinControls.UI.Docking;
 using JallaLin.UI;
+using TextBox = JallaLin.UI.TextBox;
 using JallaLin.Resources;
 
 namespace JallaLin
@@ -85,7 +86,7 @@ namespace JallaLin
 			};
 			delete.Click += delete_Click;
 			buttons = new TablePanel { AutoSize = true, ColumnCount = 3, RowCount = 1 };
-			buttons.Controls.AddRange(new_, copy, delete);
+			buttons.Controls.AddRange(new Control[] { new_, copy, delete });
 			nameLabel = new TextLabel {
 				Text = Localization.Name,
 				Font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Bold)
@@ -95,13 +96,13 @@ namespace JallaLin
 			name.Margin = new Padding(name.Left, name.Top, 8, name.Bottom);
 			name.TextChanged += name_TextChanged;
 			parameters = new TablePanel { AutoSize = true, ColumnCount = 4, RowCount = 3, Padding = new Padding(0) };
-			parameters.panel.BackColor = Color.FromArgb(105, 105, 105);
+			parameters.panel.BackColor = System.Drawing.Color.FromArgb(105, 105, 105);
 			parameters.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 55));
 			parameters.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
 			parameters.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50));
 			parameters.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 55));
 			this.object_p = object_p;
-			Controls.AddRange(middle, buttons, parameters);
+			Controls.AddRange(new Control[] { middle, buttons, parameters });
 			DoubleBuffered = false;
 			this.Enter += ElementPalette_Enter;
 		}

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 using Telerik.WinControls.UI;
-using JallaLin.Datas;
 using JallaLin.UI;
 using JallaLin.Resources;
 using TextBox = JallaLin.UI.TextBox;

@@ -85,7 +85,7 @@ namespace JallaLin
                 {
                 AutoSize					= true,
                 Font						= new Font("Verdana", 12F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
-                ForeColor					= Color.FromArgb(5, 5, 5),
+                ForeColor					= System.Drawing.Color.FromArgb(5, 5, 5),
                 Location					= new Point(3, 0),
                 Text						= "Version " + Application.ProductVersion + " 64-bit",
             };
@@ -94,7 +94,7 @@ namespace JallaLin
             {
                 AutoSize = true,
                 Font = new Font("Verdana", 12F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
-                ForeColor = Color.FromArgb(5, 5, 5),
+                ForeColor = System.Drawing.Color.FromArgb(5, 5, 5),
                 Location = new Point(3, 19),
                 Text = "Engine library v.3.11 64-bit"
             };
@@ -103,7 +103,7 @@ namespace JallaLin
             // placement, so moving them means changing the table, not the points.
             VersionPanel = new TableLayoutPanel
             {
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 Location = new Point(80, 482),
                 Size = new Size(200, 39)
             };
@@ -122,7 +122,7 @@ namespace JallaLin
                 Checked					= true,
                 CheckState				= CheckState.Checked,
                 Font					= new Font("Verdana", 12F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
-                ForeColor				= Color.FromArgb(5, 5, 5),
+                ForeColor				= System.Drawing.Color.FromArgb(5, 5, 5),
                 Text                    = Localization.Show_this_message_at_startup,
                 Margin =new Padding(11,0,0,0),
             };
@@ -147,7 +147,7 @@ namespace JallaLin
             // = 595, inside the 635-pixel form height.
             ContinuePanel = new TableLayoutPanel
             {
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 ColumnCount = 2,
                 RowCount = 1,
                 Location = new Point(0, 562),
@@ -311,7 +311,7 @@ namespace JallaLin
 
             #region Getting Panel
             Getting_Panel = new Panel();
-            Getting_Panel.BackColor = Color.Transparent;
+            Getting_Panel.BackColor = System.Drawing.Color.Transparent;
             Getting_Panel.BackgroundImage = JallaLin.Resources.Icons.About_Title_Getting_Started;
             Getting_Panel.BackgroundImageLayout = ImageLayout.Center;
             Getting_Panel.Location = new System.Drawing.Point(315, 110);
@@ -324,7 +324,7 @@ namespace JallaLin
             // The links and labels are positioned relative to this panel. For example,
             // LinkLabelOpen at (121, 46) appears at (436, 196) on the form.
             MainPanel = new Panel();
-            MainPanel.BackColor = Color.Transparent;
+            MainPanel.BackColor = System.Drawing.Color.Transparent;
             MainPanel.BackgroundImage = JallaLin.Resources.Icons.About_Getting_Started_Background;
             MainPanel.BackgroundImageLayout = ImageLayout.Center;
             MainPanel.Controls.Add(label3);

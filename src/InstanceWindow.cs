@@ -7,10 +7,10 @@ using Telerik.WinControls;
 using Telerik.WinControls.Enumerations;
 using Telerik.WinControls.UI;
 using Telerik.WinControls.UI.Docking;
-using Priberix.Generic;
 using JallaLin.Resources;
 using JallaLin.UI;
-using JallaLin.Transactions;
+using TextBox = JallaLin.UI.TextBox;
+using CheckBox = JallaLin.UI.CheckBox;
 
 namespace JallaLin
 {
@@ -281,7 +281,7 @@ namespace JallaLin
             BasicParametersLayoutPanel.SetColumnSpan(selectable, 2);
 
 
-            BasicParametersPageViewPage = new RadPageViewPage { Text = " Basic Parameters", AutoSize=true, BackColor = Color.FromArgb(197, 197, 197), Dock = DockStyle.Fill , Margin = new Padding(0, 0, 0, 0), ImageAlignment = ContentAlignment.MiddleLeft};
+            BasicParametersPageViewPage = new RadPageViewPage { Text = " Basic Parameters", AutoSize=true, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Dock = DockStyle.Fill , Margin = new Padding(0, 0, 0, 0), ImageAlignment = ContentAlignment.MiddleLeft};
 
 			BasicParametersPageViewPage.Controls.Add(BasicParametersLayoutPanel);
             BasicParametersPageViewPage.AutoSizeMode = AutoSizeMode.GrowAndShrink;
@@ -379,7 +379,7 @@ namespace JallaLin
             MaterialsPageLayoutPanel.SetColumnSpan(globalReference, 2);
 
 
-            MaterialsPageViewPage = new RadPageViewPage { Text = " Material", AutoSize = true, BackColor = Color.FromArgb(197, 197, 197), Dock = DockStyle.Fill, ImageAlignment = ContentAlignment.MiddleLeft };
+            MaterialsPageViewPage = new RadPageViewPage { Text = " Material", AutoSize = true, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Dock = DockStyle.Fill, ImageAlignment = ContentAlignment.MiddleLeft };
 
 			MaterialsPageViewPage.Controls.Add(MaterialsPageLayoutPanel);
             MaterialsPageViewPage.AutoSizeMode = AutoSizeMode.GrowAndShrink;
@@ -486,7 +486,7 @@ namespace JallaLin
 
 
 
-            BehaviourPageViewPage = new RadPageViewPage { Text = " Events",  AutoSize = true, BackColor = Color.FromArgb(197, 197, 197), Dock = DockStyle.Fill, ImageAlignment = ContentAlignment.MiddleLeft};
+            BehaviourPageViewPage = new RadPageViewPage { Text = " Events",  AutoSize = true, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Dock = DockStyle.Fill, ImageAlignment = ContentAlignment.MiddleLeft};
 
 			BehaviourPageViewPage.Controls.Add(BehaviourPageLayoutPanel);
             BehaviourPageViewPage.AutoSizeMode = AutoSizeMode.GrowAndShrink;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Telerik.WinControls.UI;
-using JallaLin.Datas;
 using JallaLin.UI;
 using JallaLin.Resources;
 using JallaLin.Properties;

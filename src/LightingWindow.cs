@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using JallaLin.UI.Utils;
 using System.Windows.Forms;
 using System.Drawing;
 using JallaLin.UI;
@@ -113,12 +112,12 @@ namespace JallaLin
         private readonly FloatEditBox workLighting_WireframeLuminosity;
 
         private readonly JallaLin.UI.TextLabel realisticLighting_AmbientColorLabel;
-        private readonly DropComboBox<System.Drawing.Color> realisticLighting_AmbientColor;
+        private readonly DropComboBox<Color> realisticLighting_AmbientColor;
         private readonly JallaLin.UI.TextLabel realisticLighting_AmbientIntensityLabel;
         private readonly FloatEditBox realisticLighting_AmbientIntensity;
         private readonly JallaLin.UI.CheckBox realisticLighting_Fog;
         private readonly JallaLin.UI.TextLabel realisticLighting_FogColorLabel;
-        private readonly DropComboBox<System.Drawing.Color> realisticLighting_FogColor;
+        private readonly DropComboBox<Color> realisticLighting_FogColor;
         private readonly JallaLin.UI.TextLabel realisticLighting_FogDistanceLabel;
         private readonly DistanceEditBox realisticLighting_FogDistance;
         private readonly JallaLin.UI.TextLabel realisticLighting_ReflectionsLabel;
@@ -207,7 +206,7 @@ namespace JallaLin
                 Anchor = AnchorStyles.Right,
                 Font = new Font(FontFamily.GenericSansSerif, 8),
             };
-            realisticLighting_AmbientColor = new DropComboBox<System.Drawing.Color>();
+            realisticLighting_AmbientColor = new DropComboBox<Color>();
             realisticLighting_AmbientColor.Width = 100;
             realisticLighting_AmbientColor.Margin = new Padding(0, 0, 0, 0);
             realisticLighting_AmbientColor.Anchor = AnchorStyles.Left | AnchorStyles.Right;
@@ -243,7 +242,7 @@ namespace JallaLin
                 Anchor = AnchorStyles.Right,
                 Font = new Font(FontFamily.GenericSansSerif, 8),
             };
-            realisticLighting_FogColor = new DropComboBox<System.Drawing.Color>
+            realisticLighting_FogColor = new DropComboBox<Color>
             {
                 Anchor = AnchorStyles.Left | AnchorStyles.Right,
             };
@@ -359,7 +358,7 @@ namespace JallaLin
             {
                 Text = " " + JallaLin.Resources.Localization.Work_lighting,
                 AutoSize = true,
-                BackColor = Color.FromArgb(197, 197, 197),
+                BackColor = System.Drawing.Color.FromArgb(197, 197, 197),
                 Dock = System.Windows.Forms.DockStyle.Fill,
                 Margin = new Padding(0, 0, 0, 0),
                 ImageAlignment = ContentAlignment.MiddleLeft,
@@ -434,7 +433,7 @@ namespace JallaLin
             {
                 Text = " " + JallaLin.Resources.Localization.Realistic_lighting,
                 AutoSize = true,
-                BackColor = Color.FromArgb(197, 197, 197),
+                BackColor = System.Drawing.Color.FromArgb(197, 197, 197),
                 Dock = System.Windows.Forms.DockStyle.Fill,
                 Margin = new Padding(0, 0, 0, 0),
                 ImageAlignment = ContentAlignment.MiddleLeft,

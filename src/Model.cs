@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-using JallaLin.DockWindows;
 using JallaLin.Resources;
 
 using Telerik.WinControls.UI.Docking;

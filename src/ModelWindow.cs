@@ -74,7 +74,7 @@ namespace JallaLin
 			tree = new UI.TreeView
 			{
 				Dock = DockStyle.Fill,
-				BackColor = Color.FromArgb(168, 168, 168),
+				BackColor = System.Drawing.Color.FromArgb(168, 168, 168),
 				AutoSize = true
 			};
 			tree.TreeViewElement.DrawBorder = true;
@@ -82,24 +82,24 @@ namespace JallaLin
 			tree.TreeViewElement.BorderGradientStyle = GradientStyles.Solid;
 			tree.TreeViewElement.BorderBoxStyle = BorderBoxStyle.FourBorders;
 			tree.TreeViewElement.BorderDrawMode = BorderDrawModes.RightOverTop;
-			tree.TreeViewElement.BorderBottomColor = Color.FromArgb(215, 215, 215);
-			tree.TreeViewElement.BorderBottomShadowColor = Color.White;
+			tree.TreeViewElement.BorderBottomColor = System.Drawing.Color.FromArgb(215, 215, 215);
+			tree.TreeViewElement.BorderBottomShadowColor = System.Drawing.Color.White;
 			tree.TreeViewElement.BorderBottomWidth = 1F;
-			tree.TreeViewElement.BorderLeftColor = Color.FromArgb(98, 98, 98);
-			tree.TreeViewElement.BorderLeftShadowColor = Color.White;
+			tree.TreeViewElement.BorderLeftColor = System.Drawing.Color.FromArgb(98, 98, 98);
+			tree.TreeViewElement.BorderLeftShadowColor = System.Drawing.Color.White;
 			tree.TreeViewElement.BorderLeftWidth = 1F;
-			tree.TreeViewElement.BorderRightColor = Color.FromArgb(215, 215, 215);
-			tree.TreeViewElement.BorderRightShadowColor = Color.White;
+			tree.TreeViewElement.BorderRightColor = System.Drawing.Color.FromArgb(215, 215, 215);
+			tree.TreeViewElement.BorderRightShadowColor = System.Drawing.Color.White;
 			tree.TreeViewElement.BorderRightWidth = 1F;
-			tree.TreeViewElement.BorderTopColor = Color.FromArgb(98, 98, 98);
-			tree.TreeViewElement.BorderTopShadowColor = Color.White;
+			tree.TreeViewElement.BorderTopColor = System.Drawing.Color.FromArgb(98, 98, 98);
+			tree.TreeViewElement.BorderTopShadowColor = System.Drawing.Color.White;
 			tree.TreeViewElement.BorderTopWidth = 1F;
 			tree.TreeViewElement.BorderGradientAngle = 270F;
 			tree.TreeViewElement.BorderWidth = 1F;
-			tree.TreeViewElement.BorderInnerColor = Color.FromKnownColor(KnownColor.ControlLightLight);
-			tree.TreeViewElement.BorderInnerColor2 = Color.FromKnownColor(KnownColor.Control);
-			tree.TreeViewElement.BorderInnerColor3 = Color.FromKnownColor(KnownColor.ControlDark);
-			tree.TreeViewElement.BorderInnerColor4 = Color.FromKnownColor(KnownColor.ControlDarkDark);
+			tree.TreeViewElement.BorderInnerColor = System.Drawing.Color.FromKnownColor(KnownColor.ControlLightLight);
+			tree.TreeViewElement.BorderInnerColor2 = System.Drawing.Color.FromKnownColor(KnownColor.Control);
+			tree.TreeViewElement.BorderInnerColor3 = System.Drawing.Color.FromKnownColor(KnownColor.ControlDark);
+			tree.TreeViewElement.BorderInnerColor4 = System.Drawing.Color.FromKnownColor(KnownColor.ControlDarkDark);
 			tree.TreeViewElement.NodeSpacing = -3;
 			tree.FullRowSelect = false;
 			tree.MouseDown += tree_MouseDown;

@@ -124,7 +124,7 @@ namespace JallaLin
 			top.Controls.Add(options);
 
 			palette = new FlowLayoutPanel() {AutoSize = true, Dock = DockStyle.Top };
-            scroller = new RadScrollablePanel() { AutoScroll = true, BackColor = Color.FromArgb(168, 168, 168), Dock = DockStyle.Fill, ThemeName = "Priberix", AutoSize = true };
+            scroller = new RadScrollablePanel() { AutoScroll = true, BackColor = System.Drawing.Color.FromArgb(168, 168, 168), Dock = DockStyle.Fill, ThemeName = "Priberix", AutoSize = true };
 			scroller.PanelContainer.Controls.Add(palette);
 
 			list = new PaletteListBox() { Dock = DockStyle.Fill, ItemMenu = menu };

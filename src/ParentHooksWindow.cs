@@ -215,7 +215,7 @@ namespace JallaLin
 			{
 				Text = " Basic Parameters",
 				AutoSize = true,
-				BackColor = Color.FromArgb(197, 197, 197),
+				BackColor = System.Drawing.Color.FromArgb(197, 197, 197),
 				Dock = DockStyle.Fill,
 				Margin = new Padding(0, 0, 0, 0),
 				ImageAlignment = ContentAlignment.MiddleLeft

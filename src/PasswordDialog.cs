@@ -40,7 +40,7 @@ namespace JallaLin
     
             wrongpasswordLabel = new TextLabel() {
                 ForeColor =
-                    Color.Red
+                    System.Drawing.Color.Red
             };
     
             // The warning text is set only when this is not the first prompt, so a re-prompt after

@@ -1,11 +1,10 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using Priberix3DPlayer;                                       // for Vect3
 using Telerik.WinControls.UI;
 using Telerik.WinControls.Enumerations;
 using JallaLin.UI;
-using TRS;
+using CheckBox = JallaLin.UI.CheckBox;
 using JallaLin.Resources;
 using Telerik.WinControls;
 using Telerik.WinControls.UI.Docking;
@@ -174,7 +173,7 @@ namespace JallaLin
             {
               Text = " Basic Parameters",
               AutoSize = true,
-              BackColor = Color.FromArgb(197, 197, 197),
+              BackColor = System.Drawing.Color.FromArgb(197, 197, 197),
               Dock = DockStyle.Fill,
               Margin = new Padding(0, 0, 0, 0),
               ImageAlignment = ContentAlignment.MiddleLeft

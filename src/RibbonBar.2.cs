@@ -4,16 +4,11 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using NWMATH;
-using Reach.Math;
 using Telerik.WinControls;
 using Telerik.WinControls.Enumerations;
 using Telerik.WinControls.UI;
 using JallaLin.Resources;
 using JallaLin.UI;
-using Creation=JallaLin.UI.VisualHook.Creation;
-using View=Reach.Physics.View;
-using View2=Reach.Physics.View2;
 
 #endregion
 
@@ -1048,7 +1043,7 @@ namespace JallaLin
             };
             hotSegmentsVisible.ToggleStateChanged += hotSegmentsVisible_ToggleStateChanged;
             
-            // The hook items carry a VisualHook.Creation value as their Tag. Child and parent
+            // The hook items carry a Creation value as their Tag. Child and parent
             // buttons use the same Creation values and are told apart only by their handler,
             // childHooks_Click or parentHooks_Click.
             childHooksLeft = UI.Helper.SplitButtonElement(childHooks_Click, new[] {new RadMenuItem { Image=Icons.Assembly_ChildHook_LeftMiddle,Tag = Creation.Left, Text = Localization.Left,

@@ -7,8 +7,6 @@ namespace JallaLin
     using System.IO;
     using System.Linq;
     using System.Windows.Forms;
-    using Priberix3D.Local;
-    using Priberix3D.Remote;
     using Resources;
     using Telerik.WinControls;
     using Telerik.WinControls.Data;
@@ -734,7 +732,7 @@ namespace JallaLin
                     m.Renderer.Shading = ShadingMode.Textured;
                     m.Renderer.Antialiasing = AntialiasingMode.Auto;
 
-                    orbit.ActionButton.ButtonFillElement.BackColor = Color.Orange;
+                    orbit.ActionButton.ButtonFillElement.BackColor = System.Drawing.Color.Orange;
                     orbit.ActionButton.ButtonFillElement.GradientStyle = GradientStyles.Linear;
 
                     LastToolSelected = Tools.CameraOrbit;

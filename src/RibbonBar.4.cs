@@ -7,7 +7,6 @@ using JallaLin.UI;
 using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
-using JallaLin.Resources.Services.XML;
 using System.Linq;
 using Telerik.WinControls;
 
@@ -233,7 +232,7 @@ namespace JallaLin
 	                        _element.DefaultItem = _item;
 	                        // Orange fill with a linear gradient marks the active tool; the reset
 	                        // above undoes it through local values.
-	                        _element.ActionButton.ButtonFillElement.BackColor = Color.Orange;
+	                        _element.ActionButton.ButtonFillElement.BackColor = System.Drawing.Color.Orange;
 	                        _element.ActionButton.ButtonFillElement.GradientStyle = GradientStyles.Linear;
 	                        _element.ActionButton.ScreenTip = _item.ScreenTip;
 
@@ -247,7 +246,7 @@ namespace JallaLin
 	                        RadMenuItem _item = (RadMenuItem)rotate.Items[i];
 	                        RadSplitButtonElement _element = (RadSplitButtonElement)_item.Owner;
 	                        _element.DefaultItem = _item;
-	                        _element.ActionButton.ButtonFillElement.BackColor = Color.Orange;
+	                        _element.ActionButton.ButtonFillElement.BackColor = System.Drawing.Color.Orange;
 	                        _element.ActionButton.ButtonFillElement.GradientStyle = GradientStyles.Linear;
 	                        _element.ActionButton.ScreenTip = _item.ScreenTip;
 
@@ -261,7 +260,7 @@ namespace JallaLin
 	                        RadMenuItem _item = (RadMenuItem)horizontalMove.Items[i];
 	                        RadSplitButtonElement _element = (RadSplitButtonElement)_item.Owner;
 	                        _element.DefaultItem = _item;
-	                        _element.ActionButton.ButtonFillElement.BackColor = Color.Orange;
+	                        _element.ActionButton.ButtonFillElement.BackColor = System.Drawing.Color.Orange;
 	                        _element.ActionButton.ButtonFillElement.GradientStyle = GradientStyles.Linear;
 	                        _element.ActionButton.ScreenTip = _item.ScreenTip;
 
@@ -275,7 +274,7 @@ namespace JallaLin
 	                        RadMenuItem _item = (RadMenuItem)verticalMove.Items[i];
 	                        RadSplitButtonElement _element = (RadSplitButtonElement)_item.Owner;
 	                        _element.DefaultItem = _item;
-	                        _element.ActionButton.ButtonFillElement.BackColor = Color.Orange;
+	                        _element.ActionButton.ButtonFillElement.BackColor = System.Drawing.Color.Orange;
 	                        _element.ActionButton.ButtonFillElement.GradientStyle = GradientStyles.Linear;
 	                        _element.ActionButton.ScreenTip = _item.ScreenTip;
 
@@ -289,7 +288,7 @@ namespace JallaLin
 	                        RadMenuItem _item = (RadMenuItem)zoom.Items[i];
 	                        RadSplitButtonElement _element = (RadSplitButtonElement)_item.Owner;
 	                        _element.DefaultItem = _item;
-	                        _element.ActionButton.ButtonFillElement.BackColor = Color.Orange;
+	                        _element.ActionButton.ButtonFillElement.BackColor = System.Drawing.Color.Orange;
 	                        _element.ActionButton.ButtonFillElement.GradientStyle = GradientStyles.Linear;
 	                        _element.ActionButton.ScreenTip = _item.ScreenTip;
 
@@ -303,7 +302,7 @@ namespace JallaLin
 	                        RadMenuItem _item = (RadMenuItem)instanceRotate.Items[i];
 	                        RadSplitButtonElement _element = (RadSplitButtonElement)_item.Owner;
 	                        _element.DefaultItem = _item;
-	                        _element.ActionButton.ButtonFillElement.BackColor = Color.Orange;
+	                        _element.ActionButton.ButtonFillElement.BackColor = System.Drawing.Color.Orange;
 	                        _element.ActionButton.ButtonFillElement.GradientStyle = GradientStyles.Linear;
 	                        _element.ActionButton.ScreenTip = _item.ScreenTip;
 
@@ -317,7 +316,7 @@ namespace JallaLin
 	                        RadMenuItem _item = (RadMenuItem)instanceMove.Items[i];
 	                        RadSplitButtonElement _element = (RadSplitButtonElement)_item.Owner;
 	                        _element.DefaultItem = _item;
-	                        _element.ActionButton.ButtonFillElement.BackColor = Color.Orange;
+	                        _element.ActionButton.ButtonFillElement.BackColor = System.Drawing.Color.Orange;
 	                        _element.ActionButton.ButtonFillElement.GradientStyle = GradientStyles.Linear;
 	                        _element.ActionButton.ScreenTip = _item.ScreenTip;
 
@@ -331,7 +330,7 @@ namespace JallaLin
 	                        RadMenuItem _item = (RadMenuItem)instancePlaneMove.Items[i];
 	                        RadSplitButtonElement _element = (RadSplitButtonElement)_item.Owner;
 	                        _element.DefaultItem = _item;
-	                        _element.ActionButton.ButtonFillElement.BackColor = Color.Orange;
+	                        _element.ActionButton.ButtonFillElement.BackColor = System.Drawing.Color.Orange;
 	                        _element.ActionButton.ButtonFillElement.GradientStyle = GradientStyles.Linear;
 	                        _element.ActionButton.ScreenTip = _item.ScreenTip;
 

@@ -10,8 +10,6 @@ using JallaLin.UI;
 
 using Telerik.WinControls.UI;
 
-using JallaLin.BLL;
-using JallaLin.WEB.Web_Service_Edit_Item_Producing;
 using Telerik.WinControls.UI.Docking;
 using NotifyCollectionChangedEventArgs = System.Collections.Specialized.NotifyCollectionChangedEventArgs;
 using System.Collections.Specialized;

@@ -55,7 +55,7 @@ namespace JallaLin
 				{
 					// With no colour slot present, a colour object is created first and then
 					// replaced with the entry added to the model's colour list.
-					this.SaveToWebModel.Background.Color = new Priberix.Engine.Java.Color();
+					this.SaveToWebModel.Background.Color = new JallaLin.Color();
 					this.SaveToWebModel.Background.Color = this.SaveToWebModel.Colors.New(color);
 				}
 			}
@@ -149,9 +149,9 @@ namespace JallaLin
 					double Field_of_view = this.SaveToWebModel != null ? this.SaveToWebModel.CallReal("Camera", "FieldOfView") : Model.Active.CallReal("Camera", "FieldOfView");
 					double Front_clip_distance = this.SaveToWebModel != null ? this.SaveToWebModel.CallReal("Camera", "FrontClipDistance") : Model.Active.CallReal("Camera", "FrontClipDistance");
 					bool Front_clip_plane = this.SaveToWebModel != null ? this.SaveToWebModel.CallBool("Camera", "FrontClipPlane") : Model.Active.CallBool("Camera", "FrontClipPlane");
-					Priberix.Engine.Java.Vect3 Orientation = this.SaveToWebModel != null ? this.SaveToWebModel.CallVect3("Camera", "Orientation") : Model.Active.CallVect3("Camera", "Orientation");
+					JallaLin.Vect3 Orientation = this.SaveToWebModel != null ? this.SaveToWebModel.CallVect3("Camera", "Orientation") : Model.Active.CallVect3("Camera", "Orientation");
 					bool Perspective = this.SaveToWebModel != null ? this.SaveToWebModel.CallBool("Camera", "Perspective") : Model.Active.CallBool("Camera", "Perspective");
-					Priberix.Engine.Java.Vect3 Position = this.SaveToWebModel != null ? this.SaveToWebModel.CallVect3("Camera", "Position") : Model.Active.CallVect3("Camera", "Position");
+					JallaLin.Vect3 Position = this.SaveToWebModel != null ? this.SaveToWebModel.CallVect3("Camera", "Position") : Model.Active.CallVect3("Camera", "Position");
 					double Scale = this.SaveToWebModel != null ? this.SaveToWebModel.CallReal("Camera", "Scale") : Model.Active.CallReal("Camera", "Scale");
 					bool Stereo = this.SaveToWebModel != null ? this.SaveToWebModel.CallBool("Camera", "Stereo") : Model.Active.CallBool("Camera", "Stereo");
 
@@ -224,8 +224,8 @@ namespace JallaLin
 					{
 						// The option stores components in the range 0 to 1, scaled to 0 to 255.
 						// For example, 0.5 becomes 127 after truncation. Values above 1 would make
-						// Color.FromArgb throw, and the surrounding catch would absorb that.
-						Background_redraw(Color.FromArgb((int) (OptionsForm.backColor.X*255d), (int) (OptionsForm.backColor.Y*255d),
+						// System.Drawing.Color.FromArgb throw, and the surrounding catch would absorb that.
+						Background_redraw(System.Drawing.Color.FromArgb((int) (OptionsForm.backColor.X*255d), (int) (OptionsForm.backColor.Y*255d),
 											   (int) (OptionsForm.backColor.Z*255d)));
 					}
 					else
@@ -387,7 +387,7 @@ namespace JallaLin
 			{
 				if (OptionsForm.backColor.X != -1d && OptionsForm.backColor.Y != -1d && OptionsForm.backColor.Z != -1d)
 				{
-					this.Background_redraw(Color.FromArgb((int)(OptionsForm.backColor.X * 255d), (int)(OptionsForm.backColor.Y * 255d),
+					this.Background_redraw(System.Drawing.Color.FromArgb((int)(OptionsForm.backColor.X * 255d), (int)(OptionsForm.backColor.Y * 255d),
 														  (int)(OptionsForm.backColor.Z * 255d)));
 				}
 				else

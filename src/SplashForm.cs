@@ -39,7 +39,7 @@ namespace JallaLin
         {
             InitializeComponent();
             // An alpha of 0 makes the form background fully transparent behind the panel image.
-            BackColor = Color.FromArgb(0, Color.Transparent);
+            BackColor = System.Drawing.Color.FromArgb(0, System.Drawing.Color.Transparent);
             ClientSize = VersionPanel.Size;
             ShowInTaskbar = false;
         }
@@ -71,7 +71,7 @@ namespace JallaLin
             //
             // pnlStatus
             //
-            this.pnlStatus.BackColor = Color.Transparent;
+            this.pnlStatus.BackColor = System.Drawing.Color.Transparent;
             this.pnlStatus.Name = "pnlStatus";
             this.pnlStatus.AutoSize = true;
             this.pnlStatus.TabIndex = 1;
@@ -82,8 +82,8 @@ namespace JallaLin
             {
                 AutoSize                    = true,
                 Font                        = new Font("Verdana", 12F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
-                ForeColor                   = Color.Black,
-                BackColor                   = Color.Transparent,
+                ForeColor                   = System.Drawing.Color.Black,
+                BackColor                   = System.Drawing.Color.Transparent,
                 Location                    = new Point(345, 113),
                 Text						= "Version " +Application.ProductVersion + " 64-bit",
             };
@@ -92,8 +92,8 @@ namespace JallaLin
             {
                 AutoSize = true,
                 Font = new Font("Verdana", 12F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
-                ForeColor = Color.Black,
-                BackColor = Color.Transparent,
+                ForeColor = System.Drawing.Color.Black,
+                BackColor = System.Drawing.Color.Transparent,
                 Location = new Point(345, 132),
                 Text = "Engine library v.3.11 64-bit"
             };
@@ -107,9 +107,9 @@ namespace JallaLin
             lblEdition = new Label
             {
                 AutoSize                = true,
-                ForeColor               = Color.Black,
+                ForeColor               = System.Drawing.Color.Black,
                 Font                    = new Font("Verdana", 10F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
-                BackColor               = Color.Transparent,
+                BackColor               = System.Drawing.Color.Transparent,
                 Location                = new Point(288, 265),
                 Text                    = "© 2010-2012 Zenvofen SA. All rights reserved"
             };
@@ -121,8 +121,8 @@ namespace JallaLin
                 Image = Resources.Icons.ingranaggi,
                 Location = new Point(282, 172),
                 ImageAlign = System.Drawing.ContentAlignment.MiddleCenter,
-                ForeColor = Color.Transparent,
-                BackColor = Color.Transparent,
+                ForeColor = System.Drawing.Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 Size = new Size(46,43)
             };
             #endregion
@@ -135,8 +135,8 @@ namespace JallaLin
                     {
                         AutoSize = true,
                         Font = new Font("Verdana", 12F, FontStyle.Regular, GraphicsUnit.Pixel,   0),
-                        BackColor = Color.Transparent,
-                        ForeColor = Color.Black,
+                        BackColor = System.Drawing.Color.Transparent,
+                        ForeColor = System.Drawing.Color.Black,
                         Location = new Point(345, 185),
                         Text = "Loading application ..."
                     },
@@ -147,7 +147,7 @@ namespace JallaLin
 
             VersionPanel = new TableLayoutPanel
             {
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 Size = new Size(555, 350)
             };
             VersionPanel.Controls.Add(pnlStatus);

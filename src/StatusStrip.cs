@@ -138,7 +138,7 @@ namespace JallaLin
                   fps
 
                 // Separator
-                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
+                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = System.Drawing.Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
 
                 // Polygons
                 , polygons
@@ -147,31 +147,31 @@ namespace JallaLin
                 , lights
 
                 // Separator
-                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
+                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = System.Drawing.Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
 
                 // Memory used (pictures)
                 , picturesMemory
 
                 // Separator
-                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
+                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = System.Drawing.Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
 
                 // Selection
                 , InstanceCurrent
 
                 // Separator
-                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
+                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = System.Drawing.Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
 
                 // ExperienceMode
                 , ExperienceMode
 
                 // Separator
-                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
+                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = System.Drawing.Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
 
                 // spring dummy element
                 , dummy
 
                 // Separator
-                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
+                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = System.Drawing.Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
 
                 // Property explorer
                 , property_popup
@@ -183,7 +183,7 @@ namespace JallaLin
                 , Savetoweb_popup
 
                 // Separator
-                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
+                , new LightVisualElement() { DrawFill = true, GradientStyle = Telerik.WinControls.GradientStyles.Solid, BackColor = System.Drawing.Color.Gray, MaxSize = new Size(1, 0), MinSize = new Size(1, 0) }
 
                 // Layout popup
                 , layout
@@ -304,7 +304,7 @@ namespace JallaLin
         {
             // The default layout comes from OptionsForm.defaultlayout_text and is not part of the
             // customizable list.
-            Dock.Instance.LoadLayout(OptionsForm.defaultlayout_text);
+            JallaLin.Dock.Instance.LoadLayout(OptionsForm.defaultlayout_text);
         }
         void load_Click(object sender, EventArgs args)
         {
@@ -315,7 +315,7 @@ namespace JallaLin
 			ofd.InitialDirectory = System.Windows.Forms.Application.StartupPath + "\\Layouts";
             if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                Dock.Instance.LoadLayout(ofd.FileName);
+                JallaLin.Dock.Instance.LoadLayout(ofd.FileName);
             }
         }
         void save_Click(object sender, EventArgs args)
@@ -326,7 +326,7 @@ namespace JallaLin
 			sfd.InitialDirectory = System.Windows.Forms.Application.StartupPath + "\\Layouts";
             if (sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                Dock.Instance.SaveLayout(sfd.FileName);
+                JallaLin.Dock.Instance.SaveLayout(sfd.FileName);
             }
         }
         void customizeLayout_Click(object sender, EventArgs e)
@@ -401,7 +401,7 @@ namespace JallaLin
             Telerik.WinControls.RadItem i = (Telerik.WinControls.RadItem)sender;
 
             // Load layout
-            Dock.Instance.LoadLayout((string)i.Tag);
+            JallaLin.Dock.Instance.LoadLayout((string)i.Tag);
         }
         void fullscreen_Click(object sender, EventArgs args)
         {

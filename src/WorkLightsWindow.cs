@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Telerik.WinControls.UI;
-using Design.Debug;
 using JallaLin.Resources;
 
 namespace JallaLin
@@ -168,7 +167,7 @@ namespace JallaLin
             {
                 Text = " Basic Parameters",
                 AutoSize = true,
-                BackColor = Color.FromArgb(197, 197, 197),
+                BackColor = System.Drawing.Color.FromArgb(197, 197, 197),
                 Dock = DockStyle.Fill,
                 Margin = new Padding(0, 0, 0, 0),
                 ImageAlignment = ContentAlignment.MiddleLeft,

@@ -7,9 +7,7 @@ using Timer = System.Windows.Forms.Timer;
 using Telerik.WinControls;
 using QlmLicenseLib;
 using System.Security.Principal;
-using Design.Web;
 using JallaLin.Resources;
-using JallaLin.Server.Service;
 
 namespace JallaLin.UI
 {

@@ -26,7 +26,7 @@ namespace JallaLin.UI
                 {
                     AutoSize = true,
                     AutoSizeMode = AutoSizeMode.GrowAndShrink,
-                    BackColor = Color.FromArgb(197,197,197),
+                    BackColor = System.Drawing.Color.FromArgb(197,197,197),
                     Dock = DockStyle.Fill,
                     GrowStyle = TableLayoutPanelGrowStyle.FixedSize
                 };

@@ -13,8 +13,8 @@ public class TextLabel : RadLabel
 {
     public TextLabel()
     {
-        BackColor = Color.FromArgb(197, 197, 197);
-        ForeColor = Color.Black;
+        BackColor = System.Drawing.Color.FromArgb(197, 197, 197);
+        ForeColor = System.Drawing.Color.Black;
         Margin = new Padding(3, 6, 3, 3);
         ThemeName = "Priberix";
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Telerik.WinControls.UI;
 using System.Windows.Forms;
-using PriberixDnD;
 
 namespace JallaLin.UI
 {
