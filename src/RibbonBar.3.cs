@@ -767,7 +767,7 @@ namespace JallaLin
 
                     parentHooksVisible.ToggleState = LastDisplayState[3];
                     childHooksVisible.ToggleState = LastDisplayState[4];
-                    hotSegmentsVisible.ToggleState = LastDisplayState[5];
+                    hotSpotsVisible.ToggleState = LastDisplayState[5];
                     hotSegmentsVisible.ToggleState = LastDisplayState[6];
                 }
 
