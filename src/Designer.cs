@@ -186,7 +186,7 @@ namespace JallaLin
             get
             {
                 string Setupexedirectory = Application.LocalUserAppDataPath;
-                return Setupexedirectory.Substring(0, Setupexedirectory.LastIndexOf('\\'));
+                return Setupexedirectory.Substring(0, Setupexedirectory.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
             }
         }
 		/// <summary>
