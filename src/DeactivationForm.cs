@@ -5,7 +5,6 @@ namespace JallaLin
     using System.Drawing;
     using System.Windows.Forms;
     using JallaLin.Resources;
-    using JallaLin.Settings;
     using Telerik.WinControls.UI;
     
     
@@ -82,7 +81,7 @@ namespace JallaLin
                 Font = new Font("Verdana", 14F, FontStyle.Bold, GraphicsUnit.Pixel, 0),
                 Location = new Point(340, 110),
                 Size = new Size(405, 304),
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 BorderStyle = BorderStyle.None,
                 Text = Localization.deactivation_warning
             };
@@ -92,7 +91,7 @@ namespace JallaLin
                 Font = new Font("Verdana", 14F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
                 Location = new Point(15 , 110),
                 Size = new Size(405, 304),
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 BorderStyle = BorderStyle.None,
                 Text = Localization.deactivation_message
             };
@@ -102,7 +101,7 @@ namespace JallaLin
                 Font = new Font("Verdana", 14F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
                 Location = new Point(15, 110),
                 Size = new Size(405, 304),
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 BorderStyle = BorderStyle.None,
                 Text = Localization.deactivation_requires
             };
@@ -112,7 +111,7 @@ namespace JallaLin
                 Font = new Font("Verdana", 12F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
                 Location = new Point(340, 110),
                 Size = new Size(405, 304),
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 BorderStyle = BorderStyle.None,
             };
 
@@ -144,7 +143,7 @@ namespace JallaLin
                 {
                     AutoSize = false,
                     Font = new Font("Verdana", 12F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
-                    ForeColor = Color.FromArgb(5, 5, 5),
+                    ForeColor = System.Drawing.Color.FromArgb(5, 5, 5),
                     Text = Localization.Copyright,
                     Size = new Size(420, 82 ),
                 };
@@ -152,7 +151,7 @@ namespace JallaLin
 
             this.DeactivationPanel = new TableLayoutPanel()
             {
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 ColumnCount = 1,
                 RowCount = 8,
                 Location = new Point(340, 160),
@@ -208,7 +207,7 @@ namespace JallaLin
             this.lblHomepage.Click += new System.EventHandler(this.lblHomepage_Click);
             this.RightsPanel = new TableLayoutPanel()
             {
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 ColumnCount = 1,
                 RowCount = 2,
                 Location = new Point(340, 495),
@@ -224,7 +223,7 @@ namespace JallaLin
             {
                 AutoSize = true,
                 Font = new Font("Verdana", 12F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
-                ForeColor = Color.FromArgb(5, 5, 5),
+                ForeColor = System.Drawing.Color.FromArgb(5, 5, 5),
                 Location = new Point(3, 0),
                 Text = "Version " + Application.ProductVersion + " 64-bit",
             };
@@ -233,14 +232,14 @@ namespace JallaLin
             {
                 AutoSize = true,
                 Font = new Font("Verdana", 12F, FontStyle.Regular, GraphicsUnit.Pixel, 0),
-                ForeColor = Color.FromArgb(5, 5, 5),
+                ForeColor = System.Drawing.Color.FromArgb(5, 5, 5),
                 Location = new Point(3, 19),
                 Text = "Engine library v.3.11 64-bit",
             };
 
             this.VersionPanel = new TableLayoutPanel()
             {
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 Location = new Point(80, 483),
                 Size = new Size(215, 39)
             };
@@ -249,7 +248,7 @@ namespace JallaLin
             
             this.About_Line = new RadLabel()
             {
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 Image = Icons.About_line_Low,
                 Location = new Point(300, 110)
             };
@@ -259,12 +258,12 @@ namespace JallaLin
                 Image = Icons.DeActivation_Caution,
                 Size = new Size(76, 74),
                 Location = new Point(700, 165),
-                BackColor = Color.Transparent
+                BackColor = System.Drawing.Color.Transparent
             };
 
             this.Product_Deactivation = new RadLabel()
             {
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 Image = Icons.About_Title_Product_Deactivation,
                 Location = new Point(340, 110)
             };
@@ -296,7 +295,7 @@ namespace JallaLin
                     this.lblMessage.Text = Localization.activation_site_is_unavailable;
                 }
 
-                this.lblMessage.ForeColor = Color.Red;
+                this.lblMessage.ForeColor = System.Drawing.Color.Red;
                 this.radbtnDeactivation.Visible = false;
                 return;
             }
@@ -327,7 +326,7 @@ namespace JallaLin
                 this.lblMessage.Text = errorString;
             }
 
-            this.lblMessage.ForeColor = Color.FromArgb(5, 5, 5);
+            this.lblMessage.ForeColor = System.Drawing.Color.FromArgb(5, 5, 5);
             Designer.Instance.PriberixSettings.StartupMessage = true;
             Cursor.Current = Cursors.Default;
 
@@ -367,7 +366,7 @@ namespace JallaLin
         private void event_Load(object sender, EventArgs args)
         {
              this.lblMessage.Text = "";
-             this.lblMessage.ForeColor = Color.FromArgb(5, 5, 5);
+             this.lblMessage.ForeColor = System.Drawing.Color.FromArgb(5, 5, 5);
              this.radbtnDeactivation.Visible = true;
         }
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Telerik.WinControls.UI;
 using JallaLin.Resources;
 using System.IO;
-using JallaLin.Drawing;
 
 namespace JallaLin
 {
@@ -58,7 +57,7 @@ namespace JallaLin
                 ScrollBars = RichTextBoxScrollBars.Vertical,
                 ReadOnly = true,
                 Size = new Size(470, 344),
-                BackColor = Color.FromArgb(238, 238, 238),
+                BackColor = System.Drawing.Color.FromArgb(238, 238, 238),
                 BorderStyle = BorderStyle.None
             };
             // The licence text loads only when license.rtf sits next to the executable; otherwise
@@ -106,7 +105,7 @@ namespace JallaLin
 
             RightsPanel = new TableLayoutPanel()
             {
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 ColumnCount = 1,
                 RowCount = 2,
                 Location = new Point(340, 495),
@@ -122,7 +121,7 @@ namespace JallaLin
             {
                 AutoSize = true,
                 Font = new Font("Verdana", 12, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0))),
-                ForeColor = Color.FromArgb(5, 5, 5),
+                ForeColor = System.Drawing.Color.FromArgb(5, 5, 5),
                 Location = new Point(3, 0),
                 Text = "Version " +
                 Application.ProductVersion + " 64-bit"
@@ -132,13 +131,13 @@ namespace JallaLin
             {
                 AutoSize = true,
                 Font = new Font("Verdana", 12, FontStyle.Regular, GraphicsUnit.Pixel, ((byte)(0))),
-                ForeColor = Color.FromArgb(5, 5, 5),
+                ForeColor = System.Drawing.Color.FromArgb(5, 5, 5),
                 Location = new Point(3, 19),
 				Text = "Engine library v.3.11 64-bit"
             };
             VersionPanel = new TableLayoutPanel()
             {
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 Location = new Point(80, 483),
                 Size = new Size(215, 39)
             };
@@ -148,7 +147,7 @@ namespace JallaLin
 
             About_Line = new RadLabel()
             {
-                BackColor = Color.Transparent,
+                BackColor = System.Drawing.Color.Transparent,
                 Image = Icons.About_line_Low,
                 Location = new Point(300, 110)
             };

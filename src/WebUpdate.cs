@@ -8,7 +8,6 @@ namespace JallaLin
     using Telerik.WinControls;
     using Telerik.WinControls.UI;
     using Telerik.WinControls.UI.Docking;
-    using JallaLin.Settings;
     using CryptographySystem;
     using JallaLin.Resources;
     
