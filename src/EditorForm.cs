@@ -52,7 +52,7 @@ namespace JallaLin
 
             Namelabel = new RadLabel() { Text = "Name:", Anchor = AnchorStyles.Top | AnchorStyles.Right };
             Namebox = new RadTextBox() { Dock = DockStyle.Fill, ThemeName = "Priberix" };
-            Namebox.TextBoxElement.Border.ForeColor = Color.WhiteSmoke;
+            Namebox.TextBoxElement.Border.ForeColor = System.Drawing.Color.WhiteSmoke;
             Namebox.TextBoxElement.Font = new Font(FontFamily.GenericSansSerif, 10);
             Namebox.TextBoxElement.Border.BoxStyle = BorderBoxStyle.FourBorders;
 
@@ -63,21 +63,21 @@ namespace JallaLin
             // The description is limited to 200 characters.
             Descriptionbox.MaxLength = 200;
             Descriptionbox.AutoScroll = true;
-            Descriptionbox.TextBoxElement.Border.ForeColor = Color.WhiteSmoke;
+            Descriptionbox.TextBoxElement.Border.ForeColor = System.Drawing.Color.WhiteSmoke;
             Descriptionbox.TextBoxElement.Font = new Font(FontFamily.GenericSansSerif, 10);
             Descriptionbox.TextBoxElement.Border.BoxStyle = BorderBoxStyle.FourBorders;
 
             CodeLabel = new RadLabel() { Text = "Code:", Anchor = AnchorStyles.Top | AnchorStyles.Right };
             CodeBox = new RadTextBox() { Multiline = true, Dock = DockStyle.Fill, AutoScroll = true,ThemeName="Priberix" };
             CodeBox.ScrollBars = ScrollBars.Vertical;
-            CodeBox.TextBoxElement.Border.ForeColor = Color.WhiteSmoke;
+            CodeBox.TextBoxElement.Border.ForeColor = System.Drawing.Color.WhiteSmoke;
             CodeBox.TextBoxElement.Font = new Font(FontFamily.GenericSansSerif, 10);
             CodeBox.TextBoxElement.Border.BoxStyle = BorderBoxStyle.FourBorders;
             CodeBox.AcceptsReturn = true;
 
-            OK = new RadButton() { Text = "OK", Anchor = AnchorStyles.Top | AnchorStyles.Right, Size = new Size(80, 22), ForeColor = Color.Black, Margin = new Padding(0, 0, 0, 0),ThemeName="Priberix" };
+            OK = new RadButton() { Text = "OK", Anchor = AnchorStyles.Top | AnchorStyles.Right, Size = new Size(80, 22), ForeColor = System.Drawing.Color.Black, Margin = new Padding(0, 0, 0, 0),ThemeName="Priberix" };
             OK.Click += OK_Click;
-            Cancel = new RadButton() { Text = "Cancel", Anchor = AnchorStyles.Top | AnchorStyles.Right, Size = new Size(80, 22), ForeColor = Color.Black, Margin = new Padding(0, 5, 0, 0), ThemeName = "Priberix" };
+            Cancel = new RadButton() { Text = "Cancel", Anchor = AnchorStyles.Top | AnchorStyles.Right, Size = new Size(80, 22), ForeColor = System.Drawing.Color.Black, Margin = new Padding(0, 5, 0, 0), ThemeName = "Priberix" };
             Cancel.Click += Cancel_Click;
 
             divider = new RadSeparator() { Dock = DockStyle.Fill, Width = 2, Margin = new Padding(2, 3, 1, 3),ThemeName="Priberix" };

@@ -7,6 +7,8 @@ namespace JallaLin
     {
         Advertising,
         FullApp,
-        None
+        None,
+        Limited,
+        Unlimited
     }
 }

@@ -17,10 +17,8 @@ using MouseEventArgs = System.Windows.Forms.MouseEventArgs;
 using KeyPressEventArgs = System.Windows.Forms.KeyPressEventArgs;
 using Telerik.WinControls.Enumerations;
 
-using QlmLicenseLib;
 
 
-using KeyframingSystem;
 
 namespace JallaLin
 {

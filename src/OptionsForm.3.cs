@@ -5,10 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using JallaLin;
 using JallaLin.UI;
-using JallaLin.Graphics;
-using JallaLin.Nodes;
 using JallaLin.Resources;
-using QlmLicenseLib;
 using Telerik.WinControls.Themes;
 
 namespace JallaLin
@@ -68,8 +65,8 @@ namespace JallaLin
             // password routine sets after a password is stored.
             if (Pwd.Text != "")
             {
-                PwdLabel.ForeColor           = Color.FromArgb(255, 0, 0);
-                RetypePwdLabel.ForeColor = Color.FromArgb(255, 0, 0);
+                PwdLabel.ForeColor           = System.Drawing.Color.FromArgb(255, 0, 0);
+                RetypePwdLabel.ForeColor = System.Drawing.Color.FromArgb(255, 0, 0);
             }
 
             //View-Tint
@@ -333,16 +330,16 @@ namespace JallaLin
                 if (pwd == "")
                 {
                     SetPWD.Text                 = Localization.Set_PWD;
-                    PWDLabel.ForeColor          = Color.FromArgb(000, 000, 000);
-                    RetypePWDLabel.ForeColor    = Color.FromArgb(000, 000, 000);
+                    PWDLabel.ForeColor          = System.Drawing.Color.FromArgb(000, 000, 000);
+                    RetypePWDLabel.ForeColor    = System.Drawing.Color.FromArgb(000, 000, 000);
                 }
                 else
                 {
                     // A non-empty password turns both labels red and relabels the button as a
                     // change action. This matches how the load step marks an existing password.
                     SetPWD.Text                 = Localization.Change_password;
-                    PWDLabel.ForeColor          = Color.FromArgb(255, 000, 000);
-                    RetypePWDLabel.ForeColor    = Color.FromArgb(255, 000, 000);
+                    PWDLabel.ForeColor          = System.Drawing.Color.FromArgb(255, 000, 000);
+                    RetypePWDLabel.ForeColor    = System.Drawing.Color.FromArgb(255, 000, 000);
                 }
                 // Stores the password only after the entries match. Because the parameter is
                 // passed by ref, the field given by the caller is what gets updated.

@@ -31,15 +31,15 @@ namespace JallaLin
 			form.Size = new Size(500, 388);
 	
 			Pick.Size = form.Size;
-			Pick.BackColor = Color.FromArgb(197, 197, 197);
+			Pick.BackColor = System.Drawing.Color.FromArgb(197, 197, 197);
 			Telerik.WinControls.ThemeResolutionService.ApplyThemeToControlTree(Pick, "Priberix");
 
 			((RadColorPicker.CustomColors)Pick.Controls[0]).Visible = false;
 
-			((Label)Pick.Controls[2]).ForeColor = Color.Black;
+			((Label)Pick.Controls[2]).ForeColor = System.Drawing.Color.Black;
 			((RadButton)Pick.Controls[3]).Visible = false;
 
-			((RadPageView)Pick.Controls[4]).BackColor = Color.FromArgb(197, 197, 197);
+			((RadPageView)Pick.Controls[4]).BackColor = System.Drawing.Color.FromArgb(197, 197, 197);
 			((RadPageView)Pick.Controls[4]).Controls.RemoveAt(1);
 
 			// The child indices depend on RadColorSelector's internal control tree. Line 41 has
@@ -53,7 +53,7 @@ namespace JallaLin
 			// are skipped.
 			foreach (Control _control in Pick.Controls[4].Controls[0].Controls)
 			{
-				if (_control is RadioButton) (_control as System.Windows.Forms.RadioButton).ForeColor = Color.Black;
+				if (_control is RadioButton) (_control as System.Windows.Forms.RadioButton).ForeColor = System.Drawing.Color.Black;
 			}
 
 			// The margins move the selector's inner controls around once the two hidden controls
@@ -73,8 +73,8 @@ namespace JallaLin
 
 			((RadButton)Pick.Controls[6]).ThemeName = "Priberix";
 
-			((Label)Pick.Controls[8]).ForeColor = Color.Black;
-			((Label)Pick.Controls[10]).ForeColor = Color.Black;
+			((Label)Pick.Controls[8]).ForeColor = System.Drawing.Color.Black;
+			((Label)Pick.Controls[10]).ForeColor = System.Drawing.Color.Black;
 			((RadButton)Pick.Controls[5]).Visible = false;
 			((RadButton)Pick.Controls[6]).ThemeName = "Priberix";
 			((RadButton)Pick.Controls[7]).Visible = false;
@@ -147,15 +147,15 @@ namespace JallaLin
 			form.Size = new Size(500, 388);
 	
 			Pick.Size = form.Size;
-			Pick.BackColor = Color.FromArgb(197, 197, 197);
+			Pick.BackColor = System.Drawing.Color.FromArgb(197, 197, 197);
 			Telerik.WinControls.ThemeResolutionService.ApplyThemeToControlTree(Pick, "Priberix");
 
 			((RadColorPicker.CustomColors)Pick.Controls[0]).Visible = false;
 
-			((Label)Pick.Controls[2]).ForeColor = Color.Black;
+			((Label)Pick.Controls[2]).ForeColor = System.Drawing.Color.Black;
 			((RadButton)Pick.Controls[3]).Visible = false;
 
-			((RadPageView)Pick.Controls[4]).BackColor = Color.FromArgb(197, 197, 197);
+			((RadPageView)Pick.Controls[4]).BackColor = System.Drawing.Color.FromArgb(197, 197, 197);
 			((RadPageView)Pick.Controls[4]).Controls.RemoveAt(1);
 
 			Pick.Controls[4].Controls[2].Controls[0].Controls[0].Controls[6].Visible = false;
@@ -163,7 +163,7 @@ namespace JallaLin
 
 			foreach (Control _control in Pick.Controls[4].Controls[0].Controls)
 			{
-				if (_control is RadioButton) (_control as System.Windows.Forms.RadioButton).ForeColor = Color.Black;
+				if (_control is RadioButton) (_control as System.Windows.Forms.RadioButton).ForeColor = System.Drawing.Color.Black;
 			}
 
 			Pick.Controls[4].Controls[2].Controls[0].Controls[0].Controls[0].Margin = new Padding(0, 30, 0, 0);
@@ -181,14 +181,14 @@ namespace JallaLin
 
 			((RadButton)Pick.Controls[6]).ThemeName = "Priberix";
 
-			((Label)Pick.Controls[8]).ForeColor = Color.Black;
-			((Label)Pick.Controls[10]).ForeColor = Color.Black;
+			((Label)Pick.Controls[8]).ForeColor = System.Drawing.Color.Black;
+			((Label)Pick.Controls[10]).ForeColor = System.Drawing.Color.Black;
 			((RadButton)Pick.Controls[5]).Visible = false;
 			((RadButton)Pick.Controls[6]).ThemeName = "Priberix";
 			((RadButton)Pick.Controls[7]).Visible = false;
 
 			// Tint.A is passed without scaling, while the RGB channels are multiplied by 255.
-			// Color.FromArgb throws if any argument falls outside 0 to 255.
+			// System.Drawing.Color.FromArgb throws if any argument falls outside 0 to 255.
 			Pick.SelectedColor = System.Drawing.Color.FromArgb((int)Tint.A, (int)(Tint.X * 255), (int)(Tint.Y * 255), (int)(Tint.Z * 255));
 			form.Controls.Add(Pick);
 			switch (form.ShowDialog())

@@ -857,15 +857,15 @@ namespace JallaLin
 			    // The selector fills the whole 500 x 388 dialog.
 			    dialog.Size=new Size(500, 388);
 			    colorSelector.Size=dialog.Size;
-			    colorSelector.BackColor=Color.FromArgb(197,197,197);
+			    colorSelector.BackColor=System.Drawing.Color.FromArgb(197,197,197);
 
 			    ThemeResolutionService.ApplyThemeToControlTree(colorSelector, "Priberix");
 
 			    ((RadColorPicker.CustomColors)colorSelector.Controls[0]).Visible=false;
-			    ((Label)colorSelector.Controls[2]).ForeColor=Color.Black;
+			    ((Label)colorSelector.Controls[2]).ForeColor=System.Drawing.Color.Black;
 			    ((RadButton)colorSelector.Controls[3]).Visible=false;
 
-			    ((RadPageView)colorSelector.Controls[4]).BackColor=Color.FromArgb(197,197,197);
+			    ((RadPageView)colorSelector.Controls[4]).BackColor=System.Drawing.Color.FromArgb(197,197,197);
 			    ((RadPageView)colorSelector.Controls[4]).Controls.RemoveAt(1);
 			    // Hides two controls in the selector's inner editing panel. These are picked by
 			    // their index, not by name.
@@ -875,7 +875,7 @@ namespace JallaLin
 			    foreach(Control ctrl in colorSelector.Controls[4].Controls[0].Controls)
 			    {
 					if(ctrl is RadioButton)
-				    	((RadioButton)ctrl).ForeColor=Color.Black;
+				    	((RadioButton)ctrl).ForeColor=System.Drawing.Color.Black;
 			    }
 
 			    // Spacing for the inner editing panel's children. The top margins of 30 push the
@@ -895,8 +895,8 @@ namespace JallaLin
 			    colorSelector.Controls[4].Controls[2].Controls[0].Controls[0].Controls[13].Margin=new System.Windows.Forms.Padding(0, 0, 0, 0);
 
 			    ((RadButton)colorSelector.Controls[6]).ThemeName="Priberix";
-			    ((Label)colorSelector.Controls[8]).ForeColor=Color.Black;
-			    ((Label)colorSelector.Controls[10]).ForeColor=Color.Black;
+			    ((Label)colorSelector.Controls[8]).ForeColor=System.Drawing.Color.Black;
+			    ((Label)colorSelector.Controls[10]).ForeColor=System.Drawing.Color.Black;
 
 			    ((RadButton)colorSelector.Controls[5]).Visible=false; // show icon button
 			    ((RadButton)colorSelector.Controls[6]).ThemeName="Priberix"; // OK button
@@ -904,7 +904,7 @@ namespace JallaLin
 
 
 			    // Pass the background color to the color selector
-			    colorSelector.SelectedColor=Color.FromArgb((int) (backColorBoxOG_Vect3.X*255.0),(int) (backColorBoxOG_Vect3.Y*255.0),(int) (backColorBoxOG_Vect3.Z*255.0));
+			    colorSelector.SelectedColor=System.Drawing.Color.FromArgb((int) (backColorBoxOG_Vect3.X*255.0),(int) (backColorBoxOG_Vect3.Y*255.0),(int) (backColorBoxOG_Vect3.Z*255.0));
 
 			    // Add the color selector to the dialog
 			    dialog.Controls.Add(colorSelector);

@@ -122,14 +122,14 @@ namespace JallaLin
             colorChooserRadForm.Size = new Size(500, 388);
 
             colorChooser.Size = colorChooserRadForm.Size;
-            colorChooser.BackColor = Color.FromArgb(197, 197, 197);
+            colorChooser.BackColor = System.Drawing.Color.FromArgb(197, 197, 197);
             ThemeResolutionService.ApplyThemeToControlTree(colorChooser, "Priberix");
 
             ((RadColorPicker.CustomColors)colorChooser.Controls[0]).Visible = false;
-            ((Label)colorChooser.Controls[2]).ForeColor = Color.Black;
+            ((Label)colorChooser.Controls[2]).ForeColor = System.Drawing.Color.Black;
             ((RadButton)colorChooser.Controls[3]).Visible = false;
 
-            ((RadPageView)colorChooser.Controls[4]).BackColor = Color.FromArgb(197, 197, 197);
+            ((RadPageView)colorChooser.Controls[4]).BackColor = System.Drawing.Color.FromArgb(197, 197, 197);
             ((RadPageView)colorChooser.Controls[4]).Controls.RemoveAt(1);
             colorChooser.Controls[4].Controls[2].Controls[0].Controls[0].Controls[6].Visible = false;
             colorChooser.Controls[4].Controls[2].Controls[0].Controls[0].Controls[7].Visible = false;
@@ -152,16 +152,16 @@ namespace JallaLin
             colorChooser.Controls[4].Controls[2].Controls[0].Controls[0].Controls[13].Margin = new Padding(0, 0, 0, 0);
 
             ((RadButton)colorChooser.Controls[6]).ThemeName = "Priberix";
-            ((Label)colorChooser.Controls[8]).ForeColor = Color.Black;
-            ((Label)colorChooser.Controls[10]).ForeColor = Color.Black;
+            ((Label)colorChooser.Controls[8]).ForeColor = System.Drawing.Color.Black;
+            ((Label)colorChooser.Controls[10]).ForeColor = System.Drawing.Color.Black;
             ((RadButton)colorChooser.Controls[5]).Visible = false;
             ((RadButton)colorChooser.Controls[6]).ThemeName = "Priberix";
             ((RadButton)colorChooser.Controls[7]).Visible = false;
 
             // The stored vector holds 0..1 per channel and is scaled to 0..255 here, e.g. 0.5
-            // gives 127 after truncation. The unset value -1 gives -255, which Color.FromArgb
+            // gives 127 after truncation. The unset value -1 gives -255, which System.Drawing.Color.FromArgb
             // rejects with an ArgumentException.
-            colorChooser.SelectedColor = Color.FromArgb((int)(backColorBoxMG_Vect3.X * 255),
+            colorChooser.SelectedColor = System.Drawing.Color.FromArgb((int)(backColorBoxMG_Vect3.X * 255),
                                                         (int)(backColorBoxMG_Vect3.Y * 255),
                                                         (int)(backColorBoxMG_Vect3.Z * 255));
 

@@ -6,7 +6,6 @@ using Telerik.WinControls.UI.Data;
 using Telerik.WinControls;
 using Telerik.WinControls.Primitives;
 using Telerik.WinControls.Enumerations;
-using JallaLin.Utility;
 using System.Drawing;
 using ListItem = Telerik.WinControls.UI.ListDataItem;
 using XmlNode = System.Xml.XmlNode;

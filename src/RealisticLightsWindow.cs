@@ -280,7 +280,7 @@ namespace JallaLin
         void color_SelectedChanged(object sender, EventArgs args)
         {
             RealisticLight light = elements.Current;
-            System.Drawing.Color old = light.Color;
+            Color old = light.Color;
             // No read-back into the combo box; the selection stays as the user chose it.
             light.Color = color.SelectedElement;
             Tracker.Instance.RecordModel("RealisticLight", light.Index, "Color", old, light.Color);

@@ -38,7 +38,7 @@ namespace JallaLin
 		/// Clears any background picture so that the colour is visible, then sets the preview's
 		/// background colour. If this fails, the refresh-mode flag is cleared.
 		/// </summary>
-		private void Background_redraw(Color color)
+		private void Background_redraw(System.Drawing.Color color)
 		{
 			try
 			{
@@ -224,7 +224,7 @@ namespace JallaLin
 					{
 						// The option stores components in the range 0 to 1, scaled to 0 to 255.
 						// For example, 0.5 becomes 127 after truncation. Values above 1 would make
-						// System.Drawing.Color.FromArgb throw, and the surrounding catch would absorb that.
+						// Color.FromArgb throw, and the surrounding catch would absorb that.
 						Background_redraw(System.Drawing.Color.FromArgb((int) (OptionsForm.backColor.X*255d), (int) (OptionsForm.backColor.Y*255d),
 											   (int) (OptionsForm.backColor.Z*255d)));
 					}

@@ -97,7 +97,7 @@ top=new TablePanel(){AutoSize=true,ColumnCount=3,RowCount=1,Dock=DockStyle.Fill,
  Delete= new MenuItem(){Text="Delete"};
  Delete.Click += Delete_Click;   
 
- tree=new RadTreeView(){   Dock=DockStyle.Fill,AllowDrop=true,AllowDragDrop= true,Size = new System.Drawing.Size(475,0),AllowEdit = true,Margin=new Padding(0,0,0,0),BackColor=Color.FromArgb(168,168,168),AutoSize=true};
+ tree=new RadTreeView(){   Dock=DockStyle.Fill,AllowDrop=true,AllowDragDrop= true,Size = new System.Drawing.Size(475,0),AllowEdit = true,Margin=new Padding(0,0,0,0),BackColor=System.Drawing.Color.FromArgb(168,168,168),AutoSize=true};
  tree.DragOverNode +=  tree_DragOverNode;  
  tree.ShowLines=true;
  tree.TreeViewElement.NodeSpacing=-3;
@@ -129,7 +129,7 @@ panel.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
 panel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
 
 topSplit=new SplitPanel(){Anchor=AnchorStyles.Left | AnchorStyles.Right};
-topSplit.SplitPanelElement.Fill.BackColor=Color.Gray;
+topSplit.SplitPanelElement.Fill.BackColor=System.Drawing.Color.Gray;
 topSplit.BorderStyle= BorderStyle.None;
 topSplit.SizeInfo.SizeMode=Telerik.WinControls.UI.Docking.SplitPanelSizeMode.Absolute;
 // The preview pane starts at a fixed height of 100 pixels, and the tree pane takes the remaining
@@ -213,14 +213,14 @@ panelbottom=new TableLayoutPanel(){ColumnCount=1,RowCount=2,AutoSize=true,Dock=D
                 panelbottom.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
         
  bottomSplit=new SplitPanel(){AutoSize=true,Anchor=AnchorStyles.Left | AnchorStyles.Right,ThemeName="Priberix"};
-            bottomSplit.BackColor=Color.Gray;
-            bottomSplit.SplitPanelElement.Fill.BackColor=Color.Gray;
+            bottomSplit.BackColor=System.Drawing.Color.Gray;
+            bottomSplit.SplitPanelElement.Fill.BackColor=System.Drawing.Color.Gray;
             bottomSplit.SizeInfo.SizeMode=Telerik.WinControls.UI.Docking.SplitPanelSizeMode.Fill;
             bottomSplit.Controls.Add(panelbottom);
 
 splitter=new RadSplitContainer(Orientation.Horizontal){ThemeName="Priberix",AutoSize=true};
 splitter.SplitPanelElement.AutoSizeMode=RadAutoSizeMode.Auto;
-splitter.SplitPanelElement.Fill.BackColor=Color.Gray;
+splitter.SplitPanelElement.Fill.BackColor=System.Drawing.Color.Gray;
 splitter.SplitterWidth=3;
 splitter.Controls.Add(topSplit);
             splitter.Controls.Add(bottomSplit);

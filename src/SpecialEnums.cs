@@ -24,7 +24,8 @@ namespace JallaLin
     {
         Auto,
         Off,
-        On
+        On,
+        AA8xSamples
     }
 
     internal enum AxesStyle
@@ -147,7 +148,8 @@ namespace JallaLin
     internal enum SelectionStyle
     {
         None,
-        Highlight
+        Highlight,
+        Filled
     }
 
     internal enum ShadingMode

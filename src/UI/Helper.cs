@@ -38,7 +38,7 @@ namespace JallaLin.UI
         /// items must hold at least one entry: the first is clicked to set the starting text and
         /// image.
         /// </summary>
-        public static RadDropDownButton DropDownButton(EventHandler click, RadMenuItem[] items)
+        public static RadDropDownButton DropDownButton(EventHandler click, params RadMenuItem[] items)
         {
             var radDropDownButton1 = new RadDropDownButton();
             radDropDownButton1.TextAlignment = ContentAlignment.MiddleLeft;

@@ -1,0 +1,15 @@
+namespace JallaLin.UI
+{
+	/// <summary>
+	/// Edits a ratio such as the camera scale: a real number that is never negative, stepped by
+	/// tenths.
+	/// </summary>
+	internal class RatioEditBox : FloatEditBox
+	{
+		public RatioEditBox()
+		{
+			Minimum = 0;
+			step = 0.1;
+		}
+	}
+}
