@@ -463,10 +463,21 @@ namespace JallaLin
 	  	{
 			Model model;
 			
+			// A player thread that calls in is a background thread, as native threads are on .NET,
+			// so it never keeps the process alive after the last window closes.
+			System.Threading.Thread.CurrentThread.IsBackground = true;
 			lock (players) {
-				// Throws KeyNotFoundException if a signal arrives for a handle that has already
-				// been removed.
-				model = players[handle];
+				// A signal for a handle that has already been removed is dropped.
+				if (!players.TryGetValue(handle, out model))
+					return;
+			}
+			// The player signals from a thread of its own; the handlers touch controls, so they run
+			// on the thread that owns the model's control.
+			if (model.control.InvokeRequired) {
+				try { model.control.BeginInvoke(new Priberix3DPlayer.ProcessFireTell(FireTell), handle, str); }
+				catch (ObjectDisposedException) {}
+				catch (InvalidOperationException) {}
+				return;
 			}
 	  		
 			string[] words = str.Split(' ');

@@ -22,12 +22,12 @@ namespace JallaLin
 			// Layout
 			defaultLayoutLabel = new TextLabel { Text = Localization.Default_layout, Anchor = AnchorStyles.Left };
 			defaultLayout = new UI.TextBox { Width = 160, Anchor = AnchorStyles.Left | AnchorStyles.Right };
-			defaultLayoutButton = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(24, 20), Anchor = AnchorStyles.Left };
+			defaultLayoutButton = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(32, 22), Anchor = AnchorStyles.Left };
 			LayoutPanel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, RowCount = 1, Margin = new Padding(6) };
 			LayoutPanel.Controls.Add(defaultLayoutLabel, 0, 0);
 			LayoutPanel.Controls.Add(defaultLayout, 1, 0);
 			LayoutPanel.Controls.Add(defaultLayoutButton, 2, 0);
-			LayoutPageView = new RadPageViewPage { Text = "Layout", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			LayoutPageView = new RadPageViewPage { Text = "Layout", BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			LayoutPageView.Controls.Add(LayoutPanel);
 
 			// Undo
@@ -36,7 +36,7 @@ namespace JallaLin
 			undoPagePanel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, RowCount = 1, Margin = new Padding(6) };
 			undoPagePanel.Controls.Add(undoLabel, 0, 0);
 			undoPagePanel.Controls.Add(undo, 1, 0);
-			undoPageView = new RadPageViewPage { Text = Localization.Undo, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			undoPageView = new RadPageViewPage { Text = Localization.Undo, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			undoPageView.Controls.Add(undoPagePanel);
 
 			LayoutPage = new RadPageView { AutoSize = true, Dock = DockStyle.Top, Width = 480, Margin = new Padding(0), ThemeName = "Priberix", ViewMode = PageViewMode.ExplorerBar };
@@ -48,17 +48,18 @@ namespace JallaLin
 
 			editorPanel = new TablePanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 1 };
 			editorPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+			editorPanel.panel.AutoScroll = true;
 			editorPanel.Controls.Add(LayoutPage, 0, 0);
 
 			// Folders
 			directoryLabel = new TextLabel { Text = "Default folder", Anchor = AnchorStyles.Left };
 			directoryInput = new UI.TextBox { Width = 160, Anchor = AnchorStyles.Left | AnchorStyles.Right };
-			directoryButton = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(24, 20), Anchor = AnchorStyles.Left };
+			directoryButton = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(32, 22), Anchor = AnchorStyles.Left };
 			directoryPagePanel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, RowCount = 1, Margin = new Padding(6) };
 			directoryPagePanel.Controls.Add(directoryLabel, 0, 0);
 			directoryPagePanel.Controls.Add(directoryInput, 1, 0);
 			directoryPagePanel.Controls.Add(directoryButton, 2, 0);
-			directoryPageView = new RadPageViewPage { Text = "Folders", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			directoryPageView = new RadPageViewPage { Text = "Folders", BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			directoryPageView.Controls.Add(directoryPagePanel);
 
 			directoryPage = new RadPageView { AutoSize = true, Dock = DockStyle.Top, Width = 480, Margin = new Padding(0), ThemeName = "Priberix", ViewMode = PageViewMode.ExplorerBar };
@@ -69,6 +70,7 @@ namespace JallaLin
 
 			filePanel = new TablePanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 1 };
 			filePanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+			filePanel.panel.AutoScroll = true;
 			filePanel.Controls.Add(directoryPage, 0, 0);
 
 			// 3DS importer
@@ -99,7 +101,7 @@ namespace JallaLin
 			_3DSImporter_Panel.SetColumnSpan(_3DSImporter_TwoSidedFaces, 3);
 			_3DSImporter_Panel.Controls.Add(_3DSImporter_UnifyNormals, 0, 7);
 			_3DSImporter_Panel.SetColumnSpan(_3DSImporter_UnifyNormals, 3);
-			_3DSImporter_PageView = new RadPageViewPage { Text = "3DS importer", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			_3DSImporter_PageView = new RadPageViewPage { Text = "3DS importer", BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			_3DSImporter_PageView.Controls.Add(_3DSImporter_Panel);
 
 			_3DSImporter_Page = new RadPageView { AutoSize = true, Dock = DockStyle.Top, Width = 480, Margin = new Padding(0), ThemeName = "Priberix", ViewMode = PageViewMode.ExplorerBar };
@@ -110,6 +112,7 @@ namespace JallaLin
 
 			importPanel3DS = new TablePanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 1 };
 			importPanel3DS.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+			importPanel3DS.panel.AutoScroll = true;
 			importPanel3DS.Controls.Add(_3DSImporter_Page, 0, 0);
 
 			// DXF importer
@@ -137,7 +140,7 @@ namespace JallaLin
 			DXFImporterPanel.SetColumnSpan(DXFImporter_TwoSidedFaces, 3);
 			DXFImporterPanel.Controls.Add(DXFImporter_UnifyNormals, 0, 6);
 			DXFImporterPanel.SetColumnSpan(DXFImporter_UnifyNormals, 3);
-			DXFImporterPageView = new RadPageViewPage { Text = "DXF importer", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			DXFImporterPageView = new RadPageViewPage { Text = "DXF importer", BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			DXFImporterPageView.Controls.Add(DXFImporterPanel);
 
 			DXFImporterPage = new RadPageView { AutoSize = true, Dock = DockStyle.Top, Width = 480, Margin = new Padding(0), ThemeName = "Priberix", ViewMode = PageViewMode.ExplorerBar };
@@ -148,6 +151,7 @@ namespace JallaLin
 
 			importPanelDXF = new TablePanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 1 };
 			importPanelDXF.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+			importPanelDXF.panel.AutoScroll = true;
 			importPanelDXF.Controls.Add(DXFImporterPage, 0, 0);
 
 			// Snapshot
@@ -164,7 +168,7 @@ namespace JallaLin
 			snapshotPanel.Controls.Add(snapshot_Height, 1, 1);
 			snapshotPanel.Controls.Add(snapshot_QualityLabel, 0, 2);
 			snapshotPanel.Controls.Add(snapshot_Quality, 1, 2);
-			snapshotPageView = new RadPageViewPage { Text = Localization.Snapshot, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			snapshotPageView = new RadPageViewPage { Text = Localization.Snapshot, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			snapshotPageView.Controls.Add(snapshotPanel);
 
 			// Camera
@@ -199,7 +203,7 @@ namespace JallaLin
 			cameraPanel.Controls.Add(camera_Gam, 3, 3);
 			cameraPanel.Controls.Add(camera_FromCamera, 1, 4);
 			cameraPanel.SetColumnSpan(camera_FromCamera, 3);
-			cameraPageView = new RadPageViewPage { Text = Localization.Camera, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			cameraPageView = new RadPageViewPage { Text = Localization.Camera, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			cameraPageView.Controls.Add(cameraPanel);
 
 			// Display
@@ -207,7 +211,7 @@ namespace JallaLin
 			player_RefreshPeriod = new IntegerEditBox { Width = 76, Anchor = AnchorStyles.Left, Minimum = 1 };
 			SelectionTintLabel = new TextLabel { Text = "Selection tint", Anchor = AnchorStyles.Left };
 			SelectionTint = new UI.TextBox { Width = 160, Anchor = AnchorStyles.Left | AnchorStyles.Right };
-			TintButton = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(24, 20), Anchor = AnchorStyles.Left };
+			TintButton = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(32, 22), Anchor = AnchorStyles.Left };
 			TransparencyLabel = new TextLabel { Text = Localization.Transparency, Anchor = AnchorStyles.Left };
 			Transparency = new FloatEditBox { Width = 76, Anchor = AnchorStyles.Left, Factor = 100, Suffix = "%", Minimum = 0, Maximum = 1 };
 			displayPanel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, RowCount = 3, Margin = new Padding(6) };
@@ -218,7 +222,7 @@ namespace JallaLin
 			displayPanel.Controls.Add(TintButton, 2, 1);
 			displayPanel.Controls.Add(TransparencyLabel, 0, 2);
 			displayPanel.Controls.Add(Transparency, 1, 2);
-			displayPageView = new RadPageViewPage { Text = Localization.Display, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			displayPageView = new RadPageViewPage { Text = Localization.Display, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			displayPageView.Controls.Add(displayPanel);
 
 			displayPage = new RadPageView { AutoSize = true, Dock = DockStyle.Top, Width = 480, Margin = new Padding(0), ThemeName = "Priberix", ViewMode = PageViewMode.ExplorerBar };
@@ -231,6 +235,7 @@ namespace JallaLin
 
 			viewPanel = new TablePanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 1 };
 			viewPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+			viewPanel.panel.AutoScroll = true;
 			viewPanel.Controls.Add(displayPage, 0, 0);
 
 			// Drag and drop
@@ -255,7 +260,7 @@ namespace JallaLin
 			dragDropPanel.Controls.Add(toolsPreferences_SnapDistance, 1, 3);
 			dragDropPanel.Controls.Add(toolsPreferences_DragDropMode, 0, 4);
 			dragDropPanel.Controls.Add(toolsPreferences_DragDropModeBox, 1, 4);
-			dragDropPageView = new RadPageViewPage { Text = "Drag and drop", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			dragDropPageView = new RadPageViewPage { Text = "Drag and drop", BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			dragDropPageView.Controls.Add(dragDropPanel);
 
 			// Materials
@@ -266,7 +271,7 @@ namespace JallaLin
 			materialsPanel.SetColumnSpan(AssignMaterialAutoOrientation, 3);
 			materialsPanel.Controls.Add(AssignMaterialGlobalReference, 0, 1);
 			materialsPanel.SetColumnSpan(AssignMaterialGlobalReference, 3);
-			materialsPageView = new RadPageViewPage { Text = Localization.Materials, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			materialsPageView = new RadPageViewPage { Text = Localization.Materials, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			materialsPageView.Controls.Add(materialsPanel);
 
 			// Walk
@@ -279,7 +284,7 @@ namespace JallaLin
 			walkPanel.Controls.Add(toolsPreferences_WalkDistanceToGround, 1, 0);
 			walkPanel.Controls.Add(toolsPreferences_MaxWalkSpeedLabel, 0, 1);
 			walkPanel.Controls.Add(toolsPreferences_MaxWalkSpeed, 1, 1);
-			walkPageView = new RadPageViewPage { Text = "Walk", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			walkPageView = new RadPageViewPage { Text = "Walk", BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			walkPageView.Controls.Add(walkPanel);
 
 			// Panorama
@@ -294,7 +299,7 @@ namespace JallaLin
 			panoramaPanel.Controls.Add(toolsPreferences_PanoramaSize, 1, 1);
 			panoramaPanel.Controls.Add(toolsPreferences_PanoramaMaxQuality, 0, 2);
 			panoramaPanel.SetColumnSpan(toolsPreferences_PanoramaMaxQuality, 3);
-			panoramaPageView = new RadPageViewPage { Text = "Panorama", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			panoramaPageView = new RadPageViewPage { Text = "Panorama", BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			panoramaPageView.Controls.Add(panoramaPanel);
 
 			// Experiencing
@@ -302,7 +307,7 @@ namespace JallaLin
 			experiencingPanel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, RowCount = 1, Margin = new Padding(6) };
 			experiencingPanel.Controls.Add(experiencingMode, 0, 0);
 			experiencingPanel.SetColumnSpan(experiencingMode, 3);
-			experiencingPageView = new RadPageViewPage { Text = Localization.Experiencing, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			experiencingPageView = new RadPageViewPage { Text = Localization.Experiencing, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			experiencingPageView.Controls.Add(experiencingPanel);
 
 			experiencingPage = new RadPageView { AutoSize = true, Dock = DockStyle.Top, Width = 480, Margin = new Padding(0), ThemeName = "Priberix", ViewMode = PageViewMode.ExplorerBar };
@@ -317,6 +322,7 @@ namespace JallaLin
 
 			toolsPreferencesPanel = new TablePanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 1 };
 			toolsPreferencesPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+			toolsPreferencesPanel.panel.AutoScroll = true;
 			toolsPreferencesPanel.Controls.Add(experiencingPage, 0, 0);
 
 			// Rendering
@@ -373,7 +379,7 @@ namespace JallaLin
 			rendererLayoutPanel.Controls.Add(renderer_AntialiasingFilterRadius, 1, 11);
 			rendererLayoutPanel.Controls.Add(renderer_AntialiasingJitterLabel, 0, 12);
 			rendererLayoutPanel.Controls.Add(renderer_AntialiasingJitter, 1, 12);
-			rendererPageView = new RadPageViewPage { Text = Localization.Rendering, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			rendererPageView = new RadPageViewPage { Text = Localization.Rendering, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			rendererPageView.Controls.Add(rendererLayoutPanel);
 
 			rendererPage = new RadPageView { AutoSize = true, Dock = DockStyle.Top, Width = 480, Margin = new Padding(0), ThemeName = "Priberix", ViewMode = PageViewMode.ExplorerBar };
@@ -384,6 +390,7 @@ namespace JallaLin
 
 			rendererPanel = new TablePanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 1 };
 			rendererPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+			rendererPanel.panel.AutoScroll = true;
 			rendererPanel.Controls.Add(rendererPage, 0, 0);
 
 			// Model
@@ -436,7 +443,7 @@ namespace JallaLin
 			ModelInfoPanel.Controls.Add(CreatorEditBox, 1, 11);
 			ModelInfoPanel.Controls.Add(new TextLabel { Text = Localization.Publisher, Anchor = AnchorStyles.Left }, 0, 12);
 			ModelInfoPanel.Controls.Add(PublisherEditBox, 1, 12);
-			ModelInfoView = new RadPageViewPage { Text = Localization.Model, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			ModelInfoView = new RadPageViewPage { Text = Localization.Model, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			ModelInfoView.Controls.Add(ModelInfoPanel);
 
 			// Thumbnail
@@ -455,7 +462,7 @@ namespace JallaLin
 			ChkBackColor = new UI.CheckBox { Text = Localization.Background, Anchor = AnchorStyles.Left };
 			BackColorLabel = new TextLabel { Text = Localization.Color, Anchor = AnchorStyles.Left };
 			BackColorBox = new UI.TextBox { Width = 160, Anchor = AnchorStyles.Left | AnchorStyles.Right };
-			BackColorButton = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(24, 20), Anchor = AnchorStyles.Left };
+			BackColorButton = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(32, 22), Anchor = AnchorStyles.Left };
 			ThumbnailPanel = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, RowCount = 6, Margin = new Padding(6) };
 			ThumbnailPanel.Controls.Add(WidthLabel, 0, 0);
 			ThumbnailPanel.Controls.Add(WidthEditBox, 1, 0);
@@ -470,7 +477,7 @@ namespace JallaLin
 			ThumbnailPanel.Controls.Add(BackColorLabel, 0, 5);
 			ThumbnailPanel.Controls.Add(BackColorBox, 1, 5);
 			ThumbnailPanel.Controls.Add(BackColorButton, 2, 5);
-			ThumbnailView = new RadPageViewPage { Text = "Thumbnail", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			ThumbnailView = new RadPageViewPage { Text = "Thumbnail", BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			ThumbnailView.Controls.Add(ThumbnailPanel);
 
 			// Web page
@@ -556,7 +563,7 @@ namespace JallaLin
 			WebPagePanel.Controls.Add(CheckRealistic, 1, 15);
 			WebPagePanel.Controls.Add(DefaultShading, 0, 16);
 			WebPagePanel.Controls.Add(DefaultShadingBox, 1, 16);
-			WebPageView = new RadPageViewPage { Text = "Web page", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			WebPageView = new RadPageViewPage { Text = "Web page", BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			WebPageView.Controls.Add(WebPagePanel);
 
 			WebPage = new RadPageView { AutoSize = true, Dock = DockStyle.Top, Width = 480, Margin = new Padding(0), ThemeName = "Priberix", ViewMode = PageViewMode.ExplorerBar };
@@ -569,6 +576,7 @@ namespace JallaLin
 
 			publishPanelSTW = new TablePanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 1 };
 			publishPanelSTW.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+			publishPanelSTW.panel.AutoScroll = true;
 			publishPanelSTW.Controls.Add(WebPage, 0, 0);
 
 			// Object
@@ -610,7 +618,7 @@ namespace JallaLin
 			ObjectPanelOG.Controls.Add(ConfirmPWDBoxOG, 1, 8);
 			ObjectPanelOG.Controls.Add(SetPWDOG, 1, 9);
 			ObjectPanelOG.Controls.Add(ResetPWDOG, 2, 9);
-			ObjectPageViewOG = new RadPageViewPage { Text = Localization.Object, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			ObjectPageViewOG = new RadPageViewPage { Text = Localization.Object, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			ObjectPageViewOG.Controls.Add(ObjectPanelOG);
 
 			// Thumbnail
@@ -629,7 +637,7 @@ namespace JallaLin
 			CheckBackColorOG = new UI.CheckBox { Text = Localization.Background, Anchor = AnchorStyles.Left };
 			BackColorLabelOG = new TextLabel { Text = Localization.Color, Anchor = AnchorStyles.Left };
 			BackColorBoxOG = new UI.TextBox { Width = 160, Anchor = AnchorStyles.Left | AnchorStyles.Right };
-			BackColorButtonOG = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(24, 20), Anchor = AnchorStyles.Left };
+			BackColorButtonOG = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(32, 22), Anchor = AnchorStyles.Left };
 			ThumbnailPanelOG = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, RowCount = 6, Margin = new Padding(6) };
 			ThumbnailPanelOG.Controls.Add(ImageFormatLabelOG, 0, 0);
 			ThumbnailPanelOG.Controls.Add(ImageFormatBoxOG, 1, 0);
@@ -644,7 +652,7 @@ namespace JallaLin
 			ThumbnailPanelOG.Controls.Add(BackColorLabelOG, 0, 5);
 			ThumbnailPanelOG.Controls.Add(BackColorBoxOG, 1, 5);
 			ThumbnailPanelOG.Controls.Add(BackColorButtonOG, 2, 5);
-			ThumbnailPageViewOG = new RadPageViewPage { Text = "Thumbnail", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			ThumbnailPageViewOG = new RadPageViewPage { Text = "Thumbnail", BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			ThumbnailPageViewOG.Controls.Add(ThumbnailPanelOG);
 
 			ObjectPageOG = new RadPageView { AutoSize = true, Dock = DockStyle.Top, Width = 480, Margin = new Padding(0), ThemeName = "Priberix", ViewMode = PageViewMode.ExplorerBar };
@@ -656,6 +664,7 @@ namespace JallaLin
 
 			publishPanelOG = new TablePanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 1 };
 			publishPanelOG.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+			publishPanelOG.panel.AutoScroll = true;
 			publishPanelOG.Controls.Add(ObjectPageOG, 0, 0);
 
 			// Material
@@ -697,7 +706,7 @@ namespace JallaLin
 			ObjectPanelMG.Controls.Add(ConfirmPWDBoxMG, 1, 8);
 			ObjectPanelMG.Controls.Add(SetPWDMG, 1, 9);
 			ObjectPanelMG.Controls.Add(ResetPWDMG, 2, 9);
-			ObjectPageViewMG = new RadPageViewPage { Text = Localization.Material, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			ObjectPageViewMG = new RadPageViewPage { Text = Localization.Material, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			ObjectPageViewMG.Controls.Add(ObjectPanelMG);
 
 			// Thumbnail
@@ -716,7 +725,7 @@ namespace JallaLin
 			CheckBackColorMG = new UI.CheckBox { Text = Localization.Background, Anchor = AnchorStyles.Left };
 			BackColorLabelMG = new TextLabel { Text = Localization.Color, Anchor = AnchorStyles.Left };
 			BackColorBoxMG = new UI.TextBox { Width = 160, Anchor = AnchorStyles.Left | AnchorStyles.Right };
-			BackColorButtonMG = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(24, 20), Anchor = AnchorStyles.Left };
+			BackColorButtonMG = new RadButton { Text = "...", ThemeName = "Priberix", Size = new Size(32, 22), Anchor = AnchorStyles.Left };
 			ThumbnailPanelMG = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, RowCount = 6, Margin = new Padding(6) };
 			ThumbnailPanelMG.Controls.Add(ImageFormatLabelMG, 0, 0);
 			ThumbnailPanelMG.Controls.Add(ImageFormatBoxMG, 1, 0);
@@ -731,7 +740,7 @@ namespace JallaLin
 			ThumbnailPanelMG.Controls.Add(BackColorLabelMG, 0, 5);
 			ThumbnailPanelMG.Controls.Add(BackColorBoxMG, 1, 5);
 			ThumbnailPanelMG.Controls.Add(BackColorButtonMG, 2, 5);
-			ThumbnailPageViewMG = new RadPageViewPage { Text = "Thumbnail", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
+			ThumbnailPageViewMG = new RadPageViewPage { Text = "Thumbnail", BackColor = System.Drawing.Color.FromArgb(197, 197, 197), Image = Resources.Icons.Pannel_Arrow_vertical, ImageAlignment = ContentAlignment.MiddleLeft };
 			ThumbnailPageViewMG.Controls.Add(ThumbnailPanelMG);
 
 			ObjectPageMG = new RadPageView { AutoSize = true, Dock = DockStyle.Top, Width = 480, Margin = new Padding(0), ThemeName = "Priberix", ViewMode = PageViewMode.ExplorerBar };
@@ -743,6 +752,7 @@ namespace JallaLin
 
 			publishPanelMG = new TablePanel { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 1 };
 			publishPanelMG.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+			publishPanelMG.panel.AutoScroll = true;
 			publishPanelMG.Controls.Add(ObjectPageMG, 0, 0);
 
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Xml;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
-using Telerik.WinControls.UI.Docking;
 using JallaLin.Resources;
 using JallaLin.UI;
 
@@ -43,7 +42,7 @@ namespace JallaLin
     private readonly RadMenuItem export;
 
     public readonly RadButton snippetsButton;
-    public readonly System.Windows.Forms.TextBox boxCode;
+    public readonly CodeBox boxCode;
 
     public override Size RecomendedSize { get { return new Size(400, 300); } }
 
@@ -89,7 +88,7 @@ namespace JallaLin
       top.Controls.Add(snippetsButton, 1, 0);
       top.Controls.Add(dropdown, 2, 0);
 
-      boxCode = new System.Windows.Forms.TextBox()
+      boxCode = new CodeBox()
       {
         Multiline = true,
         AcceptsReturn = true,
@@ -155,7 +154,7 @@ namespace JallaLin
 
     /// <summary>
     /// Reloads the shown script when its code changed in the model (undo, import) and the box
-    /// holds no edits of its own.
+    /// holds no edits of its own; follows a rename.
     /// </summary>
     private void event_ListChanged(object sender, System.ComponentModel.ListChangedEventArgs args)
     {
@@ -164,6 +163,8 @@ namespace JallaLin
         ShowScript(scripts.Current);
       else if (boxCode.Text != script.Code)
         ShowScript(script);
+      else
+        nameLabel.Text = script.Name;
     }
 
     private void boxCode_TextChanged(object sender, EventArgs e)
@@ -290,6 +291,26 @@ namespace JallaLin
           doc.Save(exp.FileName);
         }
         catch { /* a file that cannot be written is skipped */ }
+      }
+    }
+
+    /// <summary>
+    /// The code editor. Its line numbers count from 0 on every runtime (Mono's TextBox counts
+    /// from 1), as SnippetsForm's insertion expects.
+    /// </summary>
+    public class CodeBox : System.Windows.Forms.TextBox
+    {
+      public new int GetLineFromCharIndex(int index)
+      {
+        int line = 0;
+        for (int i = 0; i < index && i < Text.Length; i++)
+          if (Text[i] == '\n') line++;
+        return line;
+      }
+
+      public new int GetFirstCharIndexOfCurrentLine()
+      {
+        return SelectionStart == 0 ? 0 : Text.LastIndexOf('\n', SelectionStart - 1) + 1;
       }
     }
   }

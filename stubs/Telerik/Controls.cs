@@ -18,7 +18,9 @@ namespace Telerik.WinControls.UI
 			Host(CreateInner(), false);
 			Size = new Size(110, 24);
 			ButtonElement.Changed += (s, e) => ShowTip();
-			ShortcutFilter.Add(this);
+			// The element's shortcuts click this button while it is shown on the active form.
+			ButtonElement.Click += (s, e) => PerformClick();
+			ButtonElement.ShortcutScope = () => Visible && Enabled && FindForm() == Form.ActiveForm;
 		}
 
 		private ToolTip tip;
@@ -35,7 +37,7 @@ namespace Telerik.WinControls.UI
 		{
 			if (disposing)
 			{
-				ShortcutFilter.Remove(this);
+				ButtonElement.ShortcutScope = () => false;
 				if (tip != null) tip.Dispose();
 			}
 			base.Dispose(disposing);
@@ -87,43 +89,6 @@ namespace Telerik.WinControls.UI
 			base.OnClick(e);
 			Form form = FindForm();
 			if (DialogResult != DialogResult.None && form != null) form.DialogResult = DialogResult;
-		}
-	}
-
-	/// <summary>Clicks a shown, enabled button of the active form when one of its element's shortcuts is pressed.</summary>
-	internal class ShortcutFilter : IMessageFilter
-	{
-		private static readonly List<RadButton> buttons = new List<RadButton>();
-		private static bool added;
-
-		internal static void Add(RadButton button)
-		{
-			buttons.Add(button);
-			if (added) return;
-			added = true;
-			Application.AddMessageFilter(new ShortcutFilter());
-		}
-
-		internal static void Remove(RadButton button) { buttons.Remove(button); }
-
-		public bool PreFilterMessage(ref Message m)
-		{
-			const int WM_KEYDOWN = 0x100, WM_SYSKEYDOWN = 0x104;
-			if (m.Msg != WM_KEYDOWN && m.Msg != WM_SYSKEYDOWN) return false;
-			Keys key = (Keys)((int)m.WParam.ToInt64() & 0xFFFF);
-			Keys modifiers = Control.ModifierKeys;
-			Form active = Form.ActiveForm;
-			foreach (RadButton button in buttons.ToArray())
-			{
-				if (button.ButtonElement.Shortcuts.Count == 0 || !button.Visible || !button.Enabled || button.FindForm() != active) continue;
-				foreach (RadShortcut shortcut in button.ButtonElement.Shortcuts)
-					if (shortcut.Modifiers == modifiers && shortcut.KeyMappings.Length > 0 && shortcut.KeyMappings[0] == key)
-					{
-						button.PerformClick();
-						return true;
-					}
-			}
-			return false;
 		}
 	}
 
@@ -255,8 +220,8 @@ namespace Telerik.WinControls.UI
 			button = new Button { UseVisualStyleBackColor = true, TextImageRelation = TextImageRelation.ImageBeforeText };
 			Host(button, false);
 			Size = new Size(110, 24);
-			DropDownButtonElement.Changed += (s, e) => Show();
-			Show();
+			DropDownButtonElement.Changed += (s, e) => ShowElement();
+			ShowElement();
 		}
 
 		internal override bool InnerText { get { return false; } }
@@ -277,10 +242,10 @@ namespace Telerik.WinControls.UI
 		public bool ShowArrow
 		{
 			get { return DropDownButtonElement.ShowArrow; }
-			set { DropDownButtonElement.ShowArrow = value; Show(); }
+			set { DropDownButtonElement.ShowArrow = value; ShowElement(); }
 		}
 
-		private void Show()
+		private void ShowElement()
 		{
 			button.Text = DropDownButtonElement.Text + (DropDownButtonElement.ShowArrow ? " \u25BE" : "");
 			button.Image = DropDownButtonElement.Image;
@@ -311,6 +276,7 @@ namespace Telerik.WinControls.UI
 		public RadLabel()
 		{
 			Host(new Label { AutoSize = true, BackColor = Color.Transparent }, true);
+			RootElement.Children.Add(new RadLabelElement());
 			AutoSize = true;
 			SizeToContent();
 		}
@@ -383,7 +349,7 @@ namespace Telerik.WinControls.UI
 
 		public override Size GetPreferredSize(Size proposedSize)
 		{
-			return new Size(Width, Box.PreferredHeight);
+			return new Size(Width, Box.Multiline ? Height : Box.PreferredHeight);
 		}
 	}
 
@@ -600,7 +566,8 @@ namespace Telerik.WinControls.UI
 		public int SelectedIndex
 		{
 			get { return Box.SelectedIndex; }
-			set { Box.SelectedIndex = value; }
+			// An index past the items, as for an element that the list doesn't show yet, selects nothing.
+			set { Box.SelectedIndex = value < Box.Items.Count ? value : -1; }
 		}
 
 		public object SelectedItem

@@ -157,8 +157,69 @@ namespace Telerik.WinControls
 		}
 	}
 
+	/// <summary>The key combinations that click an item.</summary>
 	public class RadShortcutCollection : List<RadShortcut>
 	{
+		private readonly RadItem owner;
+
+		public RadShortcutCollection() { }
+
+		internal RadShortcutCollection(RadItem owner) { this.owner = owner; }
+
+		public new void Add(RadShortcut shortcut)
+		{
+			base.Add(shortcut);
+			if (owner != null) ShortcutFilter.Add(owner);
+		}
+	}
+
+	/// <summary>Clicks an item when one of its shortcuts is pressed and the item is in use.</summary>
+	internal class ShortcutFilter : IMessageFilter
+	{
+		private static readonly List<RadItem> items = new List<RadItem>();
+		private static bool added;
+
+		internal static void Add(RadItem item)
+		{
+			if (!items.Contains(item)) items.Add(item);
+			if (added) return;
+			added = true;
+			Application.AddMessageFilter(new ShortcutFilter());
+		}
+
+		/// <summary>
+		/// Whether an item's shortcut may click it now: by default when it is enabled, still in
+		/// the collection it was put in, the active form is not a dialog and no text box has the
+		/// focus.
+		/// </summary>
+		private static bool InUse(RadItem item)
+		{
+			if (item.ShortcutScope != null) return item.ShortcutScope();
+			if (!item.Enabled || (item.WasCollected && item.Collection == null)) return false;
+			Form active = Form.ActiveForm;
+			if (active == null) return true;
+			if (active.Modal) return false;
+			Control focused = active.ActiveControl;
+			while (focused is ContainerControl && ((ContainerControl)focused).ActiveControl != null) focused = ((ContainerControl)focused).ActiveControl;
+			return !(focused is TextBoxBase);
+		}
+
+		public bool PreFilterMessage(ref Message m)
+		{
+			const int WM_KEYDOWN = 0x100, WM_SYSKEYDOWN = 0x104;
+			if (m.Msg != WM_KEYDOWN && m.Msg != WM_SYSKEYDOWN) return false;
+			Keys key = (Keys)((int)m.WParam.ToInt64() & 0xFFFF);
+			Keys modifiers = Control.ModifierKeys;
+			items.RemoveAll(i => i.WasCollected && i.Collection == null);
+			foreach (RadItem item in items.ToArray())
+				foreach (RadShortcut shortcut in item.Shortcuts)
+					if (shortcut.Modifiers == modifiers && shortcut.KeyMappings.Length > 0 && shortcut.KeyMappings[0] == key && InUse(item))
+					{
+						item.PerformClick();
+						return true;
+					}
+			return false;
+		}
 	}
 
 	/// <summary>A clickable element with text and image.</summary>
@@ -178,7 +239,19 @@ namespace Telerik.WinControls
 			get { return screenTip; }
 			set { screenTip = value; OnChanged(); }
 		}
-		public RadShortcutCollection Shortcuts { get; } = new RadShortcutCollection();
+		private RadShortcutCollection shortcuts;
+
+		public RadShortcutCollection Shortcuts
+		{
+			get { return shortcuts ?? (shortcuts = new RadShortcutCollection(this)); }
+		}
+
+		/// <summary>The collection holding the item, and whether it was ever put in one.</summary>
+		internal RadItemCollection Collection;
+		internal bool WasCollected;
+
+		/// <summary>When set, decides whether a shortcut may click the item.</summary>
+		internal Func<bool> ShortcutScope;
 
 		public string Text
 		{
@@ -253,9 +326,21 @@ namespace Telerik.WinControls
 
 		private void OnChanged() { Changed?.Invoke(this, EventArgs.Empty); }
 
-		public void Add(RadItem item)
+		private void Take(RadItem item)
 		{
 			if (Owner != null) item.Parent = Owner;
+			item.Collection = this;
+			item.WasCollected = true;
+		}
+
+		private void Release(RadItem item)
+		{
+			if (item.Collection == this) item.Collection = null;
+		}
+
+		public void Add(RadItem item)
+		{
+			Take(item);
 			list.Add(item);
 			OnChanged();
 		}
@@ -264,7 +349,7 @@ namespace Telerik.WinControls
 		{
 			foreach (RadItem item in items)
 			{
-				if (Owner != null) item.Parent = Owner;
+				Take(item);
 				list.Add(item);
 			}
 			OnChanged();
@@ -272,17 +357,22 @@ namespace Telerik.WinControls
 
 		internal void Insert(int index, RadItem item)
 		{
-			if (Owner != null) item.Parent = Owner;
+			Take(item);
 			list.Insert(index, item);
 			OnChanged();
 		}
 
-		public void Clear() { list.Clear(); OnChanged(); }
+		public void Clear()
+		{
+			foreach (RadItem item in list) Release(item);
+			list.Clear();
+			OnChanged();
+		}
 		public void CopyTo(RadItem[] array, int index) { list.CopyTo(array, index); }
 		public bool Contains(RadItem item) { return list.Contains(item); }
 		public int IndexOf(RadItem item) { return list.IndexOf(item); }
-		public void Remove(RadItem item) { if (list.Remove(item)) OnChanged(); }
-		public void RemoveAt(int index) { list.RemoveAt(index); OnChanged(); }
+		public void Remove(RadItem item) { if (list.Remove(item)) { Release(item); OnChanged(); } }
+		public void RemoveAt(int index) { Release(list[index]); list.RemoveAt(index); OnChanged(); }
 
 		public IEnumerator<RadItem> GetEnumerator() { return list.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return list.GetEnumerator(); }
@@ -431,7 +521,7 @@ namespace Telerik.WinControls
 			if (args.ToolTipText == lastTip) return;
 			lastTip = args.ToolTipText;
 			if (toolTip == null) toolTip = new ToolTip();
-			toolTip.SetToolTip(this, args.ToolTipText);
+			toolTip.SetToolTip(Inner ?? this, args.ToolTipText);
 		}
 
 		protected override void Dispose(bool disposing)

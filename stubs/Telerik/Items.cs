@@ -148,7 +148,13 @@ namespace Telerik.WinControls.UI
 		public RadItemCollection Items { get; private set; }
 		public RadDropDownMenu DropDown { get; } = new RadDropDownMenu();
 		public bool CheckOnClick { get; set; }
-		public bool Selected { get; set; }
+		private bool selected;
+
+		public bool Selected
+		{
+			get { return selected; }
+			set { if (selected != value) { selected = value; OnChanged(); } }
+		}
 
 		/// <summary>The element whose Items hold this item.</summary>
 		public object Owner { get { return Parent; } }

@@ -14,7 +14,7 @@ namespace Telerik.WinControls.UI
 	{
 		private readonly ToolStrip top, below;
 		private readonly TabControl tabs;
-		private bool tabsDirty = true, barDirty = true, building, posted;
+		private bool tabsDirty = true, barDirty = true, building, posted, minimized;
 		private ToolStripDropDownButton start;
 		private Image startImage;
 
@@ -29,10 +29,15 @@ namespace Telerik.WinControls.UI
 			QuickAccessToolBarItems.Changed += MarkBarDirty;
 			RibbonBarElement.Changed += MarkBarDirty;
 			RibbonBarElement.QuickAccessToolBar.MinimizeRibonMenuItem.Text = "Minimize the Ribbon";
-			RibbonBarElement.QuickAccessToolBar.MinimizeRibonMenuItem.Click += (s, e) =>
+			// The ribbon is minimized (tabs without their groups) while this item is Selected; a
+			// click checks it and selects it.
+			var minimize = RibbonBarElement.QuickAccessToolBar.MinimizeRibonMenuItem;
+			minimize.Click += (s, e) => minimize.Selected = minimize.IsChecked;
+			minimize.Changed += (s, e) =>
 			{
-				var item = RibbonBarElement.QuickAccessToolBar.MinimizeRibonMenuItem;
-				item.Selected = item.IsChecked;
+				if (minimize.Selected == minimized) return;
+				minimized = minimize.Selected;
+				minimize.IsChecked = minimized;
 				MarkDirty(this, e);
 			};
 			ExitButton.Click += (s, e) => { Form form = FindForm(); if (form != null) form.Close(); };
@@ -209,12 +214,10 @@ namespace Telerik.WinControls.UI
 		private void BuildTabs()
 		{
 			int selected = tabs.SelectedIndex;
-			foreach (TabPage page in tabs.TabPages)
-				foreach (Control c in page.Controls)
-					foreach (Control g in c.Controls)
-						foreach (Control s in g.Controls)
-							if (s is ToolStrip) Clear(((ToolStrip)s).Items);
+			var old = new TabPage[tabs.TabPages.Count];
+			((System.Collections.ICollection)tabs.TabPages).CopyTo(old, 0);
 			tabs.TabPages.Clear();
+			foreach (TabPage page in old) page.Dispose();
 			int groupHeight = 0;
 			foreach (RadItem item in CommandTabs)
 			{
@@ -248,7 +251,6 @@ namespace Telerik.WinControls.UI
 				tabs.TabPages.Add(page);
 			}
 			if (selected >= 0 && selected < tabs.TabCount) tabs.SelectedIndex = selected;
-			bool minimized = RibbonBarElement.QuickAccessToolBar.MinimizeRibonMenuItem.IsChecked;
 			tabs.Visible = tabs.TabCount > 0;
 			tabs.Height = !tabs.Visible ? 0 : tabs.ItemSize.Height + 6 + (minimized ? 0 : Math.Max(groupHeight, 40) + 12);
 		}

@@ -172,7 +172,11 @@ namespace Telerik.WinControls.UI
 			if (Tree != null) Tree.ShowImages(node);
 		}
 
-		public void Clear() { Views.Clear(); }
+		public void Clear()
+		{
+			Views.Clear();
+			if (owner == null) tree.ResetImages();
+		}
 		public bool Contains(RadTreeNode node) { return node.view.Parent == (owner == null ? null : owner.view) && Views.Contains(node.view); }
 		public int IndexOf(RadTreeNode node) { return Views.IndexOf(node.view); }
 		public void Remove(RadTreeNode node) { Views.Remove(node.view); }
@@ -349,6 +353,15 @@ namespace Telerik.WinControls.UI
 		{
 			if (node.Image != null) ShowImage(node);
 			foreach (RadTreeNode child in node.Nodes) ShowImages(child);
+		}
+
+		/// <summary>Empties the image list once the tree has no nodes.</summary>
+		internal void ResetImages()
+		{
+			if (images == null) return;
+			Tree.ImageList = null;
+			images.Dispose();
+			images = null;
 		}
 
 		internal void ShowImage(RadTreeNode node)

@@ -9,6 +9,7 @@
 #include <pthread.h>
 #include <time.h>
 #include <math.h>
+#include <dlfcn.h>
 
 typedef void (*tell_fn)(void *hwnd, const char *s);
 typedef char *(*pw_fn)(void);
@@ -202,9 +203,12 @@ static void queue(Player *p, const char *s)
 {
 	if (p->qn < 256) { p->q[(p->qh + p->qn++) % 256] = dup(s); pthread_cond_signal(&p->cv); }
 }
+/* elements read, copied or imported get a version of their own */
+static void v_stamp(const char *cls, Elem *e, void *c) { (void)cls; if (!e->ver) e->ver = ++((Player *)c)->seq; }
 /* marks a change: element, its list, the model, and what else shows it */
 static void touch(Player *p, const char *cls, List *l, Elem *e)
 {
+	visit(&p->s, v_stamp, p);
 	int v = ++p->seq;
 	if (e) e->ver = v;
 	if (l) l->ver = v;
@@ -291,7 +295,8 @@ typedef struct { char *b; size_t n, cap; } Buf;
 static void put(Buf *b, const void *s, size_t n)
 {
 	if (b->n + n + 1 > b->cap) { b->cap = (b->n + n + 1) * 2; b->b = realloc(b->b, b->cap); }
-	memcpy(b->b + b->n, s, n); b->n += n; b->b[b->n] = 0;
+	if (n) memcpy(b->b + b->n, s, n);
+	b->n += n; b->b[b->n] = 0;
 }
 static void puts_(Buf *b, const char *s) { put(b, s, strlen(s)); }
 static void put_elem(Buf *b, const char *tag, Elem *e)
@@ -419,6 +424,7 @@ static void replace_scene(Player *p, Set *t)
 	for (int i = 0; i < t->n; i++) if (t->l[i]) list_free(t->l[i]);
 	free(t->l);
 	for (int i = 0; i < p->s.n; i++) p->s.l[i]->ver = ++p->seq;
+	visit(&p->s, v_stamp, p);
 	p->ver = p->tree = ++p->seq; p->modified = 0;
 	first_top_level(p);
 }
@@ -523,7 +529,7 @@ static void gif_code(Bits *s, unsigned c, int len)
 }
 static void gif(Buf *b, int w, int h, unsigned char rgb[3])
 {
-	Bits s = { b };
+	Bits s = { .b = b };
 	unsigned char pal[12] = { rgb[0], rgb[1], rgb[2] };
 	put(b, "GIF89a", 6); le16(b, w); le16(b, h); put(b, "\x81\x00\x00", 3); put(b, pal, 12);
 	put(b, ",", 1); le16(b, 0); le16(b, 0); le16(b, w); le16(b, h); put(b, "\x00\x02", 2);
@@ -543,7 +549,7 @@ static void jbits(Bits *s, unsigned c, int len)
 static void jpg(Buf *b, int w, int h, unsigned char rgb[3])
 {
 	double r = rgb[0], g = rgb[1], bl = rgb[2], ycc[3] = { 0.299 * r + 0.587 * g + 0.114 * bl, -0.168736 * r - 0.331264 * g + 0.5 * bl + 128, 0.5 * r - 0.418688 * g - 0.081312 * bl + 128 };
-	int dc[3], cat[3]; Bits s = { b };
+	int dc[3], cat[3]; Bits s = { .b = b };
 	put(b, "\xFF\xD8\xFF\xE0\x00\x10JFIF\x00\x01\x01\x00\x00\x01\x00\x01\x00\x00", 20);
 	put(b, "\xFF\xDB\x00\x43\x00", 5); for (int i = 0; i < 64; i++) put(b, "\x01", 1);
 	put(b, "\xFF\xC0\x00\x11\x08", 5); unsigned char sz[4] = { h >> 8, h, w >> 8, w }; put(b, sz, 4);
@@ -631,12 +637,21 @@ static void tool_act(Player *p)
 }
 
 /* ---- signals, from a thread of the player's own ---- */
+/* Mono waits at exit for every thread that has called into it: the signal thread ends once the
+   runtime shuts down, as the real player's threads end with the process. */
+static int runtime_exiting(void)
+{
+	static int (*exiting)(void); static int looked;
+	if (!looked) { looked = 1; exiting = (int (*)(void))dlsym(RTLD_DEFAULT, "mono_runtime_is_shutting_down"); }
+	return exiting && exiting();
+}
+
 static void *signals(void *arg)
 {
 	Player *p = arg;
 	struct timespec ts; double start = now() + 0.05;
 	pthread_mutex_lock(&G);
-	while (!p->stop) {
+	while (!p->stop && !runtime_exiting()) {
 		double t = now(), wake = t + 1;
 		char *s = 0;
 		if (!p->ready && t >= start) { p->ready = 1; s = dup("Ready"); p->next_refresh = t; }
@@ -851,6 +866,8 @@ static char *special(Player *p, const char *cls, List *l, int idx, Elem *e, cons
 		Elem *an = single(p, "Animation");
 		double first = atof(prop(p, cls, "FirstFrame")), last = atof(prop(p, cls, "LastFrame")), rate = atof(prop(p, cls, "FrameRate"));
 		const char *key = 0;
+		static const char *acts[] = { "Play", "Stop", "FirstKey", "LastKey", "NextKey", "PreviousKey", "DeleteKey", 0 };
+		if (inquiry(p) && in(acts, op)) return dup("1");
 		if (!strcmp(op, "Play")) { double d = rate > 0 ? (last - first) / rate : 0; p->playing = 1; p->anim_end = now() + (d < 0 ? 0 : d > 60 ? 60 : d); pthread_cond_signal(&p->cv); return dup("1"); }
 		if (!strcmp(op, "Stop")) { p->playing = 0; return dup("1"); }
 		if (!strcmp(op, "GetPlaying")) return dup(p->playing ? "1" : "0");

@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using JallaLin;
+using Xunit;
+
+/// <summary>
+/// The program started as Program.Main starts it, with Application.Run on a UI thread of its own.
+/// Tests run their steps on that thread through Ui, and answer its dialogs as a user would.
+/// </summary>
+public sealed class ProgramFixture : IDisposable
+{
+    readonly Thread thread;
+
+    internal Designer Designer { get; private set; }
+
+    public ProgramFixture()
+    {
+        ManualResetEvent created = new ManualResetEvent(false);
+        thread = new Thread(() =>
+        {
+            Designer = new Designer(new string[0]);
+            Designer.Instance = Designer;
+            created.Set();
+            Application.Run(Designer);
+        });
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.IsBackground = true;
+        thread.Start();
+        created.WaitOne();
+        // Every start checks the licence; unlicensed, the About form is shown and the user goes on.
+        Answer<AboutForm>(DialogResult.Cancel);
+    }
+
+    public void Ui(Action action)
+    {
+        WaitFor(() => Designer.IsHandleCreated);
+        Designer.Invoke(action);
+    }
+
+    public T Ui<T>(Func<T> func)
+    {
+        WaitFor(() => Designer.IsHandleCreated);
+        return (T)Designer.Invoke(func);
+    }
+
+    public static void WaitFor(Func<bool> condition, int milliseconds = 20000)
+    {
+        for (DateTime end = DateTime.Now.AddMilliseconds(milliseconds); !condition(); Thread.Sleep(50))
+            if (DateTime.Now > end)
+                throw new TimeoutException();
+    }
+
+    /// <summary>
+    /// Waits for a dialog of type T to open, lets the test fill it, then closes it with the result.
+    /// </summary>
+    public T Answer<T>(DialogResult result, Action<T> fill = null) where T : Form
+    {
+        T form = null;
+        WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)) != null);
+        form.Invoke((Action)(() =>
+        {
+            if (fill != null)
+                fill(form);
+            form.DialogResult = result;
+        }));
+        WaitFor(() => !form.Visible);
+        return form;
+    }
+
+    /// <summary>
+    /// Makes a new empty model, as the ribbon's New does, and waits until it is open and active.
+    /// </summary>
+    internal Model NewModel()
+    {
+        Model old = Model.Active;
+        Ui(() => Model.OpenPath(null));
+        WaitFor(() => Model.Active != null && Model.Active != old);
+        Thread.Sleep(300);
+        return Model.Active;
+    }
+
+    public void Dispose()
+    {
+    }
+}
+
+[CollectionDefinition("Program")]
+public class ProgramCollection : ICollectionFixture<ProgramFixture>
+{
+}
