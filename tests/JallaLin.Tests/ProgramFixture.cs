@@ -70,6 +70,45 @@ public sealed class ProgramFixture : IDisposable
     }
 
     /// <summary>
+    /// Waits for any modal dialog (a message box, a file dialog, one of the program's dialogs) and
+    /// closes it with the result, as a user would; returns its text.
+    /// </summary>
+    public string AnswerModal(DialogResult result)
+    {
+        Form form = null;
+        WaitFor(() => (form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal)) != null);
+        string text = (string)form.Invoke((Func<string>)(() => { form.DialogResult = result; return form.Text; }));
+        WaitFor(() => !form.Visible);
+        return text;
+    }
+
+    /// <summary>
+    /// A private field of one of the program's objects, such as a ribbon button or a window's edit box.
+    /// </summary>
+    public static T Field<T>(object owner, string name)
+    {
+        for (Type type = owner.GetType(); type != null; type = type.BaseType)
+        {
+            System.Reflection.FieldInfo field = type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            if (field != null)
+                return (T)field.GetValue(owner);
+        }
+        throw new MissingFieldException(owner.GetType().Name, name);
+    }
+
+    /// <summary>
+    /// Runs a handler or other private method of one of the program's objects on the UI thread.
+    /// </summary>
+    public object Call(object owner, string name, params object[] args)
+    {
+        System.Reflection.MethodInfo method = null;
+        for (Type type = owner.GetType(); method == null && type != null; type = type.BaseType)
+            method = type.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)
+                .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
+        return Ui(() => method.Invoke(owner, args));
+    }
+
+    /// <summary>
     /// Makes a new empty model, as the ribbon's New does, and waits until it is open and active.
     /// </summary>
     internal Model NewModel()
