@@ -905,7 +905,7 @@ namespace JallaLin
 			// projection
 			perspective.QuietToggleState = ToggleState.Off;
 			fieldOfView.QuietValue = 0;
-			scale.Value = 1;
+			scale.QuietValue = 1;
 
 			// stereo
 			this.stereo.QuietToggleState = ToggleState.Off;

@@ -44,7 +44,7 @@ namespace JallaLin
             // after that, so nothing after it may touch this form's members.
             Visible = false;
             Close();
-            RibbonBar.Instance.Open();
+            Designer.Instance.BeginInvoke((Action)RibbonBar.Instance.Open);
         }
 
         private void linkLabelManual_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -315,7 +315,7 @@ namespace JallaLin
             // Size 1"); for a size of 1.
             var script = name + ".Do(\"Instance Orientation " + Orientation + "\");\n"
                 + name + ".Do(\"Instance Position " + Position + "\");\n"
-                + name + ".Do(\"Instance Scale " + Scales.ToString() + "\");\n"
+                + name + ".Do(\"Instance Scales " + Scales.ToString() + "\");\n"
                 + name + ".Do(\"Instance Size " + Priberix3DPlayer.DoubleToString(Size) + "\");\n";
 
             return script;
@@ -366,9 +366,11 @@ namespace JallaLin
 
         public override Instance New()
         {
-            // With no object given, the new instance is attached to the model's first object, so
-            // at least one object must exist.
-            return this[model.CallInt(ClassName, "New", (Element)model.Objects[0])];
+            // With no object given, the new instance is attached to the model's first object other
+            // than the current one, which cannot hold an instance of itself; undo and redo then set
+            // its real object.
+            Object_ current = model.Objects.Current;
+            return this[model.CallInt(ClassName, "New", (Element)System.Linq.Enumerable.First(model.Objects, o => o != current))];
         }
         /// <summary>
         /// Adds a new instance to list and attaches it to an object.

@@ -913,7 +913,7 @@ namespace JallaLin
             light.Falloff = (args.ToggleState == ToggleState.On);
             falloff.ToggleState = light.Falloff ? ToggleState.On : ToggleState.Off;
 
-            Tracker.Instance.RecordModel("LightSource", light.Index, "FallOff", oldValue, light.Falloff);
+            Tracker.Instance.RecordModel("LightSource", light.Index, "Falloff", oldValue, light.Falloff);
         }
         
         private void softening_ValueChanged(object sender, System.EventArgs args)
@@ -990,7 +990,7 @@ namespace JallaLin
             light.Range = Rangelight.Value;
             Rangelight.Value = light.Range;
 
-            Tracker.Instance.RecordModel("LightSource", light.Index, "Rangelight", oldValue, light.Range);
+            Tracker.Instance.RecordModel("LightSource", light.Index, "Range", oldValue, light.Range);
         }
 
 

@@ -118,6 +118,10 @@ namespace JallaLin
             reflectionMap.ElementList = m.Pictures;
             specularColor.ElementList = m.Colors;
             texture.ElementList = m.Pictures;
+            m.SolidTextures.Update();
+            solidTexture.ElementList = m.SolidTextures;
+            m.ColorMaps.Update();
+            colorMap.ElementList = m.ColorMaps;
             // The list is replaced without unhooking any handlers from the previous model's list.
             materials = m.Materials;
             materials.ListChanged += new ListChangedEventHandler(event_ListChanged);
@@ -341,7 +345,7 @@ namespace JallaLin
             double old = mat.EdgesOpacity;
             mat.EdgesOpacity = edgesOpacity.Value;
             edgesOpacity.Value = mat.EdgesOpacity;
-            Tracker.Instance.RecordModel("Material", mat.Index, "EdgeOpacity", old, mat.EdgesOpacity);
+            Tracker.Instance.RecordModel("Material", mat.Index, "EdgesOpacity", old, mat.EdgesOpacity);
         }
         /// <summary>
         /// The material is set from the event's new state, and the box is then set to the state the

@@ -144,6 +144,8 @@ namespace JallaLin
 			control.HandleDestroyed += event_HandleDestroyed;
 
 			state = State.WarmUp;
+			// The shared version restarts for every model, so its first Refresh updates all of it.
+			version = -1;
 
 			// The sub-objects are created before the handle exists. ApplyOptions and the Ready
 			// handler rely on them already being there.
@@ -305,21 +307,21 @@ namespace JallaLin
 				while (status == OpenModelStatus.WrongPassword && !canceloption);
 			}
 			
+		    // The model becomes active even before a cancelled open closes it, so the windows'
+		    // Closed handlers still find a live model. The user key and licence type are then
+		    // read from the player.
+		    Active = model;
+			active.GetUserKey();
+            active.GetLicenseType();
+			
 			if (canceloption) {
-				// Marks the current active model as failed, not necessarily this model, before its
-				// window is closed.
+				// Marks the current active model as failed before its window is closed.
 				if (Active != null) Active.state = State.OpenFailed;
 			    Dock.Instance.CloseWindow(model.Control as ModelToolWindow);
 			}
 			
 			firstopen = true;
 			canceloption = false;
-			
-		    // The model becomes active even after a cancelled open. The user key and licence type
-		    // are then read from the player.
-		    Active = model;
-			active.GetUserKey();
-            active.GetLicenseType();
 		}
 
 		private void event_Objects_CurrentChanged(object sender, EventArgs args)
@@ -474,7 +476,12 @@ namespace JallaLin
 			// The player signals from a thread of its own; the handlers touch controls, so they run
 			// on the thread that owns the model's control.
 			if (model.control.InvokeRequired) {
-				try { model.control.BeginInvoke(new Priberix3DPlayer.ProcessFireTell(FireTell), handle, str); }
+				// A tool signal is handled before the player goes on with the tool's action, so
+				// the undo record takes the values from before it.
+				try {
+					if (str.StartsWith("Tool")) model.control.Invoke(new Priberix3DPlayer.ProcessFireTell(FireTell), handle, str);
+					else model.control.BeginInvoke(new Priberix3DPlayer.ProcessFireTell(FireTell), handle, str);
+				}
 				catch (ObjectDisposedException) {}
 				catch (InvalidOperationException) {}
 				return;
@@ -980,13 +987,13 @@ namespace JallaLin
 				if ((varChangeF & ChangeFlags.Camera_Scale) != 0) camera_Scale = Cameras[0].Scale;
 			}
 			else if ((varChangeF & (ChangeFlags.Instance_Orientation | ChangeFlags.Instance_Position | ChangeFlags.Instance_Size)) != 0 && !click) {
-				if (Control is ModelToolWindow) Tracker.Instance.BeginObjectMulti(JallaLin.Resources.Localization.tool + " " + tool);
-
 				instance = Instances.Current;
 				
-				// With no current instance nothing is captured, and EndRecordTool then skips
-				// recording because instance stays null.
+				// With no current instance nothing is captured and no group is opened, and
+				// EndRecordTool then skips recording because instance stays null.
 				if (instance == null) return;
+
+				if (Control is ModelToolWindow) Tracker.Instance.BeginObjectMulti(JallaLin.Resources.Localization.tool + " " + tool);
 
 				instance.Poll();
 

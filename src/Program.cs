@@ -34,6 +34,8 @@ namespace JallaLin
 
             Application.EnableVisualStyles();
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
+            // Mono's message loop gives an exception of the UI thread to ThreadException whatever the mode.
+            Application.ThreadException += (sender, e) => CurrentDomain_UnhandledException(sender, new UnhandledExceptionEventArgs(e.Exception, true));
 
             sp = new SplashForm();
 

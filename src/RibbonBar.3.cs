@@ -778,8 +778,9 @@ namespace JallaLin
 
             LastTool = LastToolSelected;
             this.timer.Start();
-            // Only the first model sets the working directory and enters the recent list here.
-            if (firstmodel == true)
+            // Only the first model sets the working directory and enters the recent list here; a
+            // new model has no file to list.
+            if (firstmodel == true && m.Path != null)
             {
 
                 Designer.Instance.PriberixSettings.Path = Path.GetDirectoryName(

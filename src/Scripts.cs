@@ -115,11 +115,8 @@ namespace JallaLin
 				if (child.Name == "Code")
 				{
 					string val = value.Value;
-					// Splits the code on single quotes and rebuilds it with the quotes doubled
-					// inside an outer pair of quotes. Only the first two pieces are used, so the
-					// code must contain at least one quote.
-					string[] temp = val.Split(new []{ '\'' });
-					string result = string.Concat("'", temp[0], '\'', '\'', temp[1], '\'', '\'', "'");
+					// Sent inside an outer pair of quotes, as the Code setter sends it.
+					string result = "'" + val + "'";
 					// Writes to the active model rather than to this element's own model, and
 					// leaves the code field untouched.
 					Model.Active.Call("Script", Index, "Code", result);

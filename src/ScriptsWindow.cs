@@ -257,15 +257,7 @@ namespace JallaLin
           if (doc.DocumentElement.Name == "Parameters" && node != null && node.Name == "Script")
           {
             string old = script.Code;
-            try
-            {
-              script.Deserialize(node);
-            }
-            catch (IndexOutOfRangeException)
-            {
-              // Deserialize handles only code with a quote in it; other code is set as it is.
-              script.Code = node["Code"].InnerText;
-            }
+            script.Deserialize(node);
             script.Poll();
             Tracker.Instance.RecordModel("Script", script.Index, "Code", "'" + old + "'", "'" + script.Code + "'");
             ShowScript(script);

@@ -10,6 +10,8 @@ namespace JallaLin.UI
 		{
 			Minimum = 0;
 			step = 0.1;
+			// A ratio starts at one, as a window that resets it to one expects.
+			QuietValue = 1;
 		}
 	}
 }

@@ -441,7 +441,8 @@ namespace Telerik.WinControls.UI
 		public int SelectedIndex
 		{
 			get { return List.SelectedIndex; }
-			set { List.SelectedIndex = value; }
+			// An index past the rows, as for an element whose row is not listed yet, selects nothing.
+			set { List.SelectedIndex = value < List.Items.Count ? value : -1; }
 		}
 
 		public object SelectedItem
@@ -482,6 +483,9 @@ namespace Telerik.WinControls.UI
 			object selected = SelectedItem;
 			updating = true;
 			List.BeginUpdate();
+			// Mono's ListBox can keep a selected row past its rows, and then fails to clear: it is
+			// given rows up to there first.
+			while (List.SelectedIndex >= List.Items.Count) List.Items.Add("");
 			List.Items.Clear();
 			foreach (RadItem item in Items)
 			{

@@ -109,6 +109,11 @@ namespace Telerik.WinControls
 		public Color BackColor { get { return backColor; } set { backColor = value; OnChanged(); } }
 		public Font Font { get { return font; } set { font = value; OnChanged(); } }
 		public Color ForeColor { get { return foreColor; } set { foreColor = value; OnChanged(); } }
+
+		public override void ResetValue(RadProperty property)
+		{
+			if (property == BackColorProperty) BackColor = Color.Empty;
+		}
 	}
 
 	/// <summary>Child elements of an element.</summary>
@@ -126,6 +131,12 @@ namespace Telerik.WinControls
 		{
 			element.Parent = owner;
 			list.Add(element);
+			// A text added to a button, or its fill colour, shows on the button.
+			if (owner is UI.RadButtonElement)
+			{
+				element.Changed += (s, e) => owner.OnChanged();
+				owner.OnChanged();
+			}
 		}
 
 		public IEnumerator<RadElement> GetEnumerator() { return list.GetEnumerator(); }

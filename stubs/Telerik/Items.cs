@@ -378,6 +378,13 @@ namespace Telerik.WinControls.UI
 			}
 			view.Text = item.Text;
 			var button = item as RadButtonElement;
+			if (button != null)
+			{
+				// A text added to a button is shown in place of its own, on its fill colour.
+				foreach (RadElement child in button.Children)
+					if (child is TextPrimitive && child != button.TextElement && child.Visibility == ElementVisibility.Visible) view.Text = ((TextPrimitive)child).Text;
+				view.BackColor = button.ButtonFillElement.BackColor;
+			}
 			bool imageShown = button == null || button.ImagePrimitive.Visibility == ElementVisibility.Visible;
 			view.Image = imageShown ? item.Image : null;
 			view.ImageScaling = ToolStripItemImageScaling.None;

@@ -811,6 +811,21 @@ static char *model_op(Player *p, const char *op, const char *a, int *done)
 	*done = 0;
 	return 0;
 }
+/* what Center, Rotate X|Y|Z (a quarter turn) and Scale f do to an object's bounding box */
+static void transform(Elem *e, const char *op, const char *a)
+{
+	double c[3] = { 0 }, d[3] = { 100, 100, 100 }, t; char *s;
+	sscanf(kv_get(e, "Center") ? kv_get(e, "Center") : "0,0,0", "%lf,%lf,%lf", c, c + 1, c + 2);
+	sscanf(kv_get(e, "Dimensions") ? kv_get(e, "Dimensions") : "100,100,100", "%lf,%lf,%lf", d, d + 1, d + 2);
+	if (op[0] == 'C') c[0] = c[1] = c[2] = 0;
+	else if (op[0] == 'S') for (int i = 0; i < 3; i++) c[i] *= atof(a), d[i] *= atof(a);
+	else {
+		int i = *a == 'X' ? 1 : *a == 'Y' ? 2 : 0, j = (i + 1) % 3;
+		t = d[i]; d[i] = d[j]; d[j] = t; t = c[i]; c[i] = -c[j]; c[j] = t;
+	}
+	s = fmt("%.17g,%.17g,%.17g", c[0], c[1], c[2]); kv_set(e, "Center", s); free(s);
+	s = fmt("%.17g,%.17g,%.17g", d[0], d[1], d[2]); kv_set(e, "Dimensions", s); free(s);
+}
 static char *special(Player *p, const char *cls, List *l, int idx, Elem *e, const char *op, const char *a, int *done)
 {
 	*done = 1;
@@ -826,7 +841,7 @@ static char *special(Player *p, const char *cls, List *l, int idx, Elem *e, cons
 			if (!inquiry(p)) { char b[16]; sprintf(b, "%d", idx); free(new_elem(p, "Instance", il, b)); }
 			return dup("1");
 		}
-		if (!strcmp(op, "Center") || !strcmp(op, "Rotate") || !strcmp(op, "Scale")) { if (e) touch(p, cls, l, e); return dup(e ? "1" : "0"); }
+		if (!strcmp(op, "Center") || !strcmp(op, "Rotate") || !strcmp(op, "Scale")) { if (e) { transform(e, op, a); touch(p, cls, l, e); } return dup(e ? "1" : "0"); }
 	}
 	if (!strcmp(op, "Drop")) {
 		if (!e) return dup("0");

@@ -17,6 +17,8 @@ public sealed class ProgramFixture : IDisposable
 
     public ProgramFixture()
     {
+        // Mono's file dialog starts from the user's desktop folder, which a fresh machine lacks.
+        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "/root", "Desktop"));
         ManualResetEvent created = new ManualResetEvent(false);
         thread = new Thread(() =>
         {
@@ -83,6 +85,32 @@ public sealed class ProgramFixture : IDisposable
     }
 
     /// <summary>
+    /// Types a path into the open or save file dialog that the program shows and presses its
+    /// Open/Save button. Mono's dialog first reports a start folder that no longer exists (one
+    /// that an earlier try removed); that message is answered OK as a user would.
+    /// </summary>
+    public static void AnswerFile(string path)
+    {
+        Form form = null;
+        for (;;)
+        {
+            WaitFor(() => (form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal && f.GetType().Assembly == typeof(Form).Assembly)) != null);
+            if (!form.GetType().Name.Contains("MessageBox"))
+                break;
+            Form box = form;
+            box.BeginInvoke((Action)(() => box.DialogResult = DialogResult.OK));
+            WaitFor(() => !box.Visible);
+        }
+        form.BeginInvoke((Action)(() =>
+        {
+            FileDialog dialog = Field<FileDialog>(form, "owner");
+            Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
+            Field<Button>(dialog, "openSaveButton").PerformClick();
+        }));
+        WaitFor(() => !form.Visible);
+    }
+
+    /// <summary>
     /// A private field of one of the program's objects, such as a ribbon button or a window's edit box.
     /// </summary>
     public static T Field<T>(object owner, string name)
@@ -114,7 +142,11 @@ public sealed class ProgramFixture : IDisposable
     internal Model NewModel()
     {
         Model old = Model.Active;
-        Ui(() => Model.OpenPath(null));
+        Designer.BeginInvoke((Action)(() => Model.OpenPath(null)));
+        // A model left open by an earlier step is closed without saving when it asks.
+        WaitFor(() => (Model.Active != null && Model.Active != old) || Application.OpenForms.OfType<CloseModelDialog>().Any(f => f.Visible));
+        if (Model.Active == old)
+            Answer<CloseModelDialog>(DialogResult.Ignore);
         WaitFor(() => Model.Active != null && Model.Active != old);
         Thread.Sleep(300);
         return Model.Active;

@@ -481,6 +481,15 @@ namespace Telerik.WinControls.UI.Docking
 			strip.Show(window);
 		}
 
+		/// <summary>
+		/// The tab strip's header sits inside the client area, where the library's floating window
+		/// has it in its caption: a client size asked for is the window's size plus the strip's border.
+		/// </summary>
+		protected override void SetClientSizeCore(int x, int y)
+		{
+			base.SetClientSizeCore(x, y + DockTabStrip.HeaderHeight - 1);
+		}
+
 		protected override void OnLocationChanged(EventArgs e)
 		{
 			base.OnLocationChanged(e);
@@ -504,7 +513,8 @@ namespace Telerik.WinControls.UI.Docking
 			base.OnFormClosing(e);
 			if (closingByDock || e.CloseReason != CloseReason.UserClosing || window.manager == null) return;
 			e.Cancel = true;
-			window.manager.CloseWindow(window);
+			// Closed once the title bar's button is done with this form, which closing disposes.
+			BeginInvoke((Action)(() => { if (window.manager != null) window.manager.CloseWindow(window); }));
 		}
 	}
 }

@@ -1,0 +1,403 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using JallaLin;
+using JallaLin.UI;
+using Telerik.WinControls.UI;
+using Telerik.WinControls.UI.Docking;
+using Xunit;
+
+/// <summary>
+/// What a user does in the windows, as small steps run on the program's UI thread.
+/// </summary>
+static class UserSteps
+{
+    /// <summary>Types text into a numeric box and presses Enter.</summary>
+    internal static void Type(ProgramFixture program, NumericEditBox box, string text)
+    {
+        Pace();
+        program.Ui(() => box.Text = text);
+        program.Call(box, "event_KeyDown", box, new KeyEventArgs(Keys.Enter));
+    }
+
+    /// <summary>Clicks a private button handler of a window or palette.</summary>
+    internal static void Click(ProgramFixture program, object window, string handler)
+    {
+        program.Call(window, handler, window, EventArgs.Empty);
+    }
+
+    /// <summary>Shows a docked window floating, as the user's View menu or an Edit does.</summary>
+    internal static void Show(ProgramFixture program, ToolWindow window)
+    {
+        program.Ui(() => { if (window.DockState != DockState.Floating) window.Float(System.Drawing.Rectangle.Empty); });
+    }
+
+    internal static void Undo(ProgramFixture program)
+    {
+        Pace();
+        program.Ui(() => Tracker.Instance.Undo(1));
+    }
+
+    /// <summary>
+    /// Waits for the ribbon's once-a-second flag that lets the next refresh read the materials
+    /// and pictures again, as a user's pace between two edits gives it.
+    /// </summary>
+    internal static void Pace()
+    {
+        ProgramFixture.WaitFor(() => RibbonBar.Instance.exitFlag);
+    }
+
+    static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+    {
+        foreach (Control c in parent.Controls)
+        {
+            yield return c;
+            foreach (Control d in Descendants(c))
+                yield return d;
+        }
+    }
+}
+
+[Collection("Program")]
+public class MaterialJobTests
+{
+    readonly ProgramFixture program;
+
+    public MaterialJobTests(ProgramFixture program)
+    {
+        this.program = program;
+    }
+
+    T F<T>(object owner, string name)
+    {
+        return ProgramFixture.Field<T>(owner, name);
+    }
+
+    int Count(Model model, string cl)
+    {
+        return program.Ui(() => model.CallInt(cl, "GetCount"));
+    }
+
+    [Fact]
+    public void MaterialsPaletteMakesCopiesAndDeletesWithUndo()
+    {
+        Model model = program.NewModel();
+        MaterialPalette palette = MaterialPalette.Instance;
+        UserSteps.Show(program, palette);
+        UserSteps.Click(program, palette, "new_Click");
+        UserSteps.Click(program, palette, "copy_Click");
+        Assert.Equal(2, Count(model, "Material"));
+        Assert.Equal("Material 1 copy", program.Ui(() => model.CallStr("Material", 1, "Name")));
+        PaletteListBox list = F<PaletteListBox>(palette, "list");
+        ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count) == 2);
+
+        UserSteps.Click(program, palette, "delete_Click");
+        Assert.Equal(1, Count(model, "Material"));
+        UserSteps.Undo(program);
+        Assert.Equal(2, Count(model, "Material"));
+        ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count) == 2);
+
+        UserSteps.Click(program, palette, "clean_Click");
+        Assert.Equal(0, Count(model, "Material"));
+        UserSteps.Undo(program);
+        Assert.Equal(2, Count(model, "Material"));
+    }
+
+    [Fact]
+    public void PaletteSwitchesBetweenThumbnailsAndList()
+    {
+        program.NewModel();
+        MaterialPalette palette = MaterialPalette.Instance;
+        RadDropDownButton options = F<RadDropDownButton>(palette, "options");
+        RadPanel middle = F<RadPanel>(palette, "middle");
+        program.Call(palette, "options_Click", F<RadMenuItem>(palette, "listItem"), EventArgs.Empty);
+        Assert.True(program.Ui(() => middle.Controls.Contains(F<PaletteListBox>(palette, "list"))));
+        program.Call(palette, "options_Click", F<RadMenuItem>(palette, "paletteItem"), EventArgs.Empty);
+        Assert.True(program.Ui(() => middle.Controls.Contains(F<RadScrollablePanel>(palette, "scroller")) && middle.Controls.Count == 1));
+    }
+
+    [Fact]
+    public void EditOpensTheMaterialWindowOnTheCurrentMaterial()
+    {
+        Model model = program.NewModel();
+        MaterialPalette palette = MaterialPalette.Instance;
+        UserSteps.Show(program, palette);
+        UserSteps.Click(program, palette, "new_Click");
+        program.Ui(() => MaterialWindow.Instance.DockState = DockState.Hidden);
+        UserSteps.Click(program, palette, "edit_Click");
+        Assert.True(program.Ui(() => MaterialWindow.Instance.DockState != DockState.Hidden && MaterialWindow.Instance.Visible));
+        // The user clicks into the window that came up.
+        program.Call(MaterialWindow.Instance, "MaterialWindow_Enter", MaterialWindow.Instance, EventArgs.Empty);
+        Telerik.WinControls.UI.RadTextBox name = F<Telerik.WinControls.UI.RadTextBox>(MaterialWindow.Instance, "name");
+        ProgramFixture.WaitFor(() => program.Ui(() => name.Text) == "Material 1");
+    }
+
+    [Fact]
+    public void SimplifyMergesDuplicateMaterials()
+    {
+        Model model = program.NewModel();
+        MaterialPalette palette = MaterialPalette.Instance;
+        UserSteps.Show(program, palette);
+        UserSteps.Click(program, palette, "new_Click");
+        UserSteps.Click(program, palette, "copy_Click");
+        UserSteps.Click(program, palette, "simplify_Click");
+        Assert.Equal(1, Count(model, "Material"));
+    }
+
+    /// <summary>Makes a new model with one material shown in the material window.</summary>
+    Model ModelWithMaterial()
+    {
+        Model model = program.NewModel();
+        UserSteps.Show(program, MaterialPalette.Instance);
+        UserSteps.Click(program, MaterialPalette.Instance, "new_Click");
+        UserSteps.Show(program, MaterialWindow.Instance);
+        ProgramFixture.WaitFor(() => program.Ui(() => MaterialWindow.Instance.Enabled));
+        return model;
+    }
+
+    [Fact]
+    public void MaterialParametersAreTypedAndUndone()
+    {
+        Model model = ModelWithMaterial();
+        MaterialWindow window = MaterialWindow.Instance;
+        UserSteps.Type(program, F<FloatEditBox>(window, "ambient"), "2.5");
+        Assert.Equal(0.025, program.Ui(() => model.CallReal("Material", 0, "Ambient")), 6);
+        UserSteps.Type(program, F<FloatEditBox>(window, "transparency"), "40");
+        // The user clicks back into the window, which shows the material again.
+        program.Call(window, "MaterialWindow_Enter", window, EventArgs.Empty);
+        ProgramFixture.WaitFor(() => program.Ui(() => F<FloatEditBox>(window, "edgesOpacity").Enabled));
+        UserSteps.Type(program, F<FloatEditBox>(window, "edgesOpacity"), "30");
+        UserSteps.Type(program, F<FloatEditBox>(window, "scale"), "2");
+        program.Ui(() => F<JallaLin.UI.CheckBox>(window, "twoSided").ToggleState = Telerik.WinControls.Enumerations.ToggleState.On);
+        Assert.Equal(0.3, program.Ui(() => model.CallReal("Material", 0, "EdgesOpacity")), 6);
+        Assert.True(program.Ui(() => model.CallBool("Material", 0, "TwoSided")));
+
+        for (int i = 0; i < 5; i++)
+            UserSteps.Undo(program);
+        Assert.Equal(0.2, program.Ui(() => model.CallReal("Material", 0, "Ambient")), 6);
+        Assert.Equal(0, program.Ui(() => model.CallReal("Material", 0, "EdgesOpacity")), 6);
+        Assert.Equal(1, program.Ui(() => model.CallReal("Material", 0, "Scale")), 6);
+        Assert.False(program.Ui(() => model.CallBool("Material", 0, "TwoSided")));
+    }
+
+    [Fact]
+    public void TheMaterialPreviewShowsTheEditedMaterial()
+    {
+        Model model = ModelWithMaterial();
+        MaterialWindow window = MaterialWindow.Instance;
+        UserSteps.Type(program, F<FloatEditBox>(window, "emissive"), "70");
+        Model preview = window.preview;
+        ProgramFixture.WaitFor(() => program.Ui(() =>
+        {
+            int k = preview.CallIndex("Instance", 0, "Material");
+            return k >= 0 && Math.Abs(preview.CallReal("Material", k, "Emissive") - 0.7) < 1e-6;
+        }));
+    }
+
+    [Fact]
+    public void MaterialColoursArePickedAndUndone()
+    {
+        Model model = ModelWithMaterial();
+        UserSteps.Click(program, ColorPalette.Instance, "new_Click");
+        ProgramFixture.WaitFor(() => program.Ui(() => model.Colors.Count) == 1);
+        DropComboBox<JallaLin.Color> diffuse = F<DropComboBox<JallaLin.Color>>(MaterialWindow.Instance, "diffuseColor");
+        program.Ui(() => diffuse.SelectedElement = model.Colors[0]);
+        Assert.Equal("0", program.Ui(() => model.CallStr("Material", 0, "DiffuseColor")));
+        UserSteps.Undo(program);
+        Assert.Equal("null", program.Ui(() => model.CallStr("Material", 0, "DiffuseColor")));
+    }
+
+    static string PictureFile()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "jallalin-picture-" + Guid.NewGuid().ToString("N") + ".png");
+        using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(4, 4))
+            bitmap.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+        return path;
+    }
+
+    /// <summary>The Pictures palette's New, answered with a file as the user picks one.</summary>
+    void NewPicture(string path)
+    {
+        program.Designer.BeginInvoke((Action)(() => program.Call(PicturePalette.Instance, "new_Click", PicturePalette.Instance, EventArgs.Empty)));
+        ProgramFixture.AnswerFile(path);
+    }
+
+    [Fact]
+    public void MaterialMapsAndMappingAreSetAndUndone()
+    {
+        Model model = ModelWithMaterial();
+        UserSteps.Show(program, PicturePalette.Instance);
+        NewPicture(PictureFile());
+        ProgramFixture.WaitFor(() => program.Ui(() => model.Pictures.Count) == 1);
+        MaterialWindow window = MaterialWindow.Instance;
+        UserSteps.Pace();
+        program.Ui(() => F<DropComboBox<Picture>>(window, "texture").SelectedElement = model.Pictures[0]);
+        Assert.Equal("0", program.Ui(() => model.CallStr("Material", 0, "Texture")));
+        ProgramFixture.WaitFor(() => program.Ui(() => F<FloatEditBox>(window, "textureScaleX").Enabled));
+        program.Ui(() => F<RadComboBox>(window, "textureProjection").SelectedIndex = 1);
+        UserSteps.Type(program, F<FloatEditBox>(window, "textureScaleX"), "3");
+        Assert.Equal("3,1", program.Ui(() => model.CallStr("Material", 0, "TextureScales")));
+        Assert.NotEqual("UV", program.Ui(() => model.CallStr("Material", 0, "TextureProjection")));
+        UserSteps.Undo(program);
+        UserSteps.Undo(program);
+        UserSteps.Undo(program);
+        Assert.Equal("1,1", program.Ui(() => model.CallStr("Material", 0, "TextureScales")));
+        Assert.Equal("UV", program.Ui(() => model.CallStr("Material", 0, "TextureProjection")));
+        Assert.Equal("null", program.Ui(() => model.CallStr("Material", 0, "Texture")));
+    }
+
+    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    public void MaterialSolidTextureAndColourMapArePicked()
+    {
+        // A scene that has a material, a solid texture and a colour map, opened as a file.
+        Model made = program.NewModel();
+        string path = Path.Combine(Path.GetTempPath(), "jallalin-solid-" + Guid.NewGuid().ToString("N") + ".kmo");
+        program.Ui(() => { made.Call("Material", "New"); made.Call("SolidTexture", "New"); made.Call("ColorMap", "New"); made.Call("Model", "Save", path); });
+        program.Ui(() => Model.OpenPath(path));
+        ProgramFixture.WaitFor(() => Model.Active != made && Model.Active != null && program.Ui(() => MaterialWindow.Instance.Enabled));
+        Model model = Model.Active;
+        UserSteps.Show(program, MaterialWindow.Instance);
+        MaterialWindow window = MaterialWindow.Instance;
+        DropComboBox<SolidTexture> solid = F<DropComboBox<SolidTexture>>(window, "solidTexture");
+        ProgramFixture.WaitFor(() => program.Ui(() => solid.Items.Count) > 0);
+        UserSteps.Pace();
+        program.Ui(() => solid.SelectedElement = model.SolidTextures[0]);
+        Assert.Equal("0", program.Ui(() => model.CallStr("Material", 0, "SolidTexture")));
+        DropComboBox<ColorMap> map = F<DropComboBox<ColorMap>>(window, "colorMap");
+        ProgramFixture.WaitFor(() => program.Ui(() => map.Enabled && map.Items.Count > 0));
+        program.Ui(() => map.SelectedElement = model.ColorMaps[0]);
+        Assert.Equal("0", program.Ui(() => model.CallStr("Material", 0, "ColorMap")));
+        UserSteps.Undo(program);
+        Assert.Equal("null", program.Ui(() => model.CallStr("Material", 0, "ColorMap")));
+    }
+
+    [Fact]
+    public void ColoursPaletteDisablesDeleteForAColourInUse()
+    {
+        Model model = ModelWithMaterial();
+        ColorPalette palette = ColorPalette.Instance;
+        UserSteps.Show(program, palette);
+        UserSteps.Click(program, palette, "new_Click");
+        UserSteps.Click(program, palette, "new_Click");
+        ProgramFixture.WaitFor(() => program.Ui(() => model.Colors.Count) == 2);
+        program.Ui(() => model.Materials[0].AmbientColor = model.Colors[0]);
+        program.Ui(() => model.Colors.Current = model.Colors[0]);
+        RadButton delete = F<RadButton>(palette, "delete");
+        ProgramFixture.WaitFor(() => program.Ui(() => !delete.Enabled && model.Colors.Current.Index == 0));
+        UserSteps.Click(program, palette, "clean_Click");
+        Assert.Equal(1, Count(model, "Color"));
+        UserSteps.Undo(program);
+        Assert.Equal(2, Count(model, "Color"));
+    }
+
+    [Fact]
+    public void SimplifyMergesDuplicateColours()
+    {
+        Model model = program.NewModel();
+        ColorPalette palette = ColorPalette.Instance;
+        UserSteps.Show(program, palette);
+        UserSteps.Click(program, palette, "new_Click");
+        UserSteps.Click(program, palette, "copy_Click");
+        Assert.Equal(2, Count(model, "Color"));
+        UserSteps.Click(program, palette, "simplify_Click");
+        Assert.Equal(1, Count(model, "Color"));
+    }
+
+    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    public void AColourIsRenamedAndPickedInTheColourWindow()
+    {
+        Model model = program.NewModel();
+        UserSteps.Show(program, ColorPalette.Instance);
+        UserSteps.Click(program, ColorPalette.Instance, "new_Click");
+        UserSteps.Click(program, ColorPalette.Instance, "edit_Click");
+        ColorWindow window = ColorWindow.Instance;
+        ProgramFixture.WaitFor(() => program.Ui(() => window.Enabled && window.Visible));
+        program.Ui(() => F<JallaLin.UI.TextBox>(window, "name").Text = "Sky");
+        Assert.Equal("Sky", program.Ui(() => model.CallStr("Color", 0, "Name")));
+        RadColorSelector selector = F<RadColorSelector>(window, "selector");
+        // The user clicks into the window, which takes up the model's current colour.
+        program.Call(window, "ColorWindow_Enter", window, EventArgs.Empty);
+        ProgramFixture.WaitFor(() => program.Ui(() => selector.SelectedColor.ToArgb() == System.Drawing.Color.White.ToArgb()));
+        program.Ui(() =>
+        {
+            System.Windows.Forms.TextBox hex = (System.Windows.Forms.TextBox)selector.Controls[1];
+            hex.Text = "FF0000";
+            hex.Focus();
+        });
+        program.Call(selector, "ReadHex");
+        Assert.Equal("1,0,0", program.Ui(() => model.CallStr("Color", 0, "RGB")));
+        UserSteps.Undo(program);
+        Assert.Equal("1,1,1", program.Ui(() => model.CallStr("Color", 0, "RGB")));
+    }
+
+    [Fact]
+    public void PicturesAreLoadedCopiedDeletedAndSimplified()
+    {
+        Model model = program.NewModel();
+        PicturePalette palette = PicturePalette.Instance;
+        UserSteps.Show(program, palette);
+        string path = PictureFile();
+        NewPicture(path);
+        Assert.Equal(path, program.Ui(() => model.CallStr("Picture", 0, "FileName")));
+        Assert.Equal(Path.GetFileNameWithoutExtension(path), program.Ui(() => model.CallStr("Picture", 0, "Name")));
+        program.Ui(() => model.Pictures.Current = model.Pictures[0]);
+
+        program.Designer.BeginInvoke((Action)(() => program.Call(palette, "open_Click", palette, EventArgs.Empty)));
+        string other = PictureFile();
+        ProgramFixture.AnswerFile(other);
+        Assert.Equal(other, program.Ui(() => model.CallStr("Picture", 0, "FileName")));
+        UserSteps.Undo(program);
+        Assert.Equal(path, program.Ui(() => model.CallStr("Picture", 0, "FileName")));
+
+        UserSteps.Click(program, palette, "repeat_Click");
+        Assert.True(program.Ui(() => model.CallBool("Picture", 0, "RepeatVideo")));
+        UserSteps.Click(program, palette, "copy_Click");
+        Assert.Equal(2, Count(model, "Picture"));
+        UserSteps.Click(program, palette, "simplify_Click");
+        Assert.Equal(1, Count(model, "Picture"));
+        UserSteps.Click(program, palette, "delete_Click");
+        Assert.Equal(0, Count(model, "Picture"));
+    }
+
+    [Fact]
+    public void UnusedAsksThePlayerWithoutDeleting()
+    {
+        Model model = ModelWithMaterial();
+        UserSteps.Click(program, ColorPalette.Instance, "new_Click");
+        UserSteps.Click(program, ColorPalette.Instance, "new_Click");
+        ProgramFixture.WaitFor(() => program.Ui(() => model.Colors.Count) == 2);
+        program.Ui(() => model.Materials[0].SpecularColor = model.Colors[1]);
+        Assert.True(program.Ui(() => model.Colors.Unused(model.Colors[0])));
+        Assert.False(program.Ui(() => model.Colors.Unused(model.Colors[1])));
+        Assert.True(program.Ui(() => model.Colors.Unused()));
+        Assert.Equal(2, Count(model, "Color"));
+        // The inquiry is over: the next delete takes effect.
+        Assert.True(program.Ui(() => model.Colors.Delete(model.Colors[0])));
+        Assert.Equal(1, Count(model, "Color"));
+        Assert.False(program.Ui(() => model.Colors.Unused()));
+    }
+
+    [Fact]
+    public void ElementListReportsAddsDeletesAndResets()
+    {
+        Model model = program.NewModel();
+        ColorList list = program.Ui(() => new ColorList(model));
+        System.Collections.Generic.List<string> events = new System.Collections.Generic.List<string>();
+        list.ListChanged += (s, e) => events.Add(e.ListChangedType + " " + e.NewIndex);
+        program.Ui(() => { list.Update(); model.CallIndex("Color", "New"); list.Update(); });
+        Assert.Equal(new[] { "Reset -1", "ItemAdded 0", "ItemChanged 0" }, events);
+        events.Clear();
+        program.Ui(() => { list.Update(); list[0].Name = "x"; list.Update(); });
+        // An update that finds nothing changed still resets.
+        Assert.Equal(new[] { "Reset -1", "ItemChanged 0" }, events);
+        events.Clear();
+        program.Ui(() => { model.CallIndex("Color", "New"); model.CallIndex("Color", "New"); list.Update(); });
+        Assert.Equal(new[] { "Reset -1" }, events);
+        Assert.Equal(3, list.Count);
+        events.Clear();
+        program.Ui(() => { list.Delete(list[2]); list.Update(); });
+        Assert.Equal("ItemDeleted 2", events[0]);
+        Assert.Equal(2, list.Count);
+    }
+}

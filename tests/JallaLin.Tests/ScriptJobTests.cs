@@ -1,0 +1,266 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using JallaLin;
+using JallaLin.UI;
+using Telerik.WinControls.Enumerations;
+using Telerik.WinControls.UI;
+using Telerik.WinControls.UI.Docking;
+using Xunit;
+
+/// <summary>
+/// Jobs 72-78: the scripts palette, the script editor, experiencing mode, event scripts and the
+/// snippet library.
+/// </summary>
+[Collection("Program")]
+public class ScriptJobTests : IDisposable
+{
+    readonly ProgramFixture program;
+
+    public ScriptJobTests(ProgramFixture program)
+    {
+        this.program = program;
+    }
+
+    static readonly EventArgs none = EventArgs.Empty;
+
+    /// <summary>
+    /// The palette and the editor are shown by the tests as the user shows them (the status bar's
+    /// menu), and hidden again after each test.
+    /// </summary>
+    public void Dispose()
+    {
+        program.Ui(() =>
+        {
+            ScriptsPalette.Instance.DockState = DockState.Hidden;
+            ScriptsWindow.Instance.DockState = DockState.Hidden;
+        });
+    }
+
+    /// <summary>
+    /// Starts a private handler on the UI thread without waiting, for handlers that open a dialog.
+    /// </summary>
+    void Begin(object owner, string name)
+    {
+        System.Reflection.MethodInfo method = null;
+        for (Type type = owner.GetType(); method == null; type = type.BaseType)
+            method = type.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly)
+                .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == 2);
+        program.Designer.BeginInvoke((Action)(() => method.Invoke(owner, new object[] { null, none })));
+    }
+
+    /// <summary>
+    /// Opens the current script in the editor (the palette's Edit), types the code and leaves the
+    /// box.
+    /// </summary>
+    void Type(string code)
+    {
+        program.Call(ScriptsPalette.Instance, "edit_Click", null, none);
+        Assert.NotEqual(DockState.Hidden, program.Ui(() => ScriptsWindow.Instance.DockState));
+        // The editor shows the new script once the model's events are polled.
+        ProgramFixture.WaitFor(() => program.Ui(() => ScriptsWindow.Instance.boxCode.Enabled));
+        program.Ui(() => ScriptsWindow.Instance.boxCode.Text = code);
+        program.Call(ScriptsWindow.Instance, "boxCode_LostFocus", null, none);
+    }
+
+    Script NewScript(Model model)
+    {
+        if (program.Ui(() => ScriptsPalette.Instance.DockState) == DockState.Hidden)
+            program.Call(ScriptsPalette.Instance, "menuItem_Click", null, none);
+        program.Call(ScriptsPalette.Instance, "new_Click", null, none);
+        return program.Ui(() => model.Scripts.Current);
+    }
+
+    [Fact]
+    public void PaletteMakesCopiesRenamesDeletesAndCleansScripts()
+    {
+        Model model = program.NewModel();
+        ScriptsPalette palette = ScriptsPalette.Instance;
+        NewScript(model);
+        program.Call(palette, "copy_Click", null, none);
+        Assert.Equal(2, program.Ui(() => model.CallInt("Script", "GetCount")));
+
+        Begin(palette, "rename_Click");
+        program.Answer<NameDialog>(DialogResult.OK, d => d.SelectedName = "Greeting");
+        Assert.Equal("Greeting", program.Ui(() => model.CallStr("Script", model.Scripts.Current.Index, "Name")));
+
+        program.Call(palette, "delete_Click", null, none);
+        Assert.Equal(1, program.Ui(() => model.CallInt("Script", "GetCount")));
+        program.Call(palette, "clean_Click", null, none);
+        Assert.Equal(0, program.Ui(() => model.CallInt("Script", "GetCount")));
+    }
+
+    [Fact]
+    public void RunRunsTheCurrentScript()
+    {
+        Model model = program.NewModel();
+        Script script = NewScript(model);
+        Assert.NotNull(script);
+        program.Call(ScriptsPalette.Instance, "RunScript_Click", null, none);
+    }
+
+    [Fact]
+    public void EditorStoresTheTypedCodeInTheScript()
+    {
+        Model model = program.NewModel();
+        NewScript(model);
+        Type("Say 'hi' now");
+        Assert.Equal("Say 'hi' now", program.Ui(() => model.CallStr("Script", 0, "Code")));
+        program.Ui(() => Tracker.Instance.Undo(1));
+        Assert.Equal("", program.Ui(() => model.CallStr("Script", 0, "Code")));
+    }
+
+    /// <summary>
+    /// The editor's Export and Import write and read back a Parameters/Script file.
+    /// </summary>
+    [Theory]
+    [InlineData("Say 'hi' now")]
+    [InlineData("player.Do(\"Camera Perspective 1\");")]
+    public void EditorExportThenImportGivesTheSameCode(string code)
+    {
+        Model model = program.NewModel();
+        NewScript(model);
+        string folder = Path.Combine(Path.GetTempPath(), "jallalin-script-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        string file = Path.Combine(folder, "script.xml");
+        program.Ui(() => program.Designer.PriberixSettings.Path = folder);
+        try
+        {
+            Type(code);
+            Begin(ScriptsWindow.Instance, "export_Click");
+            ProgramFixture.AnswerFile(file);
+            Type("other");
+            Begin(ScriptsWindow.Instance, "import_Click");
+            ProgramFixture.AnswerFile(file);
+            Assert.Equal(code, program.Ui(() => model.CallStr("Script", 0, "Code")));
+            Assert.Equal(code, program.Ui(() => ScriptsWindow.Instance.boxCode.Text));
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
+    public void ExperiencingShowsOnAndOffAndRestoresTheLastTool()
+    {
+        Model model = program.NewModel();
+        var toggle = ProgramFixture.Field<RadToggleButtonElement>(RibbonBar.Instance, "scripts");
+        program.Ui(() => RibbonBar.Instance.LastToolSelected = Tools.CameraWalk);
+        program.Ui(() => toggle.ToggleState = ToggleState.On);
+        Assert.True(program.Ui(() => model.CallBool("ToolsPreferences", "Experiencing")));
+        Assert.Equal("EXP: ON", program.Ui(() => JallaLin.StatusStrip.Instance.ExperienceMode.Text));
+
+        program.Ui(() => toggle.ToggleState = ToggleState.Off);
+        Assert.False(program.Ui(() => model.CallBool("ToolsPreferences", "Experiencing")));
+        Assert.Equal("EXP: OFF", program.Ui(() => JallaLin.StatusStrip.Instance.ExperienceMode.Text));
+        Assert.Equal(Tools.CameraWalk, program.Ui(() => model.Tool.Current));
+    }
+
+    [Fact]
+    public void ModelBehaviourSetsEventScriptsAndTooltip()
+    {
+        Model model = program.NewModel();
+        Script script = NewScript(model);
+        ModelInfoWindow window = ModelInfoWindow.Instance;
+        var click = ProgramFixture.Field<DropComboBox<Script>>(window, "ClickBox");
+        program.Ui(() => click.SelectedElement = script);
+        Assert.Equal(0, program.Ui(() => model.CallIndex("Model", "OnClickScript")));
+        program.Ui(() => click.Text = "");
+        Assert.Equal(-1, program.Ui(() => model.CallIndex("Model", "OnClickScript")));
+
+        program.Ui(() => ProgramFixture.Field<Control>(window, "tooltipbox").Text = "A tip");
+        Assert.Equal("A tip", program.Ui(() => model.CallStr("Model", "Tooltip")));
+    }
+
+    [Fact]
+    public void InstanceBehaviourSetsEventScriptsAndTooltip()
+    {
+        Model model = program.NewModel();
+        Script script = NewScript(model);
+        int index = program.Ui(() =>
+        {
+            Object_ scene = model.Objects.New(), part = model.Objects.New();
+            model.Objects.Current = scene;
+            Instance instance = model.Instances.New(part);
+            model.Instances.Current = instance;
+            return instance.Index;
+        });
+        InstanceWindow window = InstanceWindow.Instance;
+        var refresh = ProgramFixture.Field<DropComboBox<Script>>(window, "OnRefreshBox");
+        program.Ui(() => refresh.SelectedElement = script);
+        Assert.Equal(0, program.Ui(() => model.CallIndex("Instance", index, "OnActionRefreshScript")));
+
+        program.Ui(() => ProgramFixture.Field<Control>(window, "tooltipbox").Text = "Open me");
+        Assert.Equal("Open me", program.Ui(() => model.CallStr("Instance", index, "Tooltip")));
+    }
+
+    /// <summary>
+    /// The snippets button opens the library read from default_snippets.xml; a snippet is
+    /// inserted into the editor, a new snippet and a new folder are made, and closing writes
+    /// Resources/custom_snippets.xml beside the exe, which the next opening reads back.
+    /// </summary>
+    [Fact]
+    public void SnippetLibraryInsertsMakesAndKeepsSnippets()
+    {
+        // Under the test runner StartupPath is the runner's folder: the shipped defaults are put
+        // there for the try, as they are beside the exe.
+        string resources = Path.Combine(Application.StartupPath, "Resources");
+        string custom = Path.Combine(resources, "custom_snippets.xml"), defaults = Path.Combine(resources, "default_snippets.xml");
+        bool made = !Directory.Exists(resources);
+        Directory.CreateDirectory(resources);
+        File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Designer).Assembly.Location), "Resources", "default_snippets.xml"), defaults, true);
+        File.Delete(custom);
+        Model model = program.NewModel();
+        NewScript(model);
+        Type("");
+        try
+        {
+            SnippetsForm form = OpenSnippets();
+            RadTreeNode camera = program.Ui(() => form.tree.Nodes[0].Nodes[0]);
+            Assert.Equal("Camera", program.Ui(() => camera.Text));
+            program.Ui(() => form.tree.SelectedNode = camera.Nodes[0]);
+            program.Call(form, "insert_Click", null, none);
+            ProgramFixture.WaitFor(() => program.Ui(() => model.CallStr("Script", 0, "Code")) == "player.Do(\"Camera Perspective 1\");\r\n", 5000);
+
+            Begin(form, "NewSnippet_Click");
+            EditorForm editor = null;
+            ProgramFixture.WaitFor(() => (editor = Application.OpenForms.OfType<EditorForm>().FirstOrDefault(f => f.Visible)) != null);
+            editor.Invoke((Action)(() =>
+            {
+                ProgramFixture.Field<RadTextBox>(editor, "Namebox").Text = "Fit";
+                ProgramFixture.Field<RadTextBox>(editor, "Descriptionbox").Text = "Fits the view";
+                ProgramFixture.Field<RadTextBox>(editor, "CodeBox").Text = "player.Do(\"Camera FitViewToScene\");";
+                ProgramFixture.Field<RadButton>(editor, "OK").PerformClick();
+            }));
+            ProgramFixture.WaitFor(() => !editor.Visible);
+            program.Ui(() => form.tree.SelectedNode = form.tree.Nodes[0]);
+            program.Call(form, "NewFolder_Click", null, none);
+            program.Ui(() => form.Close());
+            Assert.True(File.Exists(custom));
+
+            form = OpenSnippets();
+            string[] top = program.Ui(() => form.tree.Nodes[0].Nodes.Cast<RadTreeNode>().Select(n => n.Text).ToArray());
+            Assert.Equal(new[] { "Camera", "View", "Untitled" }, top);
+            // The new snippet was made beside the selected one, in its folder.
+            RadTreeNode fit = program.Ui(() => form.tree.Nodes[0].Nodes[0].Nodes[2]);
+            Assert.Equal("Fit", program.Ui(() => fit.Text));
+            Assert.Equal("Fits the view", program.Ui(() => fit.ToolTipText));
+            program.Ui(() => form.Close());
+        }
+        finally
+        {
+            File.Delete(custom);
+            if (made) Directory.Delete(resources, true);
+        }
+    }
+
+    SnippetsForm OpenSnippets()
+    {
+        program.Call(ScriptsWindow.Instance, "snippetsButton_Click", null, none);
+        SnippetsForm form = program.Ui(() => SnippetsForm.Instance);
+        ProgramFixture.WaitFor(() => program.Ui(() => form.Visible));
+        return form;
+    }
+}
