@@ -46,11 +46,6 @@ public class CameraJobTests
         program.Ui(() => Application.DoEvents());
     }
 
-    static System.Collections.Generic.IEnumerable<Control> Descendants(Control c)
-    {
-        return new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(Descendants));
-    }
-
     [Fact]
     public void DefaultViewResetsTheCameraAsOneUndoStep()
     {

@@ -75,11 +75,6 @@ public class FileJobTests : IDisposable
         program.Designer.BeginInvoke((Action)(() => method.Invoke(owner, args)));
     }
 
-    static Control[] Descendants(Control c)
-    {
-        return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x))).ToArray();
-    }
-
     /// <summary>Waits until a model other than old is the active one.</summary>
     internal static Model Opened(Model old)
     {

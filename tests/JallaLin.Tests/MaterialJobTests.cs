@@ -48,15 +48,6 @@ static class UserSteps
         ProgramFixture.WaitFor(() => RibbonBar.Instance.exitFlag);
     }
 
-    static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
-    {
-        foreach (Control c in parent.Controls)
-        {
-            yield return c;
-            foreach (Control d in Descendants(c))
-                yield return d;
-        }
-    }
 }
 
 [Collection("Program")]

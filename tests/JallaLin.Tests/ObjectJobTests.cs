@@ -101,16 +101,6 @@ static class ObjectSteps
         });
     }
 
-    static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
-    {
-        foreach (Control c in parent.Controls)
-        {
-            yield return c;
-            foreach (Control d in Descendants(c))
-                yield return d;
-        }
-    }
-
     internal static Vect3 V(ProgramFixture program, Model model, string cl, int i, string op)
     {
         return program.Ui(() => model.CallVect3(cl, i, op));
