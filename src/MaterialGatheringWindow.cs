@@ -809,7 +809,7 @@ namespace JallaLin
             for (int j = 0; j < this.MaterialGatheringModel.CallInt("Object", "GetCount"); j++)
             {
                 this.MaterialGatheringModel.Objects.Current = this.MaterialGatheringModel.Objects[j];
-                for (int k = 0; k < this.MaterialGatheringModel.CallInt("Object", "GetCount"); k++)
+                for (int k = 0; k < this.MaterialGatheringModel.CallInt("Instance", "GetCount"); k++)
                 {
                     this.MaterialGatheringModel.Instances[this.MaterialGatheringModel.Instances[k].Index].Material = material;
                 }
@@ -1490,6 +1490,7 @@ namespace JallaLin
                             this.MaterialChange(material);
                             do
                             {
+                                this.framecount = this.MaterialGatheringModel.Renderer.GetFrameCount();
                             }
                             while (this.framecount < 1);
                             this.Snapshot(Path.GetDirectoryName(dirposs.FileName) + "\\Materials\\" + this.Clean(material.Name) + OptionsForm.fileExtensionMG_string + Path.GetExtension(dirposs.FileName));

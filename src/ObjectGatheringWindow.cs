@@ -1467,11 +1467,12 @@ namespace JallaLin
                                 ObjectGatheringModel.Call("Camera", "Orientation", Orientation);
                                 ObjectGatheringModel.Call("Camera", "FieldOfView", FieldOfView);
                             }
-                            // Busy-waits with no yield until the preview has rendered at least one
-                            // frame; framecount is only updated by the Refreshed handler, so the
-                            // loop ends only if that handler runs while this loop spins.
+                            // Waits until the preview has rendered at least one frame, reading the
+                            // count from the preview, since the Refreshed handler cannot run while
+                            // this loop spins.
                             do
                             {
+                                framecount = ObjectGatheringModel.Renderer.GetFrameCount();
                             } while (framecount < 1);
 
                             // Each object is saved as "<folder>\<object name><chosen extension>".
@@ -1502,6 +1503,7 @@ namespace JallaLin
                         {
                             WarningForm w = new WarningForm(warnings);
                             w.ShowDialog();
+                            warning = false;
                         }
                     }
                 }
@@ -1668,8 +1670,8 @@ namespace JallaLin
             if (Path.GetFileName(ObjectGatheringModel.Path).Contains("#"))
             {
                 // The displayed name is the file name up to the first occurrence of
-                // fileExtensionMG_string.
-                this.warnings.Add("Objects: file = " + Path.GetFileName(ObjectGatheringModel.Path) + "   name = " + Path.GetFileNameWithoutExtension(ObjectGatheringModel.Path).Split(new string[] { OptionsForm.fileExtensionMG_string }, StringSplitOptions.None)[0] + "\r\n");
+                // fileExtension_string.
+                this.warnings.Add("Objects: file = " + Path.GetFileName(ObjectGatheringModel.Path) + "   name = " + Path.GetFileNameWithoutExtension(ObjectGatheringModel.Path).Split(new string[] { OptionsForm.fileExtension_string }, StringSplitOptions.None)[0] + "\r\n");
                 warning = true;
             }
             ObjectGatheringModel.PicturesQuality = CurentPicturesQuality;

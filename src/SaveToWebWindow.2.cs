@@ -158,9 +158,8 @@ namespace JallaLin {
                 PlayerSize.ToggleStateChanged += PlayerSize_ToggleStateChanged;
 			}
 			else {
-				SaveToWebModelLabel.Size = new Size (0, 0);
-				if (OptionsForm.playerSize_bool) {
-					ModelLabelSize (OptionsForm.widthSize_int, OptionsForm.heightSize_int);
+				if (PlayerSize.IsChecked) {
+					ModelLabelSize (WidthBox.Value, HeightBox.Value);
 				} else {
 					ModelLabelSize (Model.Active.Control.Width, Model.Active.Control.Height);
 				}
@@ -170,6 +169,7 @@ namespace JallaLin {
 		}
 
         void ModelLabelSize (int width, int height) {
+            SaveToWebModelLabel.Size = new Size (0, 0);
             #region Player Size
             // Fits the preview inside middle while keeping the width:height ratio. Example: a
             // 640x480 player in a 300x400 panel first gets 533x400 from the height, which is too

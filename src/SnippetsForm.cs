@@ -617,9 +617,12 @@ private void SnippetsForm_Load(object sender, EventArgs e)
            this.Cursor = Cursors.Default;
            // Expanding all and then collapsing all leaves every folder closed. The root is then
            // reopened, so only the first level shows.
+           if (tree.Nodes.Count > 0)
+           {
            tree.ExpandAll();
            tree.CollapseAll();
            tree.Nodes[0].Expand();
+           }
          }
         }
 
@@ -643,7 +646,7 @@ private void SnippetsForm_Load(object sender, EventArgs e)
 
                     if (xNode.HasChildNodes)
                     {   
-                        string a =xNode.Name.Replace('_',' ');
+                        string a =XmlConvert.DecodeName(xNode.Name).Replace('_',' ');
         
                         a=a.Replace("0x3A",":");
                         a=a.Replace("0x3B",";");
@@ -686,7 +689,7 @@ private void SnippetsForm_Load(object sender, EventArgs e)
 
  // A snippet body is "title|tooltip|code". The body "||" marks an empty folder, so the element
  // name is used as its title, with no Tag, tooltip or icon.
- string s=  xmlNode.InnerText !="||"? xmlNode.InnerText.Trim().Split(new char[]{'|'})[0] :xmlNode.Name; 
+ string s=  xmlNode.InnerText !="||"? xmlNode.InnerText.Trim().Split(new char[]{'|'})[0] :XmlConvert.DecodeName(xmlNode.Name); 
      s=s.Replace('_',' ');
         
                         s=s.Replace("0x3A",":");
@@ -801,7 +804,9 @@ private void Serialize(RadTreeNodeCollection nodes)
         {
                         // Text is escaped in place, so after saving the tree shows names such as
                         // "My_0x2Eitem". The escapes are "0x" plus the character's hex code, which
-                        // addTreeNode reverses. For example, "a.b c" becomes "a0x2Eb_c".
+                        // addTreeNode reverses. For example, "a.b c" becomes "a0x2Eb_c". What is
+                        // still no XML name (a leading digit, as in "3D" or "0x28") is then
+                        // encoded by XmlConvert, which addTreeNode decodes first.
                         node.Text  =node.Text.Replace(' ','_');
                         node.Text  =node.Text.Replace(":","0x3A");
                         node.Text  =node.Text.Replace(";","0x3B");
@@ -834,6 +839,7 @@ private void Serialize(RadTreeNodeCollection nodes)
                         node.Text  =node.Text.Replace("|","0x7C");
                         node.Text  =node.Text.Replace("}","0x7D");
                         node.Text  =node.Text.Replace("~","0x7E");
+                        node.Text  =XmlConvert.EncodeName(node.Text);
                         sr.WriteLine("<" + node.Text + ">");
                         Serialize(node.Nodes);
                  sr.WriteLine("</" + (string)node.Text  + ">" );
@@ -878,6 +884,7 @@ private void Serialize(RadTreeNodeCollection nodes)
                         node.Text  =node.Text.Replace("|","0x7C");
                         node.Text  =node.Text.Replace("}","0x7D");
                         node.Text  =node.Text.Replace("~","0x7E");
+                        node.Text  =XmlConvert.EncodeName(node.Text);
     sr.WriteLine("<" + node.Text  + ">" +"||"+ "</" + node.Text  + ">" );
          
               }

@@ -193,6 +193,11 @@ namespace Telerik.WinControls.UI
 		internal override void ShowState()
 		{
 			((RadioButton)Inner).Checked = ToggleState == ToggleState.On;
+			// Turned on, it turns off the other radio buttons of its container.
+			if (ToggleState == ToggleState.On && Parent != null)
+				foreach (Control control in Parent.Controls)
+					if (control != this && control is RadRadioButton)
+						((RadRadioButton)control).ToggleState = ToggleState.Off;
 		}
 
 		internal override void Toggle()
@@ -418,6 +423,9 @@ namespace Telerik.WinControls.UI
 		public RadListBox()
 		{
 			var list = new ListBox { DrawMode = DrawMode.OwnerDrawVariable, IntegralHeight = false, BorderStyle = BorderStyle.FixedSingle };
+			// Mono's ListBox with no room for a row scrolls past its rows on a selection and then
+			// fails to draw it, as in a palette whose list is squeezed to nothing: it keeps room for one.
+			list.MinimumSize = new Size(0, list.ItemHeight + 4);
 			list.MeasureItem += List_MeasureItem;
 			list.DrawItem += List_DrawItem;
 			list.SelectedIndexChanged += (s, e) => { if (!updating) OnSelectedIndexChanged(); };

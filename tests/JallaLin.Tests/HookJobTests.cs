@@ -4,6 +4,7 @@ using JallaLin;
 using JallaLin.UI;
 using Telerik.WinControls.Enumerations;
 using Telerik.WinControls.UI;
+using Telerik.WinControls.UI.Docking;
 using Xunit;
 
 [Collection("Program")]
@@ -36,6 +37,42 @@ public class HookJobTests
         program.Ui(() => { model.Call("Object", 0, "Dimensions", "10,4,6"); model.Call("Object", 0, "SetCenter", "1,2,3"); });
         ObjectSteps.Settle(program, model);
         return model;
+    }
+
+    /// <summary>
+    /// Waits until the window lists the model's elements and shows the i-th one's name in its name
+    /// box, as a user waits to see it.
+    /// </summary>
+    void Shown(ToolWindow window, Model model, string cl, int i)
+    {
+        ProgramFixture.WaitFor(() => program.Ui(() => F<PaletteListBox>(window, "list").Items.Count == model.CallInt(cl, "GetCount")
+            && F<TextBox>(window, "name").Text == model.CallStr(cl, i, "Name")));
+    }
+
+    /// <summary>Shows the window floating and clicks its i-th row once it is listed.</summary>
+    void Pick(ToolWindow window, Model model, string cl, int i)
+    {
+        ObjectSteps.Show(program, window);
+        PaletteListBox list = F<PaletteListBox>(window, "list");
+        ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count == model.CallInt(cl, "GetCount")));
+        program.Ui(() => list.SelectedIndex = i);
+        Shown(window, model, cl, i);
+    }
+
+    /// <summary>
+    /// Each edit is followed by the wait for the windows to follow it, as a user sees one change
+    /// before making the next.
+    /// </summary>
+    void Typed(Model model, NumericEditBox box, string text)
+    {
+        ObjectSteps.Type(program, box, text);
+        ObjectSteps.Settle(program, model);
+    }
+
+    void Undo(Model model, int steps)
+    {
+        program.Ui(() => Tracker.Instance.Undo(steps));
+        ObjectSteps.Settle(program, model);
     }
 
     // Job 63
@@ -121,6 +158,128 @@ public class HookJobTests
         Assert.Contains("@Object/HotSegment", ObjectSteps.Saved(program, model));
         program.Ui(() => Tracker.Instance.Undo(1));
         Assert.Equal(1, Count(model, "HotSegment"));
+    }
+
+    // Job 68
+    [Fact]
+    public void ParentHooksWindowEditsCopiesAndDeletesHooksWithUndo()
+    {
+        Model model = ModelWithBox();
+        ParentHooksWindow window = ParentHooksWindow.Instance;
+        ObjectSteps.Show(program, window);
+        UserSteps.Click(program, window, "new_Click");
+        Shown(window, model, "ParentHook", 0);
+        Typed(model, F<IntegerEditBox>(window, "class_"), "7");
+        Typed(model, F<DistanceEditBox>(window, "y"), "5");
+        Typed(model, F<FloatEditBox>(window, "bet"), "45");
+        program.Ui(() => F<TextBox>(window, "name").Text = "Top hook");
+        ObjectSteps.Settle(program, model);
+        UserSteps.Click(program, window, "copy_Click");
+        Assert.Equal("Top hook copy", program.Ui(() => model.CallStr("ParentHook", 1, "Name")));
+        Assert.Equal(7, program.Ui(() => model.CallInt("ParentHook", 1, "Class")));
+        ObjectSteps.Near(0, 5, 0, ObjectSteps.V(program, model, "ParentHook", 1, "Position"));
+        ObjectSteps.Near(0, 45, 0, ObjectSteps.V(program, model, "ParentHook", 1, "Orientation"));
+        Pick(window, model, "ParentHook", 1);
+        UserSteps.Click(program, window, "delete_Click");
+        ObjectSteps.Settle(program, model);
+        Assert.Equal(1, Count(model, "ParentHook"));
+
+        Undo(model, 2);
+        Assert.Equal(1, Count(model, "ParentHook"));
+        Undo(model, 1);
+        Assert.NotEqual("Top hook", program.Ui(() => model.CallStr("ParentHook", 0, "Name")));
+        Undo(model, 1);
+        ObjectSteps.Near(0, 0, 0, ObjectSteps.V(program, model, "ParentHook", 0, "Orientation"));
+        Undo(model, 1);
+        ObjectSteps.Near(0, 0, 0, ObjectSteps.V(program, model, "ParentHook", 0, "Position"));
+        Undo(model, 1);
+        Assert.Equal(0, program.Ui(() => model.CallInt("ParentHook", 0, "Class")));
+        Undo(model, 1);
+        Assert.Equal(0, Count(model, "ParentHook"));
+    }
+
+    // Job 69
+    [Fact]
+    public void ChildHooksWindowEditsAHookAndItsMovesWithUndo()
+    {
+        Model model = ModelWithBox();
+        ChildHooksWindow window = ChildHooksWindow.Instance;
+        ObjectSteps.ClickItem(program, "childHooksTopBottom", t => Creation.Top.Equals(t));
+        Pick(window, model, "ChildHook", 0);
+        ObjectSteps.Near(1, 2, 6, program.Ui(() => new Vect3(F<DistanceEditBox>(window, "x").Value, F<DistanceEditBox>(window, "y").Value, F<DistanceEditBox>(window, "z").Value)));
+        Typed(model, F<IntegerEditBox>(window, "class_"), "3");
+        Typed(model, F<DistanceEditBox>(window, "x"), "2");
+        Typed(model, F<FloatEditBox>(window, "alp"), "90");
+        program.Ui(() => F<JallaLin.UI.CheckBox>(window, "xMoves").ToggleState = ToggleState.On);
+        ObjectSteps.Settle(program, model);
+        program.Ui(() => F<JallaLin.UI.CheckBox>(window, "yMoves").ToggleState = ToggleState.On);
+        ObjectSteps.Settle(program, model);
+        Assert.Equal(3, program.Ui(() => model.CallInt("ChildHook", 0, "Class")));
+        ObjectSteps.Near(2, 2, 6, ObjectSteps.V(program, model, "ChildHook", 0, "Position"));
+        ObjectSteps.Near(90, 0, 0, ObjectSteps.V(program, model, "ChildHook", 0, "Orientation"));
+        Assert.True(program.Ui(() => model.CallBool("ChildHook", 0, "XMoves") && model.CallBool("ChildHook", 0, "YMoves")));
+
+        Undo(model, 1);
+        Assert.False(program.Ui(() => model.CallBool("ChildHook", 0, "YMoves")));
+        Assert.True(program.Ui(() => model.CallBool("ChildHook", 0, "XMoves")));
+        Undo(model, 2);
+        Assert.False(program.Ui(() => model.CallBool("ChildHook", 0, "XMoves")));
+        ObjectSteps.Near(0, 0, 0, ObjectSteps.V(program, model, "ChildHook", 0, "Orientation"));
+        Undo(model, 2);
+        ObjectSteps.Near(1, 2, 6, ObjectSteps.V(program, model, "ChildHook", 0, "Position"));
+        Assert.Equal(0, program.Ui(() => model.CallInt("ChildHook", 0, "Class")));
+    }
+
+    // Job 70
+    [Fact]
+    public void HotSpotsWindowEditsCopiesAndDeletesSpotsWithUndo()
+    {
+        Model model = ModelWithBox();
+        HotSpotsWindow window = HotSpotsWindow.Instance;
+        ObjectSteps.Show(program, window);
+        UserSteps.Click(program, window, "new_Click");
+        Shown(window, model, "HotSpot", 0);
+        Typed(model, F<IntegerEditBox>(window, "class_"), "4");
+        Typed(model, F<DistanceEditBox>(window, "z"), "6");
+        UserSteps.Click(program, window, "copy_Click");
+        Assert.Equal(4, program.Ui(() => model.CallInt("HotSpot", 1, "Class")));
+        ObjectSteps.Near(0, 0, 6, ObjectSteps.V(program, model, "HotSpot", 1, "Position"));
+        Pick(window, model, "HotSpot", 1);
+        UserSteps.Click(program, window, "delete_Click");
+        ObjectSteps.Settle(program, model);
+        Assert.Equal(1, Count(model, "HotSpot"));
+
+        Undo(model, 1);
+        Assert.Equal(2, Count(model, "HotSpot"));
+        Undo(model, 1);
+        Assert.Equal(1, Count(model, "HotSpot"));
+        Undo(model, 1);
+        ObjectSteps.Near(0, 0, 0, ObjectSteps.V(program, model, "HotSpot", 0, "Position"));
+        Undo(model, 1);
+        Assert.Equal(0, program.Ui(() => model.CallInt("HotSpot", 0, "Class")));
+    }
+
+    // Job 71
+    [Fact]
+    public void HotSegmentsWindowEditsClassStartAndEndWithUndo()
+    {
+        Model model = ModelWithBox();
+        HotSegmentsWindow window = HotSegmentsWindow.Instance;
+        ObjectSteps.ClickItem(program, "hotSegmentsFrontBack", t => t is int[] && ((int[])t).SequenceEqual(new[] { 2, 3 }));
+        Pick(window, model, "HotSegment", 0);
+        Typed(model, F<IntegerEditBox>(window, "class_"), "2");
+        Typed(model, F<DistanceEditBox>(window, "yStart"), "1");
+        Typed(model, F<DistanceEditBox>(window, "zEnd"), "5");
+        Assert.Equal(2, program.Ui(() => model.CallInt("HotSegment", 0, "Class")));
+        ObjectSteps.Near(6, 1, 0, ObjectSteps.V(program, model, "HotSegment", 0, "Start"));
+        ObjectSteps.Near(6, 4, 5, ObjectSteps.V(program, model, "HotSegment", 0, "End"));
+
+        Undo(model, 1);
+        ObjectSteps.Near(6, 4, 0, ObjectSteps.V(program, model, "HotSegment", 0, "End"));
+        Undo(model, 1);
+        ObjectSteps.Near(6, 0, 0, ObjectSteps.V(program, model, "HotSegment", 0, "Start"));
+        Undo(model, 1);
+        Assert.Equal(0, program.Ui(() => model.CallInt("HotSegment", 0, "Class")));
     }
 
     // ParentHookList.Create (and ChildHookList.Create, its copy): every side, edge and corner

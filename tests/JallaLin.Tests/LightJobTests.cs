@@ -21,7 +21,7 @@ public class LightJobTests
         return ProgramFixture.Field<T>(owner, name);
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void LightSourcesPaletteMakesLightsWithALongRange()
     {
         Model model = program.NewModel();
@@ -37,7 +37,7 @@ public class LightJobTests
         Assert.Equal(2, program.Ui(() => model.CallInt("LightSource", "GetCount")));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void ALightSourceIsEditedAndUndone()
     {
         Model model = program.NewModel();
@@ -60,7 +60,7 @@ public class LightJobTests
         ProgramFixture.WaitFor(() => program.Ui(() => preview.CallInt("LightSource", "GetCount")) > 0);
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void WorkLightingIsTypedAndUndone()
     {
         Model model = program.NewModel();
@@ -76,7 +76,7 @@ public class LightJobTests
         Assert.Equal(1, program.Ui(() => model.CallReal("WorkLighting", "Multiplier")), 6);
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void RealisticLightingIsSetAndUndone()
     {
         Model model = program.NewModel();
@@ -98,7 +98,7 @@ public class LightJobTests
         Assert.Equal("null", program.Ui(() => model.CallStr("RealisticLighting", "FogColor")));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void TheBackgroundIsEditedAndUndone()
     {
         Model model = program.NewModel();
@@ -122,7 +122,56 @@ public class LightJobTests
         Assert.False(program.Ui(() => model.CallBool("Background", "BackPlane")));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
+    public void SunLightsAreAddedEditedCopiedDeletedAndUndone()
+    {
+        Model model = program.NewModel();
+        RealisticLightsWindow window = RealisticLightsWindow.Instance;
+        UserSteps.Show(program, window);
+        UserSteps.Click(program, window, "new_Click");
+        // The new light is selected in the list and its fields are enabled.
+        ProgramFixture.WaitFor(() => program.Ui(() => F<PaletteListBox>(window, "list").SelectedIndex == 0 && F<RadPageView>(window, "RealisticLightsWindowPage").Enabled));
+        UserSteps.Type(program, F<FloatEditBox>(window, "intensity"), "0.5");
+        UserSteps.Type(program, F<FloatEditBox>(window, "x"), "3");
+        program.Ui(() => F<JallaLin.UI.CheckBox>(window, "castShadows").ToggleState = ToggleState.On);
+        Assert.Equal(0.5, program.Ui(() => model.CallReal("RealisticLight", 0, "Intensity")), 6);
+        Assert.Equal(3, program.Ui(() => model.CallVect3("RealisticLight", 0, "SunDirection").X));
+        Assert.True(program.Ui(() => model.CallBool("RealisticLight", 0, "CastShadows")));
+        UserSteps.Undo(program);
+        Assert.False(program.Ui(() => model.CallBool("RealisticLight", 0, "CastShadows")));
+        UserSteps.Click(program, window, "copy_Click");
+        Assert.Equal(0.5, program.Ui(() => model.CallReal("RealisticLight", 1, "Intensity")), 6);
+        UserSteps.Click(program, window, "delete_Click");
+        Assert.Equal(1, program.Ui(() => model.CallInt("RealisticLight", "GetCount")));
+        UserSteps.Undo(program);
+        Assert.Equal(2, program.Ui(() => model.CallInt("RealisticLight", "GetCount")));
+        // A New after a sun light was listed still makes a new model.
+        Assert.NotSame(model, program.NewModel());
+    }
+
+    [Fact]
+    public void WorkLightsAreAddedEditedCopiedDeletedAndUndone()
+    {
+        Model model = program.NewModel();
+        WorkLightsWindow window = WorkLightsWindow.Instance;
+        UserSteps.Show(program, window);
+        UserSteps.Click(program, window, "new_Click");
+        ProgramFixture.WaitFor(() => program.Ui(() => F<PaletteListBox>(window, "list").SelectedIndex == 0 && F<RadPageView>(window, "WorkLightsWindowPage").Enabled));
+        UserSteps.Type(program, F<FloatEditBox>(window, "intensity"), "0.3");
+        UserSteps.Type(program, F<FloatEditBox>(window, "z"), "2");
+        Assert.Equal(0.3, program.Ui(() => model.CallReal("WorkLight", 0, "Intensity")), 6);
+        Assert.Equal(2, program.Ui(() => model.CallVect3("WorkLight", 0, "SunDirection").Z));
+        UserSteps.Undo(program);
+        Assert.Equal(0, program.Ui(() => model.CallVect3("WorkLight", 0, "SunDirection").Z));
+        UserSteps.Click(program, window, "copy_Click");
+        Assert.Equal(2, program.Ui(() => model.CallInt("WorkLight", "GetCount")));
+        UserSteps.Click(program, window, "delete_Click");
+        Assert.Equal(1, program.Ui(() => model.CallInt("WorkLight", "GetCount")));
+        UserSteps.Undo(program);
+        Assert.Equal(2, program.Ui(() => model.CallInt("WorkLight", "GetCount")));
+    }
+
+    [Fact]
     public void AnimationPlaysStopsAndStepsThroughKeys()
     {
         Model model = program.NewModel();
@@ -139,7 +188,7 @@ public class LightJobTests
         Assert.Equal(0, program.Ui(() => model.CallInt("Animation", "CurrentFrame")));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void AnimationRecordsAndDeletesKeys()
     {
         Model model = program.NewModel();
@@ -154,7 +203,7 @@ public class LightJobTests
         Assert.False(program.Ui(() => model.CallBool("Animation", "Recording")));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void TheTimelineIsTypedAndUndone()
     {
         Model model = program.NewModel();

@@ -17,8 +17,12 @@ static class UserSteps
     internal static void Type(ProgramFixture program, NumericEditBox box, string text)
     {
         Pace();
-        program.Ui(() => box.Text = text);
-        program.Call(box, "event_KeyDown", box, new KeyEventArgs(Keys.Enter));
+        // In one step, so that no refresh of the window comes between the typing and the Enter.
+        program.Ui(() =>
+        {
+            box.Text = text;
+            program.Call(box, "event_KeyDown", box, new KeyEventArgs(Keys.Enter));
+        });
     }
 
     /// <summary>Clicks a private button handler of a window or palette.</summary>
@@ -70,7 +74,7 @@ public class MaterialJobTests
         return program.Ui(() => model.CallInt(cl, "GetCount"));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void MaterialsPaletteMakesCopiesAndDeletesWithUndo()
     {
         Model model = program.NewModel();
@@ -95,7 +99,7 @@ public class MaterialJobTests
         Assert.Equal(2, Count(model, "Material"));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void PaletteSwitchesBetweenThumbnailsAndList()
     {
         program.NewModel();
@@ -108,7 +112,7 @@ public class MaterialJobTests
         Assert.True(program.Ui(() => middle.Controls.Contains(F<RadScrollablePanel>(palette, "scroller")) && middle.Controls.Count == 1));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void EditOpensTheMaterialWindowOnTheCurrentMaterial()
     {
         Model model = program.NewModel();
@@ -124,7 +128,7 @@ public class MaterialJobTests
         ProgramFixture.WaitFor(() => program.Ui(() => name.Text) == "Material 1");
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void SimplifyMergesDuplicateMaterials()
     {
         Model model = program.NewModel();
@@ -147,7 +151,7 @@ public class MaterialJobTests
         return model;
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void MaterialParametersAreTypedAndUndone()
     {
         Model model = ModelWithMaterial();
@@ -172,7 +176,7 @@ public class MaterialJobTests
         Assert.False(program.Ui(() => model.CallBool("Material", 0, "TwoSided")));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void TheMaterialPreviewShowsTheEditedMaterial()
     {
         Model model = ModelWithMaterial();
@@ -186,7 +190,7 @@ public class MaterialJobTests
         }));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void MaterialColoursArePickedAndUndone()
     {
         Model model = ModelWithMaterial();
@@ -214,7 +218,7 @@ public class MaterialJobTests
         ProgramFixture.AnswerFile(path);
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void MaterialMapsAndMappingAreSetAndUndone()
     {
         Model model = ModelWithMaterial();
@@ -238,7 +242,7 @@ public class MaterialJobTests
         Assert.Equal("null", program.Ui(() => model.CallStr("Material", 0, "Texture")));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void MaterialSolidTextureAndColourMapArePicked()
     {
         // A scene that has a material, a solid texture and a colour map, opened as a file.
@@ -251,19 +255,20 @@ public class MaterialJobTests
         UserSteps.Show(program, MaterialWindow.Instance);
         MaterialWindow window = MaterialWindow.Instance;
         DropComboBox<SolidTexture> solid = F<DropComboBox<SolidTexture>>(window, "solidTexture");
-        ProgramFixture.WaitFor(() => program.Ui(() => solid.Items.Count) > 0);
+        // The window shows the material as the player has it once the first refresh read it.
+        ProgramFixture.WaitFor(() => program.Ui(() => solid.Items.Count > 0 && solid.SelectedElement == null));
         UserSteps.Pace();
         program.Ui(() => solid.SelectedElement = model.SolidTextures[0]);
         Assert.Equal("0", program.Ui(() => model.CallStr("Material", 0, "SolidTexture")));
         DropComboBox<ColorMap> map = F<DropComboBox<ColorMap>>(window, "colorMap");
-        ProgramFixture.WaitFor(() => program.Ui(() => map.Enabled && map.Items.Count > 0));
+        ProgramFixture.WaitFor(() => program.Ui(() => map.Enabled && map.Items.Count > 0 && map.SelectedElement == null));
         program.Ui(() => map.SelectedElement = model.ColorMaps[0]);
         Assert.Equal("0", program.Ui(() => model.CallStr("Material", 0, "ColorMap")));
         UserSteps.Undo(program);
         Assert.Equal("null", program.Ui(() => model.CallStr("Material", 0, "ColorMap")));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void ColoursPaletteDisablesDeleteForAColourInUse()
     {
         Model model = ModelWithMaterial();
@@ -282,7 +287,7 @@ public class MaterialJobTests
         Assert.Equal(2, Count(model, "Color"));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void SimplifyMergesDuplicateColours()
     {
         Model model = program.NewModel();
@@ -295,7 +300,7 @@ public class MaterialJobTests
         Assert.Equal(1, Count(model, "Color"));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void AColourIsRenamedAndPickedInTheColourWindow()
     {
         Model model = program.NewModel();
@@ -314,15 +319,14 @@ public class MaterialJobTests
         {
             System.Windows.Forms.TextBox hex = (System.Windows.Forms.TextBox)selector.Controls[1];
             hex.Text = "FF0000";
-            hex.Focus();
+            program.Call(selector, "ReadHex");
         });
-        program.Call(selector, "ReadHex");
         Assert.Equal("1,0,0", program.Ui(() => model.CallStr("Color", 0, "RGB")));
         UserSteps.Undo(program);
         Assert.Equal("1,1,1", program.Ui(() => model.CallStr("Color", 0, "RGB")));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void PicturesAreLoadedCopiedDeletedAndSimplified()
     {
         Model model = program.NewModel();
@@ -351,7 +355,7 @@ public class MaterialJobTests
         Assert.Equal(0, Count(model, "Picture"));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void UnusedAsksThePlayerWithoutDeleting()
     {
         Model model = ModelWithMaterial();
@@ -369,7 +373,7 @@ public class MaterialJobTests
         Assert.False(program.Ui(() => model.Colors.Unused()));
     }
 
-    [Fact(Skip = "Passes alone; in the whole run the window edits a model left from an earlier test (issue 13, open)")]
+    [Fact]
     public void ElementListReportsAddsDeletesAndResets()
     {
         Model model = program.NewModel();

@@ -86,28 +86,57 @@ public sealed class ProgramFixture : IDisposable
 
     /// <summary>
     /// Types a path into the open or save file dialog that the program shows and presses its
-    /// Open/Save button. Mono's dialog first reports a start folder that no longer exists (one
-    /// that an earlier try removed); that message is answered OK as a user would.
+    /// Open/Save button. A message box that Mono's dialog shows first or on top (a start folder
+    /// that an earlier try removed) is answered OK as a user would, and the path typed again.
     /// </summary>
     public static void AnswerFile(string path)
     {
-        Form form = null;
-        for (;;)
+        Form file = null;
+        for (int tries = 1; ; tries++)
         {
-            WaitFor(() => (form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal && f.GetType().Assembly == typeof(Form).Assembly)) != null);
-            if (!form.GetType().Name.Contains("MessageBox"))
-                break;
-            Form box = form;
-            box.BeginInvoke((Action)(() => box.DialogResult = DialogResult.OK));
-            WaitFor(() => !box.Visible);
+            Form form = null;
+            WaitFor(() => (file != null && !file.Visible) || (form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal && f.GetType().Assembly == typeof(Form).Assembly)) != null);
+            if (file != null && !file.Visible)
+                return;
+            if (form.GetType().Name.Contains("MessageBox"))
+            {
+                form.BeginInvoke((Action)(() => form.DialogResult = DialogResult.OK));
+                WaitFor(() => !form.Visible);
+                continue;
+            }
+            file = form;
+            StopThumbnails(Field<FileDialog>(form, "owner"));
+            form.BeginInvoke((Action)(() =>
+            {
+                FileDialog dialog = Field<FileDialog>(form, "owner");
+                Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                Field<Button>(dialog, "openSaveButton").PerformClick();
+            }));
+            try
+            {
+                WaitFor(() => !file.Visible, 5000);
+                return;
+            }
+            catch (TimeoutException)
+            {
+                if (tries == 5)
+                    throw;
+            }
         }
-        form.BeginInvoke((Action)(() =>
-        {
-            FileDialog dialog = Field<FileDialog>(form, "owner");
-            Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
-            Field<Button>(dialog, "openSaveButton").PerformClick();
-        }));
-        WaitFor(() => !form.Visible);
+    }
+
+    /// <summary>
+    /// Mono's file dialog makes thumbnails of the folder's pictures on a thread of its own, which
+    /// ends the process when the dialog closes under it; it is stopped first (from this thread, as
+    /// it waits for the dialog's thread), and given time for a thumbnail it was showing.
+    /// </summary>
+    static void StopThumbnails(FileDialog dialog)
+    {
+        object view = Field<object>(dialog, "mwfFileView");
+        try { WaitFor(() => Field<object>(view, "thumbCreator") != null, 5000); }
+        catch (TimeoutException) { }
+        view.GetType().GetMethod("StopThumbnailCreation", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(view, null);
+        Thread.Sleep(100);
     }
 
     /// <summary>

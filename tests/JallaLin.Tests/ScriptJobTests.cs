@@ -204,18 +204,10 @@ public class ScriptJobTests : IDisposable
     [Fact]
     public void SnippetLibraryInsertsMakesAndKeepsSnippets()
     {
-        // Under the test runner StartupPath is the runner's folder: the shipped defaults are put
-        // there for the try, as they are beside the exe.
-        string resources = Path.Combine(Application.StartupPath, "Resources");
-        string custom = Path.Combine(resources, "custom_snippets.xml"), defaults = Path.Combine(resources, "default_snippets.xml");
-        bool made = !Directory.Exists(resources);
-        Directory.CreateDirectory(resources);
-        File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Designer).Assembly.Location), "Resources", "default_snippets.xml"), defaults, true);
-        File.Delete(custom);
         Model model = program.NewModel();
         NewScript(model);
         Type("");
-        try
+        WithDefaultSnippets(custom =>
         {
             SnippetsForm form = OpenSnippets();
             RadTreeNode camera = program.Ui(() => form.tree.Nodes[0].Nodes[0]);
@@ -225,8 +217,7 @@ public class ScriptJobTests : IDisposable
             ProgramFixture.WaitFor(() => program.Ui(() => model.CallStr("Script", 0, "Code")) == "player.Do(\"Camera Perspective 1\");\r\n", 5000);
 
             Begin(form, "NewSnippet_Click");
-            EditorForm editor = null;
-            ProgramFixture.WaitFor(() => (editor = Application.OpenForms.OfType<EditorForm>().FirstOrDefault(f => f.Visible)) != null);
+            EditorForm editor = OpenEditor();
             editor.Invoke((Action)(() =>
             {
                 ProgramFixture.Field<RadTextBox>(editor, "Namebox").Text = "Fit";
@@ -248,12 +239,149 @@ public class ScriptJobTests : IDisposable
             Assert.Equal("Fit", program.Ui(() => fit.Text));
             Assert.Equal("Fits the view", program.Ui(() => fit.ToolTipText));
             program.Ui(() => form.Close());
+        });
+    }
+
+    /// <summary>
+    /// A snippet and a folder are renamed in the tree as the user types over the name, a snippet
+    /// and a folder are deleted, and the next opening reads the changes back from the custom file.
+    /// The folder's new name starts with a digit, which is no XML element name as it stands.
+    /// </summary>
+    [Fact]
+    public void SnippetLibraryRenamesDeletesAndKeepsTheChanges()
+    {
+        WithDefaultSnippets(custom =>
+        {
+            SnippetsForm form = OpenSnippets();
+            RadTreeNode camera = program.Ui(() => form.tree.Nodes[0].Nodes[0]);
+            Rename(form, program.Ui(() => camera.Nodes[0]), "Perspective on");
+            Rename(form, camera, "3D views");
+            program.Ui(() => form.tree.SelectedNode = camera.Nodes[1]);
+            program.Call(form, "Delete_Click", null, none);
+            program.Ui(() => form.tree.SelectedNode = form.tree.Nodes[0].Nodes[1]);
+            program.Call(form, "Delete_Click", null, none);
+            program.Ui(() => form.Close());
+
+            form = OpenSnippets();
+            Assert.Equal(new[] { "3D views" }, program.Ui(() => form.tree.Nodes[0].Nodes.Select(n => n.Text).ToArray()));
+            RadTreeNode snippet = program.Ui(() => form.tree.Nodes[0].Nodes[0].Nodes.Single());
+            Assert.Equal("Perspective on", program.Ui(() => snippet.Text));
+            Assert.Equal("Turns the camera perspective on", program.Ui(() => snippet.ToolTipText));
+            program.Ui(() => form.Close());
+        });
+    }
+
+    /// <summary>
+    /// A custom file that is no XML (one an older version wrote with a folder named "3D") is
+    /// reported and removed, and the next opening shows the defaults.
+    /// </summary>
+    [Fact]
+    public void SnippetLibraryDropsAnUnreadableCustomFile()
+    {
+        WithDefaultSnippets(custom =>
+        {
+            File.WriteAllText(custom, "<Snippets_Index>\n<3D>||</3D>\n</Snippets_Index>\n");
+            Begin(ScriptsWindow.Instance, "snippetsButton_Click");
+            program.AnswerModal(DialogResult.OK);
+            Assert.False(File.Exists(custom));
+            program.Ui(() => SnippetsForm.Instance.Close());
+            SnippetsForm form = OpenSnippets();
+            Assert.Equal("Camera", program.Ui(() => form.tree.Nodes[0].Nodes[0].Text));
+            program.Ui(() => form.Close());
+        });
+    }
+
+    /// <summary>
+    /// The snippet editor's Export writes the snippet's name and code; Import in the editor of a
+    /// new snippet reads them back, and OK adds the same snippet to the tree.
+    /// </summary>
+    [Fact]
+    public void SnippetExportThenImportGivesTheSameSnippet()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "jallalin-snippet-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        string file = Path.Combine(folder, "snippet.xml");
+        WithDefaultSnippets(custom =>
+        {
+            try
+            {
+                SnippetsForm form = OpenSnippets();
+                RadTreeNode view = program.Ui(() => form.tree.Nodes[0].Nodes[1]);
+                program.Ui(() => form.tree.SelectedNode = view.Nodes[0]);
+                Begin(form, "edit_Click");
+                EditorForm editor = OpenEditor();
+                Begin(editor, "export_Click");
+                ProgramFixture.AnswerFile(file);
+                editor.Invoke((Action)(() => ProgramFixture.Field<RadButton>(editor, "Cancel").PerformClick()));
+                ProgramFixture.WaitFor(() => !editor.Visible);
+
+                Begin(form, "NewSnippet_Click");
+                editor = OpenEditor();
+                Begin(editor, "import_Click");
+                ProgramFixture.AnswerFile(file);
+                editor.Invoke((Action)(() => ProgramFixture.Field<RadButton>(editor, "OK").PerformClick()));
+                ProgramFixture.WaitFor(() => !editor.Visible);
+                string[] texts = program.Ui(() => view.Nodes.Select(n => n.Text).ToArray());
+                Assert.Equal(new[] { "No selection", "No selection" }, texts);
+                Assert.Equal("player.Do(\"View SelectionStyle None\");", program.Ui(() => form.CodeBox.Text));
+                program.Ui(() => form.Close());
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        });
+    }
+
+    /// <summary>
+    /// Runs a snippet library try with the shipped defaults and no custom file. Under the test
+    /// runner StartupPath is the runner's folder: the defaults are put there for the try, as they
+    /// are beside the exe, and the custom file the program keeps there is removed after it.
+    /// </summary>
+    void WithDefaultSnippets(Action<string> body)
+    {
+        string resources = Path.Combine(Application.StartupPath, "Resources");
+        string custom = Path.Combine(resources, "custom_snippets.xml"), defaults = Path.Combine(resources, "default_snippets.xml");
+        bool made = !Directory.Exists(resources);
+        Directory.CreateDirectory(resources);
+        File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Designer).Assembly.Location), "Resources", "default_snippets.xml"), defaults, true);
+        File.Delete(custom);
+        try
+        {
+            body(custom);
         }
         finally
         {
             File.Delete(custom);
             if (made) Directory.Delete(resources, true);
         }
+    }
+
+    /// <summary>
+    /// The open snippet editor, once it is shown (its Shown sets the theme): its fields are
+    /// filled at Load, before that.
+    /// </summary>
+    static EditorForm OpenEditor()
+    {
+        EditorForm editor = null;
+        ProgramFixture.WaitFor(() => (editor = Application.OpenForms.OfType<EditorForm>().FirstOrDefault(f => f.Visible && f.ThemeName == "Dialog")) != null);
+        return editor;
+    }
+
+    /// <summary>
+    /// The Rename button puts the node's name into an edit box; the name is typed there and the
+    /// edit is ended as Enter ends it.
+    /// </summary>
+    void Rename(SnippetsForm form, RadTreeNode node, string name)
+    {
+        program.Ui(() => form.tree.SelectedNode = node);
+        program.Call(form, "rename_Click", null, none);
+        program.Ui(() =>
+        {
+            var view = form.tree.Controls.OfType<System.Windows.Forms.TreeView>().Single();
+            view.Controls.OfType<System.Windows.Forms.TextBox>().Single(b => b.Visible).Text = name;
+            view.SelectedNode.EndEdit(false);
+        });
     }
 
     SnippetsForm OpenSnippets()

@@ -4,11 +4,13 @@ using System.Linq;
 using System.Windows.Forms;
 using JallaLin;
 using CheckBox = JallaLin.UI.CheckBox;
+using Telerik.WinControls.UI;
 using Telerik.WinControls.UI.Docking;
 using Xunit;
 
 /// <summary>
 /// Jobs 79-81: the Save to Web window's preview and its Save, which writes the page package.
+/// Job 80: the preview's tool, shading, default view and fit view, and the player size.
 /// </summary>
 [Collection("Program")]
 public class WebJobTests : IDisposable
@@ -77,6 +79,11 @@ public class WebJobTests : IDisposable
         if (!first.GetType().FullName.Contains("DialogForm"))
             program.AnswerModal(DialogResult.Yes);
         ProgramFixture.AnswerFile(Path.Combine(folder, "page.htm"));
+    }
+
+    RadMenuItem MenuItem(SaveToWebWindow window, string menu, string text)
+    {
+        return program.Ui(() => ProgramFixture.Field<RadDropDownButton>(window, menu).Items.OfType<RadMenuItem>().First(i => i.Text == text));
     }
 
     Model NewModel()
@@ -175,6 +182,80 @@ public class WebJobTests : IDisposable
             Assert.True(File.Exists(Path.Combine(elements, "Priberix3DPlayer.js")));
             Assert.True(File.Exists(Path.Combine(elements, "style.css")));
             Assert.Equal(Directory.GetFiles(Path.Combine(Application.StartupPath, "WEB", "images")).Length, Directory.GetFiles(Path.Combine(elements, "images")).Length);
+        }
+        finally
+        {
+            if (shipped) Directory.Delete(Path.Combine(Application.StartupPath, "WEB"), true);
+        }
+    }
+
+    [Fact]
+    public void ToolAndShadingPickedInThePreviewMenusReachOnlyThePreview()
+    {
+        Model model = NewModel();
+        SaveToWebWindow window = Show();
+        string mainTool = program.Ui(() => model.CallStr("Tool", "GetCurrent"));
+        RadMenuItem pan = MenuItem(window, "dropdownTools", "Camera Pan");
+        RadMenuItem textured = MenuItem(window, "dropdownCommands", JallaLin.Resources.Localization.Textured_Shading_title);
+        program.Ui(() => { pan.PerformClick(); textured.PerformClick(); });
+        Assert.Equal("CameraPan", program.Ui(() => window.SaveToWebModel.CallStr("Tool", "GetCurrent")).Trim('\''));
+        Assert.Equal("Textured", program.Ui(() => window.SaveToWebModel.CallStr("Renderer", "Shading")));
+        Assert.Equal(mainTool, program.Ui(() => model.CallStr("Tool", "GetCurrent")));
+        Assert.Equal(new[] { pan }, program.Ui(() => ProgramFixture.Field<RadDropDownButton>(window, "dropdownTools").Items.OfType<RadMenuItem>().Where(i => i.IsChecked).ToArray()));
+    }
+
+    [Fact]
+    public void DefaultViewAndFitViewMoveThePreviewsCamera()
+    {
+        NewModel();
+        SaveToWebWindow window = Show();
+        program.Ui(() => window.SaveToWebModel.Cameras[0].Position = new Vect3(1, 2, 3));
+        program.Ui(() => MenuItem(window, "dropdownCommands", JallaLin.Resources.Localization.Camera_default_view).PerformClick());
+        Assert.Equal("0,0,1000", program.Ui(() => window.SaveToWebModel.CallStr("Camera", "Position")));
+        Assert.Equal("0,0,1000", program.Ui(() => window.SaveToWebModel.Cameras[0].Position.ToString()));
+        int version = program.Ui(() => window.SaveToWebModel.Cameras[0].GetVersion());
+        program.Ui(() => MenuItem(window, "dropdownCommands", "Fit View To Scene").PerformClick());
+        Assert.True(program.Ui(() => window.SaveToWebModel.Cameras[0].GetVersion()) > version);
+    }
+
+    /// <summary>
+    /// The Web page settings: the player size typed in shapes the preview (fitted inside its
+    /// panel, also after a reload) and the saved player, with the default tool and shading.
+    /// </summary>
+    [Fact]
+    public void ThePlayerSizeAndDefaultsReachThePreviewAndTheSavedPage()
+    {
+        bool shipped = ShipBeside("WEB");
+        Model model = NewModel();
+        SaveToWebWindow window = Show();
+        Control label = ProgramFixture.Field<Control>(window, "SaveToWebModelLabel");
+        int height = program.Ui(() => ProgramFixture.Field<Control>(window, "middle").Height);
+        try
+        {
+            program.Call(ProgramFixture.Field<RadRadioButton>(window, "PlayerSize"), "OnClick", none);
+            UserSteps.Type(program, ProgramFixture.Field<JallaLin.UI.IntegerEditBox>(window, "WidthBox"), "800");
+            UserSteps.Type(program, ProgramFixture.Field<JallaLin.UI.IntegerEditBox>(window, "HeightBox"), "1600");
+            Assert.Equal(new System.Drawing.Size(height * 800 / 1600, height), program.Ui(() => label.Size));
+
+            // A refresh after an edit reloads the preview at the same size.
+            program.Ui(() => model.Objects.Current.Name = "Edited");
+            program.Call(window, "refresh_Click", null, none);
+            ProgramFixture.WaitFor(() => program.Ui(() => ProgramFixture.Field<int>(window, "ModelActiveVersion") == model.GetVersion()));
+            Assert.Equal(new System.Drawing.Size(height * 800 / 1600, height), program.Ui(() => label.Size));
+
+            program.Ui(() =>
+            {
+                ProgramFixture.Field<Control>(window, "DefaultToolBox").Text = "Pan";
+                ProgramFixture.Field<Control>(window, "DefaultShadingBox").Text = "Wireframe";
+                ProgramFixture.Field<Control>(window, "NameBox").Text = "page";
+                ProgramFixture.Field<Control>(window, "TitleBox").Text = "Title";
+            });
+            Save(window);
+            string package = Path.Combine(folder, "page");
+            Assert.Contains("CreatePriberix3DPlayer(\"PriberixPlayer\",800,1600,", File.ReadAllText(Path.Combine(package, "page.htm")));
+            string script = File.ReadAllText(Path.Combine(package, "Elements", "Title" + OptionsForm.attributeBox_text + ".js"));
+            Assert.Contains("CameraPan();", script);
+            Assert.Contains("render_Wireframe();", script);
         }
         finally
         {
