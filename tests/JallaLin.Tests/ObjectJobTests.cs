@@ -362,13 +362,13 @@ public class ObjectJobTests
         ObjectSteps.ClickItem(program, "instanceMove", t => t is Tools && (Tools)t == Tools.InstanceHorizontalMove);
         int undo = program.Ui(() => Tracker.Instance.UndoCount);
         program.Ui(() => model.Call("Tool", "DoAction"));
-        ProgramFixture.WaitFor(() => program.Ui(() => Tracker.Instance.UndoCount) == undo + 1);
+        // The step is recorded as the tool starts; the player moves the instance after it.
+        ProgramFixture.WaitFor(() => program.Ui(() => Tracker.Instance.UndoCount) == undo + 1 && Math.Abs(ObjectSteps.V(program, model, "Instance", 0, "Position").X - 10) < 1e-6);
         ObjectSteps.Near(10, 0, 0, ObjectSteps.V(program, model, "Instance", 0, "Position"));
 
         program.Call(RibbonBar.Instance, "toolButton_Click", F<JallaLin.UI.ToggleButtonElement>(RibbonBar.Instance, "instanceSize"), EventArgs.Empty);
         program.Ui(() => model.Call("Tool", "DoAction"));
-        ProgramFixture.WaitFor(() => program.Ui(() => Tracker.Instance.UndoCount) == undo + 2);
-        Assert.Equal(1.1, program.Ui(() => model.CallReal("Instance", 0, "Size")), 6);
+        ProgramFixture.WaitFor(() => program.Ui(() => Tracker.Instance.UndoCount == undo + 2 && Math.Abs(model.CallReal("Instance", 0, "Size") - 1.1) < 1e-6));
 
         program.Ui(() => Tracker.Instance.Undo(2));
         ObjectSteps.Near(0, 0, 0, ObjectSteps.V(program, model, "Instance", 0, "Position"));
