@@ -441,6 +441,12 @@ namespace Telerik.WinControls.UI
 
 		internal ListBox List { get { return (ListBox)Inner; } }
 
+		/// <summary>Sized to its content, it takes a list's default height (about five rows), and scrolls.</summary>
+		public override Size GetPreferredSize(Size proposedSize)
+		{
+			return new Size(Width, 95);
+		}
+
 		internal override bool InnerText { get { return false; } }
 
 		public RadItemCollection Items { get; private set; }
@@ -668,6 +674,16 @@ namespace Telerik.WinControls.UI
 	{
 		public RadPanel()
 		{
+		}
+
+		/// <summary>Sized to its content, it is as tall as what fills it asks (a list, its rows).</summary>
+		public override Size GetPreferredSize(Size proposedSize)
+		{
+			Size size = base.GetPreferredSize(proposedSize);
+			foreach (Control control in Controls)
+				if (control.Dock == DockStyle.Fill)
+					size.Height = Math.Max(size.Height, control.GetPreferredSize(proposedSize).Height + Padding.Vertical);
+			return size;
 		}
 	}
 
