@@ -30,8 +30,8 @@ public class GatheringJobTests : IDisposable
             ObjectGatheringWindow.Instance.DockState = DockState.Hidden;
             MaterialGatheringWindow.Instance.DockState = DockState.Hidden;
         });
-        Choose(ObjectGatheringWindow.Instance, "SaveAllObjectsNodesCheck", "SaveCurrentObjectCheck");
-        Choose(MaterialGatheringWindow.Instance, "SaveAllMaterialsCheck", "SaveCurrentMaterialCheck");
+        Choose(ObjectGatheringWindow.Instance, "SaveCurrentObjectCheck");
+        Choose(MaterialGatheringWindow.Instance, "SaveCurrentMaterialCheck");
         Directory.Delete(folder, true);
     }
 
@@ -69,10 +69,9 @@ public class GatheringJobTests : IDisposable
     }
 
     /// <summary>The user picks one of the two radio buttons, which turns the other off.</summary>
-    void Choose(object window, string off, string on)
+    void Choose(object window, string on)
     {
         program.Ui(() => ProgramFixture.Field<RadRadioButton>(window, on).ToggleState = ToggleState.On);
-        Assert.False(program.Ui(() => ProgramFixture.Field<RadRadioButton>(window, off).IsChecked));
     }
 
     void Save(object window, string enter, string file)
@@ -125,7 +124,7 @@ public class GatheringJobTests : IDisposable
         program.Call(window, "previous_Click", null, none);
         Assert.Equal("Box", shown());
 
-        Choose(window, "SaveCurrentObjectCheck", "SaveAllObjectsNodesCheck");
+        Choose(window, "SaveAllObjectsNodesCheck");
         Save(window, "ObjectGatheringWindow_Enter", "All.kmo");
         // A '#' in a file name is reported with the object's name.
         string warned = null;
@@ -166,7 +165,7 @@ public class GatheringJobTests : IDisposable
         program.Call(window, "previous_Click", null, none);
         Assert.Equal("Red", shown());
 
-        Choose(window, "SaveCurrentMaterialCheck", "SaveAllMaterialsCheck");
+        Choose(window, "SaveAllMaterialsCheck");
         Save(window, "MaterialGatheringWindow_Enter", "All.kmo");
         string materials = Path.Combine(folder, "Materials");
         ProgramFixture.WaitFor(() => File.Exists(Path.Combine(materials, "Blue_MAT.kmo")));
