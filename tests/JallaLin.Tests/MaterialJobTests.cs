@@ -87,8 +87,12 @@ public class MaterialJobTests
         PaletteListBox list = F<PaletteListBox>(palette, "list");
         ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count) == 2);
 
+        UserSteps.Pace();
         UserSteps.Click(program, palette, "delete_Click");
         Assert.Equal(1, Count(model, "Material"));
+        // The user sees the row go before undoing: the list reads the materials at most once a
+        // second, on a refresh that finds the scene changed.
+        ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count) == 1);
         UserSteps.Undo(program);
         Assert.Equal(2, Count(model, "Material"));
         ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count) == 2);
