@@ -676,7 +676,7 @@ namespace Telerik.WinControls.UI
 		{
 		}
 
-		/// <summary>Sized to its content, it is as tall as what fills it asks (a list, its rows).</summary>
+		/// <summary>Sized to its content, it is as tall as what fills it asks (a list, its default height).</summary>
 		public override Size GetPreferredSize(Size proposedSize)
 		{
 			Size size = base.GetPreferredSize(proposedSize);
