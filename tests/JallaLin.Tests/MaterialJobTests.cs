@@ -17,12 +17,7 @@ static class UserSteps
     internal static void Type(ProgramFixture program, NumericEditBox box, string text)
     {
         Pace();
-        // In one step, so that no refresh of the window comes between the typing and the Enter.
-        program.Ui(() =>
-        {
-            box.Text = text;
-            program.Call(box, "event_KeyDown", box, new KeyEventArgs(Keys.Enter));
-        });
+        ObjectSteps.Type(program, box, text);
     }
 
     /// <summary>Clicks a private button handler of a window or palette.</summary>

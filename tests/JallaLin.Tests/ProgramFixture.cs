@@ -104,8 +104,9 @@ public sealed class ProgramFixture : IDisposable
                 WaitFor(() => !form.Visible);
                 continue;
             }
+            if (file == null)
+                StopThumbnails(Field<FileDialog>(form, "owner"));
             file = form;
-            StopThumbnails(Field<FileDialog>(form, "owner"));
             form.BeginInvoke((Action)(() =>
             {
                 FileDialog dialog = Field<FileDialog>(form, "owner");

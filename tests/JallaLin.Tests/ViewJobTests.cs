@@ -93,7 +93,8 @@ public class ViewJobTests
                 string path = Path.Combine(folder, "shot." + ext);
                 program.Designer.BeginInvoke((Action)(() => toFile.PerformClick()));
                 ProgramFixture.AnswerFile(path);
-                ProgramFixture.WaitFor(() => File.Exists(path));
+                // The file can be there before the picture in it is written whole.
+                ProgramFixture.WaitFor(() => { try { Image.FromFile(path).Dispose(); return true; } catch { return false; } });
                 using (Image image = Image.FromFile(path))
                     Assert.Equal(size, image.Size);
             }
