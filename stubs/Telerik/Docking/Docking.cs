@@ -337,6 +337,17 @@ namespace Telerik.WinControls.UI.Docking
 			return rects;
 		}
 
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			PerformLayout();
+		}
+
+		/// <summary>
+		/// Shows the active window only once the strip has a handle: under Mono a text box that
+		/// becomes visible makes its handle at once and may scroll, which waits on the display
+		/// that the splash form's thread reads while the program is being built.
+		/// </summary>
 		protected override void OnLayout(LayoutEventArgs e)
 		{
 			base.OnLayout(e);
@@ -345,7 +356,7 @@ namespace Telerik.WinControls.UI.Docking
 				var w = c as DockWindow;
 				if (w == null) continue;
 				if (w == active) w.Bounds = ContentRectangle;
-				w.Visible = w == active;
+				w.Visible = w == active && IsHandleCreated;
 			}
 		}
 
