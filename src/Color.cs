@@ -88,6 +88,7 @@ namespace JallaLin
 
         public override void Apply()
         {            
+            base.Apply();
             // Sends the cached channels without reading them back.
             model.Call(ClassName, index, "RGB", rgb);
         }

@@ -53,6 +53,7 @@ namespace JallaLin {
         }
 
         public override void Apply() {
+            base.Apply();
             model.Call(ClassName, index, "FileName", filename);
         }
 

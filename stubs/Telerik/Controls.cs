@@ -288,6 +288,13 @@ namespace Telerik.WinControls.UI
 
 		private Label Label { get { return (Label)Inner; } }
 
+		/// <summary>Off, the content fills the label's own size instead of its text's (an image-only label).</summary>
+		public override bool AutoSize
+		{
+			get { return base.AutoSize; }
+			set { base.AutoSize = value; if (Label != null) Label.AutoSize = value; }
+		}
+
 		public bool BorderVisible
 		{
 			get { return Label.BorderStyle != BorderStyle.None; }
@@ -295,6 +302,13 @@ namespace Telerik.WinControls.UI
 		}
 
 		public Image Image { get { return Label.Image; } set { Label.Image = value; SizeToContent(); } }
+
+		/// <summary>The label element covers the whole label.</summary>
+		internal override RadElement ElementAtPoint(Point point)
+		{
+			return RootElement.Children[0];
+		}
+
 		public ContentAlignment ImageAlignment { get { return Label.ImageAlign; } set { Label.ImageAlign = value; } }
 		public ContentAlignment TextAlignment { get { return Label.TextAlign; } set { Label.TextAlign = value; } }
 

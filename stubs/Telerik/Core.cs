@@ -528,7 +528,8 @@ namespace Telerik.WinControls
 			base.OnMouseHover(e);
 			if (ToolTipTextNeeded == null) return;
 			var args = new ToolTipTextNeededEventArgs();
-			ToolTipTextNeeded(this, args);
+			// Raised by the element under the pointer, as the library does.
+			ToolTipTextNeeded(ElementAtPoint(PointToClient(Cursor.Position)), args);
 			if (args.ToolTipText == lastTip) return;
 			lastTip = args.ToolTipText;
 			if (toolTip == null) toolTip = new ToolTip();
@@ -632,9 +633,10 @@ namespace Telerik.WinControls.UI
 		private List<Control> Panels()
 		{
 			var panels = new List<Control>();
-			// Controls are laid out in the order they were added.
+			// Controls are laid out in the order they were added. Before the container is shown
+			// every child reads as hidden, so all are laid out then.
 			for (int i = 0; i < Controls.Count; i++)
-				if (Controls[i].Visible) panels.Add(Controls[i]);
+				if (Controls[i].Visible || !Visible) panels.Add(Controls[i]);
 			return panels;
 		}
 

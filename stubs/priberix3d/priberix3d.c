@@ -854,7 +854,12 @@ static char *special(Player *p, const char *cls, List *l, int idx, Elem *e, cons
 	}
 	if (!strcmp(cls, "Instance") && (!strcmp(op, "GetAbsolutePosition") || !strcmp(op, "GetAbsoluteOrientation")))
 	{ const char *v = kv_get(e, op + 11); return dup(v ? v : "0,0,0"); }
-	if (!strcmp(cls, "Picture") && !strcmp(op, "GetIsVideo")) return dup("0");
+	if (!strcmp(cls, "Picture") && !strcmp(op, "GetIsVideo")) {
+		static const char *VIDEO[] = { ".avi", ".mpg", ".mpeg", ".wmv", ".mp4", ".mov", 0 };
+		const char *f = kv_get(e, "FileName"), *x = ext(f ? f : "");
+		for (int i = 0; VIDEO[i]; i++) if (!strcasecmp(x, VIDEO[i])) return dup("1");
+		return dup("0");
+	}
 	if (!strcmp(op, "Run") || !strcmp(op, "StopVideo") || !strcmp(op, "LookAt")) return dup(e ? "1" : "0");
 	if (!strcmp(cls, "Camera") && (!strcmp(op, "FitViewToScene") || !strcmp(op, "DefaultView"))) {
 		if (op[0] == 'D') { kv_set(e, "Position", "0,0,1000"); kv_set(e, "Orientation", "0,0,0"); }

@@ -153,13 +153,7 @@ public class CameraJobTests
     CameraWindow ShowCameraWindow()
     {
         CameraWindow window = program.Ui(() => CameraWindow.Instance);
-        // The Element Properties menu of the status bar hides a shown window and floats a hidden one.
-        program.Ui(() =>
-        {
-            if (window.DockState != Telerik.WinControls.UI.Docking.DockState.Hidden) window.MenuItem.PerformClick();
-            window.MenuItem.PerformClick();
-        });
-        ProgramFixture.WaitFor(() => program.Ui(() => window.Visible));
+        UserSteps.ShowFromMenu(program, window);
         return window;
     }
 

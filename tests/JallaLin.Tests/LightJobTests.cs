@@ -24,17 +24,17 @@ public class LightJobTests
     [Fact]
     public void LightSourcesPaletteMakesLightsWithALongRange()
     {
-        Model model = program.NewModel();
+        Model model = UserSteps.OpenScene(program, "@LightSource\nName=Lamp\n");
         LightSourcesPalette palette = LightSourcesPalette.Instance;
-        UserSteps.Show(program, palette);
+        UserSteps.ShowPalette(program, palette, 1);
         UserSteps.Click(program, palette, "new_Click");
-        Assert.Equal(1e7, program.Ui(() => model.CallReal("LightSource", 0, "Range")));
+        Assert.Equal(1e7, program.Ui(() => model.CallReal("LightSource", 1, "Range")));
         UserSteps.Click(program, palette, "copy_Click");
-        Assert.Equal(2, program.Ui(() => model.CallInt("LightSource", "GetCount")));
+        Assert.Equal(3, program.Ui(() => model.CallInt("LightSource", "GetCount")));
         UserSteps.Click(program, palette, "delete_Click");
-        Assert.Equal(1, program.Ui(() => model.CallInt("LightSource", "GetCount")));
-        UserSteps.Undo(program);
         Assert.Equal(2, program.Ui(() => model.CallInt("LightSource", "GetCount")));
+        UserSteps.Undo(program);
+        Assert.Equal(3, program.Ui(() => model.CallInt("LightSource", "GetCount")));
     }
 
     [Fact]

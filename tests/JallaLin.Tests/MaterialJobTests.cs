@@ -32,6 +32,33 @@ static class UserSteps
         program.Ui(() => { if (window.DockState != DockState.Floating) window.Float(System.Drawing.Rectangle.Empty); });
     }
 
+    /// <summary>Shows a window from its status-bar menu item, as a user does: a hidden window floats.</summary>
+    internal static void ShowFromMenu(ProgramFixture program, CustomToolWindow window)
+    {
+        program.Ui(() =>
+        {
+            if (window.DockState != DockState.Hidden) window.MenuItem.PerformClick();
+            window.MenuItem.PerformClick();
+        });
+        ProgramFixture.WaitFor(() => program.Ui(() => window.Visible));
+    }
+
+    /// <summary>Opens a scene that holds the given elements, written in the player's text format.</summary>
+    internal static Model OpenScene(ProgramFixture program, string elements)
+    {
+        string path = Path.Combine(Path.GetTempPath(), "jallalin-scene-" + Guid.NewGuid().ToString("N") + ".kmo");
+        File.WriteAllText(path, "KMO-TEXT 1\n" + elements);
+        return FileJobTests.Open(program, path);
+    }
+
+    /// <summary>Shows a palette from its menu item once the open scene's elements are listed in it.</summary>
+    internal static void ShowPalette<T>(ProgramFixture program, Palette<T> palette, int count) where T : ModelElement, new()
+    {
+        ShowFromMenu(program, palette);
+        ProgramFixture.WaitFor(() => program.Ui(() => ProgramFixture.Field<PaletteListBox>(palette, "list").Items.Count == count
+            && ProgramFixture.Field<FlowLayoutPanel>(palette, "palette").Controls.Count == count));
+    }
+
     internal static void Undo(ProgramFixture program)
     {
         Pace();
@@ -72,30 +99,30 @@ public class MaterialJobTests
     [Fact]
     public void MaterialsPaletteMakesCopiesAndDeletesWithUndo()
     {
-        Model model = program.NewModel();
+        Model model = UserSteps.OpenScene(program, "@Material\nName=Steel\n@Material\nName=Wood\n");
         MaterialPalette palette = MaterialPalette.Instance;
-        UserSteps.Show(program, palette);
+        UserSteps.ShowPalette(program, palette, 2);
         UserSteps.Click(program, palette, "new_Click");
         UserSteps.Click(program, palette, "copy_Click");
-        Assert.Equal(2, Count(model, "Material"));
-        Assert.Equal("Material 1 copy", program.Ui(() => model.CallStr("Material", 1, "Name")));
+        Assert.Equal(4, Count(model, "Material"));
+        Assert.Equal(program.Ui(() => model.CallStr("Material", 2, "Name")) + " copy", program.Ui(() => model.CallStr("Material", 3, "Name")));
         PaletteListBox list = F<PaletteListBox>(palette, "list");
-        ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count) == 2);
+        ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count) == 4);
 
         UserSteps.Pace();
         UserSteps.Click(program, palette, "delete_Click");
-        Assert.Equal(1, Count(model, "Material"));
+        Assert.Equal(3, Count(model, "Material"));
         // The user sees the row go before undoing: the list reads the materials at most once a
         // second, on a refresh that finds the scene changed.
-        ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count) == 1);
+        ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count) == 3);
         UserSteps.Undo(program);
-        Assert.Equal(2, Count(model, "Material"));
-        ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count) == 2);
+        Assert.Equal(4, Count(model, "Material"));
+        ProgramFixture.WaitFor(() => program.Ui(() => list.Items.Count) == 4);
 
         UserSteps.Click(program, palette, "clean_Click");
         Assert.Equal(0, Count(model, "Material"));
         UserSteps.Undo(program);
-        Assert.Equal(2, Count(model, "Material"));
+        Assert.Equal(4, Count(model, "Material"));
     }
 
     [Fact]
@@ -287,16 +314,23 @@ public class MaterialJobTests
     }
 
     [Fact]
-    public void SimplifyMergesDuplicateColours()
+    public void ColoursPaletteUndoesADeleteWithTheNameAndMergesDuplicates()
     {
-        Model model = program.NewModel();
+        Model model = UserSteps.OpenScene(program, "@Color\nName=Red\nRGB=1,0,0\n@Color\nName=Green\nRGB=0,1,0\n");
         ColorPalette palette = ColorPalette.Instance;
-        UserSteps.Show(program, palette);
+        UserSteps.ShowPalette(program, palette, 2);
+        program.Ui(() => model.Colors.Current = model.Colors[0]);
+        UserSteps.Click(program, palette, "delete_Click");
+        Assert.Equal(1, Count(model, "Color"));
+        UserSteps.Undo(program);
+        Assert.Equal(2, Count(model, "Color"));
+        Assert.Contains("Red", program.Ui(() => new[] { model.CallStr("Color", 0, "Name"), model.CallStr("Color", 1, "Name") }));
+
         UserSteps.Click(program, palette, "new_Click");
         UserSteps.Click(program, palette, "copy_Click");
-        Assert.Equal(2, Count(model, "Color"));
+        Assert.Equal(4, Count(model, "Color"));
         UserSteps.Click(program, palette, "simplify_Click");
-        Assert.Equal(1, Count(model, "Color"));
+        Assert.Equal(3, Count(model, "Color"));
     }
 
     [Fact]
@@ -328,30 +362,40 @@ public class MaterialJobTests
     [Fact]
     public void PicturesAreLoadedCopiedDeletedAndSimplified()
     {
-        Model model = program.NewModel();
+        Model model = UserSteps.OpenScene(program, "@Picture\nName=clip\nFileName=" + Path.Combine(Path.GetTempPath(), "clip.avi") + "\n");
         PicturePalette palette = PicturePalette.Instance;
-        UserSteps.Show(program, palette);
+        UserSteps.ShowPalette(program, palette, 1);
+        // The clip is a video: the palette's menu offers to repeat it.
+        program.Ui(() => model.Pictures.Current = model.Pictures[0]);
+        program.Call(palette, "menu_DropDownOpened", palette, EventArgs.Empty);
+        Assert.True(program.Ui(() => F<RadMenuItem>(palette, "repeat").Enabled));
+        UserSteps.Click(program, palette, "repeat_Click");
+        Assert.True(program.Ui(() => model.CallBool("Picture", 0, "RepeatVideo")));
+
         string path = PictureFile();
         NewPicture(path);
-        Assert.Equal(path, program.Ui(() => model.CallStr("Picture", 0, "FileName")));
-        Assert.Equal(Path.GetFileNameWithoutExtension(path), program.Ui(() => model.CallStr("Picture", 0, "Name")));
-        program.Ui(() => model.Pictures.Current = model.Pictures[0]);
+        Assert.Equal(path, program.Ui(() => model.CallStr("Picture", 1, "FileName")));
+        Assert.Equal(Path.GetFileNameWithoutExtension(path), program.Ui(() => model.CallStr("Picture", 1, "Name")));
+        program.Ui(() => model.Pictures.Current = model.Pictures[1]);
+        program.Call(palette, "menu_DropDownOpened", palette, EventArgs.Empty);
+        Assert.False(program.Ui(() => F<RadMenuItem>(palette, "repeat").Enabled));
 
         program.Designer.BeginInvoke((Action)(() => program.Call(palette, "open_Click", palette, EventArgs.Empty)));
         string other = PictureFile();
         ProgramFixture.AnswerFile(other);
-        Assert.Equal(other, program.Ui(() => model.CallStr("Picture", 0, "FileName")));
+        Assert.Equal(other, program.Ui(() => model.CallStr("Picture", 1, "FileName")));
         UserSteps.Undo(program);
-        Assert.Equal(path, program.Ui(() => model.CallStr("Picture", 0, "FileName")));
+        Assert.Equal(path, program.Ui(() => model.CallStr("Picture", 1, "FileName")));
 
-        UserSteps.Click(program, palette, "repeat_Click");
-        Assert.True(program.Ui(() => model.CallBool("Picture", 0, "RepeatVideo")));
         UserSteps.Click(program, palette, "copy_Click");
-        Assert.Equal(2, Count(model, "Picture"));
+        Assert.Equal(3, Count(model, "Picture"));
         UserSteps.Click(program, palette, "simplify_Click");
-        Assert.Equal(1, Count(model, "Picture"));
+        Assert.Equal(2, Count(model, "Picture"));
+        program.Ui(() => model.Pictures.Current = model.Pictures[0]);
         UserSteps.Click(program, palette, "delete_Click");
-        Assert.Equal(0, Count(model, "Picture"));
+        Assert.Equal(1, Count(model, "Picture"));
+        UserSteps.Undo(program);
+        Assert.Contains("clip", program.Ui(() => new[] { model.CallStr("Picture", 0, "Name"), model.CallStr("Picture", 1, "Name") }));
     }
 
     [Fact]

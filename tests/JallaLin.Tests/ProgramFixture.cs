@@ -13,6 +13,9 @@ public sealed class ProgramFixture : IDisposable
 {
     readonly Thread thread;
 
+    /// <summary>An exception that the program's UI thread threw, not yet reported to a test.</summary>
+    static Exception crash;
+
     internal Designer Designer { get; private set; }
 
     public ProgramFixture()
@@ -22,6 +25,9 @@ public sealed class ProgramFixture : IDisposable
         ManualResetEvent created = new ManualResetEvent(false);
         thread = new Thread(() =>
         {
+            // As Program.Main has it, an exception of the UI thread goes to a handler and the
+            // program goes on; here the test that waits on the program fails with it.
+            Application.ThreadException += (sender, e) => crash = e.Exception;
             Designer = new Designer(new string[0]);
             Designer.Instance = Designer;
             created.Set();
@@ -39,19 +45,32 @@ public sealed class ProgramFixture : IDisposable
     {
         WaitFor(() => Designer.IsHandleCreated);
         Designer.Invoke(action);
+        ReportCrash();
     }
 
     public T Ui<T>(Func<T> func)
     {
         WaitFor(() => Designer.IsHandleCreated);
-        return (T)Designer.Invoke(func);
+        T result = (T)Designer.Invoke(func);
+        ReportCrash();
+        return result;
     }
 
     public static void WaitFor(Func<bool> condition, int milliseconds = 20000)
     {
         for (DateTime end = DateTime.Now.AddMilliseconds(milliseconds); !condition(); Thread.Sleep(50))
+        {
+            ReportCrash();
             if (DateTime.Now > end)
                 throw new TimeoutException();
+        }
+    }
+
+    static void ReportCrash()
+    {
+        Exception e = Interlocked.Exchange(ref crash, null);
+        if (e != null)
+            throw new InvalidOperationException("The program's UI thread threw.", e);
     }
 
     /// <summary>
