@@ -328,6 +328,8 @@ namespace Telerik.WinControls.UI
 
 	public class RadTextBox : RadControl
 	{
+		private int requestedHeight;
+
 		public RadTextBox()
 		{
 			Host(new System.Windows.Forms.TextBox(), true);
@@ -342,7 +344,7 @@ namespace Telerik.WinControls.UI
 		public bool AcceptsReturn { get { return Box.AcceptsReturn; } set { Box.AcceptsReturn = value; } }
 		public bool AcceptsTab { get { return Box.AcceptsTab; } set { Box.AcceptsTab = value; } }
 		public int MaxLength { get { return Box.MaxLength; } set { Box.MaxLength = value; } }
-		public bool Multiline { get { return Box.Multiline; } set { Box.Multiline = value; } }
+		public bool Multiline { get { return Box.Multiline; } set { Box.Multiline = value; Height = requestedHeight; } }
 		public char PasswordChar { get { return Box.PasswordChar; } set { Box.PasswordChar = value; } }
 		public bool ReadOnly { get { return Box.ReadOnly; } set { Box.ReadOnly = value; } }
 		public ScrollBars ScrollBars { get { return Box.ScrollBars; } set { Box.ScrollBars = value; } }
@@ -369,6 +371,17 @@ namespace Telerik.WinControls.UI
 		public override Size GetPreferredSize(Size proposedSize)
 		{
 			return new Size(Width, Box.Multiline ? Height : Box.PreferredHeight);
+		}
+
+		/// <summary>
+		/// A one-line box keeps its one-line height whatever it is given, as a WinForms text box
+		/// does; the height asked for is kept for when it turns multiline.
+		/// </summary>
+		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+		{
+			if ((specified & BoundsSpecified.Height) != 0) requestedHeight = height;
+			if (Box != null && !Box.Multiline) height = Box.PreferredHeight;
+			base.SetBoundsCore(x, y, width, height, specified);
 		}
 	}
 

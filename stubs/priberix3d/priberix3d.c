@@ -64,7 +64,7 @@ static const char *DEFS[][2] = {
 	{ "Player.RefreshPeriod", "100" }, { "*.Intensity", "1" }, { "LightSource.Range", "1000" }, { "LightSource.Aperture", "45" },
 	{ "LightSource.Attenuation0", "1" }, { "Material.Diffuse", "1" }, { "Material.Ambient", "0.2" }, { "Material.Specular", "0.5" },
 	{ "Material.TextureAmount", "1" }, { "Renderer.Gamma", "1" }, { "Renderer.MipmapsScaling", "1" }, { "*.Multiplier", "1" },
-	{ "*.AmbientIntensity", "0.2" }, { "Model.PicturesQuality", "90" }, { "Background.BackPlaneDepth", "1000" },
+	{ "*.AmbientIntensity", "0.2" }, { "Model.PicturesQuality", "10" }, { "Background.BackPlaneDepth", "1000" },
 	{ "*.Visible", "1" }, { "*.Pickable", "1" }, { "Object.CastShadows", "1" }, { "*.Selectable", "1" }, { "*.Enabled", "1" },
 	{ "Camera.Perspective", "1" }, { "Player.RefreshDisplay", "1" }, { "Renderer.SmoothShading", "1" }, { "Renderer.SpecularLighting", "1" },
 	{ "*.TextureTiling", "1" }, { "*.TextureInterpolation", "1" }, { "*.PictureInterpolation", "1" }, { "Model.SavePictures", "1" },
@@ -805,8 +805,9 @@ static char *model_op(Player *p, const char *op, const char *a, int *done)
 	if (!strcmp(op, "GetMetadata")) { char *k = fmt("Metadata.%s", a); const char *v = kv_get(m, k); free(k); return dup(v); }
 	if (!strcmp(op, "SetMetadata")) {
 		const char *c = strchr(a, ','); if (!c) return dup("0");
-		char *k = fmt("Metadata.%.*s", (int)(c - a), a), *v = unquote(c + 1);
-		kv_set(m, k, v); free(k); free(v); touch(p, "Model", 0, m); return dup("1");
+		char *k = fmt("Metadata.%.*s", (int)(c - a), a), *v = unquote(c + 1); const char *old = kv_get(m, k);
+		if (strcmp(old ? old : "", v)) { kv_set(m, k, v); touch(p, "Model", 0, m); }
+		free(k); free(v); return dup("1");
 	}
 	*done = 0;
 	return 0;
@@ -928,6 +929,9 @@ static char *run(Player *p, const char *cmd)
 	const char *t = ref_target(cls, key); char *v;
 	if (t) { int k = ref_arg(p, t, a); v = k < 0 ? dup("null") : fmt("%d", k); }
 	else v = !strcmp(a, "True") ? dup("1") : !strcmp(a, "False") ? dup("0") : unquote(a);
+	/* a set that stores the value already there changes nothing */
+	const char *old = kv_get(e, key);
+	if (!strcmp(old ? old : def_value(cls, key), v)) { free(v); free(a); return dup("1"); }
 	if (!strcmp(cls, "Picture") && !strcmp(key, "FileName")) {
 		const char *nm = kv_get(e, "Name"), *b = strrchr(v, '/'), *b2 = strrchr(v, '\\');
 		if (b2 > b) b = b2;

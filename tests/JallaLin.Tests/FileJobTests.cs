@@ -55,7 +55,7 @@ public class FileJobTests : IDisposable
     /// <summary>A scene in the player's text format, with one object named box.</summary>
     internal static string Scene(string title)
     {
-        return "KMO-TEXT 1\n@Model\nMetadata.Title=" + title + "\n@Material\nName=Red\n@Object\nName=box\n";
+        return "KMO-TEXT 1\n@Model\nMetadata.Title=" + title + "\nMetadata.Date=01/01/2026\n@Material\nName=Red\n@Object\nName=box\n";
     }
 
     string Write(string name, string text)
@@ -254,6 +254,16 @@ public class FileJobTests : IDisposable
         string text = File.ReadAllText(path);
         Assert.Contains("Name=second", text);
         Assert.DoesNotContain("Name=first", text);
+    }
+
+    [Fact]
+    public void AModelOpenedAndLeftAsItWasIsNotChanged()
+    {
+        Model model = Open(program, Write("kept.kmo", Scene("Kept")));
+        // The windows show the model through their boxes' setters as it opens and on the next
+        // refreshes, once a second: no change.
+        Thread.Sleep(1500);
+        Assert.False(program.Ui(() => model.GetModified()));
     }
 
     [Fact]

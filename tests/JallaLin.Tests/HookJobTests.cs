@@ -198,6 +198,20 @@ public class HookJobTests
         Assert.Equal(0, Count(model, "ParentHook"));
     }
 
+    [Fact]
+    public void NameAndClassBoxesKeepTheHeightOfALineOfText()
+    {
+        foreach (ToolWindow window in new ToolWindow[] { ParentHooksWindow.Instance, ChildHooksWindow.Instance, HotSpotsWindow.Instance, HotSegmentsWindow.Instance })
+        {
+            ObjectSteps.Show(program, window);
+            foreach (string name in new[] { "name", "class_" })
+            {
+                System.Windows.Forms.Control box = F<System.Windows.Forms.Control>(window, name);
+                Assert.True(program.Ui(() => box.Height > box.Font.Height), window.Text + " " + name);
+            }
+        }
+    }
+
     // Job 69
     [Fact]
     public void ChildHooksWindowEditsAHookAndItsMovesWithUndo()
