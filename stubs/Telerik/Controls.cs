@@ -302,13 +302,6 @@ namespace Telerik.WinControls.UI
 		}
 
 		public Image Image { get { return Label.Image; } set { Label.Image = value; SizeToContent(); } }
-
-		/// <summary>The label element covers the whole label.</summary>
-		internal override RadElement ElementAtPoint(Point point)
-		{
-			return RootElement.Children[0];
-		}
-
 		public ContentAlignment ImageAlignment { get { return Label.ImageAlign; } set { Label.ImageAlign = value; } }
 		public ContentAlignment TextAlignment { get { return Label.TextAlign; } set { Label.TextAlign = value; } }
 
@@ -318,6 +311,12 @@ namespace Telerik.WinControls.UI
 			if (Label.Image != null)
 				size = new Size(Math.Max(size.Width, Label.Image.Width + Padding.Horizontal), Math.Max(size.Height, Label.Image.Height + Padding.Vertical));
 			return size;
+		}
+
+		/// <summary>The label element covers the whole label.</summary>
+		internal override RadElement ElementAtPoint(Point point)
+		{
+			return RootElement.Children[0];
 		}
 	}
 
