@@ -29,7 +29,7 @@ static class UserSteps
     /// <summary>Shows a docked window floating, as the user's View menu or an Edit does.</summary>
     internal static void Show(ProgramFixture program, ToolWindow window)
     {
-        program.Ui(() => { if (window.DockState != DockState.Floating) window.Float(System.Drawing.Rectangle.Empty); });
+        ObjectSteps.Show(program, window);
     }
 
     /// <summary>Shows a window from its status-bar menu item, as a user does: a hidden window floats.</summary>
