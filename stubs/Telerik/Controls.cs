@@ -460,6 +460,14 @@ namespace Telerik.WinControls.UI
 				int i = list.IndexFromPoint(e.Location);
 				if (i >= 0 && i < Items.Count) Items[i].RaiseDoubleClick();
 			};
+			// A list box raises no click for the right button, only MouseUp: the click is raised from it.
+			list.MouseUp += (s, e) =>
+			{
+				if (e.Button != MouseButtons.Right || !list.ClientRectangle.Contains(e.Location)) return;
+				var click = new MouseEventArgs(e.Button, 1, e.X + list.Left, e.Y + list.Top, e.Delta);
+				OnClick(click);
+				OnMouseClick(click);
+			};
 			Host(list, true);
 			Items = new RadItemCollection();
 			Items.Changed += (s, e) => Refill();

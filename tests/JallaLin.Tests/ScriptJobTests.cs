@@ -91,13 +91,47 @@ public class ScriptJobTests : IDisposable
         Assert.Equal(0, program.Ui(() => model.CallInt("Script", "GetCount")));
     }
 
-    [Fact]
-    public void RunRunsTheCurrentScript()
+    /// <summary>
+    /// Right-clicks a row of a palette's list with the mouse's own events, and waits for the
+    /// row's menu to open.
+    /// </summary>
+    internal static ToolStripDropDown RightClick(ProgramFixture program, object palette, int row)
     {
-        Model model = program.NewModel();
-        Script script = NewScript(model);
-        Assert.NotNull(script);
-        program.Call(ScriptsPalette.Instance, "RunScript_Click", null, none);
+        PaletteListBox list = ProgramFixture.Field<PaletteListBox>(palette, "list");
+        program.Ui(() =>
+        {
+            ListBox rows = list.Controls.OfType<ListBox>().Single();
+            System.Drawing.Rectangle r = rows.GetItemRectangle(row);
+            var e = new MouseEventArgs(MouseButtons.Right, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (string name in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rows, new object[] { e });
+        });
+        ToolStripDropDown menu = null;
+        ProgramFixture.WaitFor(() => (menu = program.Ui(() => ProgramFixture.Field<ToolStripDropDown>(list.ItemMenu.DropDown, "Shown"))) != null, 5000);
+        return menu;
+    }
+
+    /// <summary>Clicks an item of an open menu without waiting, as it may open a dialog.</summary>
+    void Click(ToolStripDropDown menu, string text)
+    {
+        program.Designer.BeginInvoke((Action)(() => menu.Items.Cast<ToolStripItem>().First(i => i.Text == text).PerformClick()));
+    }
+
+    [Fact]
+    public void ListRowsMenuRunsAndRenamesTheRightClickedScript()
+    {
+        Model model = UserSteps.OpenScene(program, "@Script\nName=Hello\n@Script\nName=Bye\n");
+        ScriptsPalette palette = ScriptsPalette.Instance;
+        UserSteps.ShowFromMenu(program, palette);
+        ProgramFixture.WaitFor(() => program.Ui(() => ProgramFixture.Field<PaletteListBox>(palette, "list").Items.Count == 2));
+        Click(RightClick(program, palette, 1), "Run");
+        ProgramFixture.WaitFor(() => program.Ui(() => ProgramFixture.Field<ToolStripDropDown>(ProgramFixture.Field<RadContextMenu>(palette, "menu").DropDown, "Shown")) == null);
+        Assert.Equal(1, program.Ui(() => model.Scripts.Current.Index));
+
+        Click(RightClick(program, palette, 0), JallaLin.Resources.Localization.Rename);
+        program.Answer<NameDialog>(DialogResult.OK, d => d.SelectedName = "Greeting");
+        Assert.Equal("Greeting", program.Ui(() => model.CallStr("Script", 0, "Name")));
+        Assert.Equal("Bye", program.Ui(() => model.CallStr("Script", 1, "Name")));
     }
 
     [Fact]
