@@ -95,7 +95,7 @@ public class ScriptJobTests : IDisposable
     /// Right-clicks a row of a palette's list with the mouse's own events, and waits for the
     /// row's menu to open.
     /// </summary>
-    internal static ToolStripDropDown RightClick(ProgramFixture program, object palette, int row)
+    static ToolStripDropDown RightClick(ProgramFixture program, object palette, int row)
     {
         PaletteListBox list = ProgramFixture.Field<PaletteListBox>(palette, "list");
         program.Ui(() =>
@@ -124,8 +124,9 @@ public class ScriptJobTests : IDisposable
         ScriptsPalette palette = ScriptsPalette.Instance;
         UserSteps.ShowFromMenu(program, palette);
         ProgramFixture.WaitFor(() => program.Ui(() => ProgramFixture.Field<PaletteListBox>(palette, "list").Items.Count == 2));
-        Click(RightClick(program, palette, 1), "Run");
-        ProgramFixture.WaitFor(() => program.Ui(() => ProgramFixture.Field<ToolStripDropDown>(ProgramFixture.Field<RadContextMenu>(palette, "menu").DropDown, "Shown")) == null);
+        ToolStripDropDown menu = RightClick(program, palette, 1);
+        Click(menu, "Run");
+        ProgramFixture.WaitFor(() => program.Ui(() => !menu.Visible));
         Assert.Equal(1, program.Ui(() => model.Scripts.Current.Index));
 
         Click(RightClick(program, palette, 0), JallaLin.Resources.Localization.Rename);
