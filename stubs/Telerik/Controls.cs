@@ -278,9 +278,15 @@ namespace Telerik.WinControls.UI
 
 	public class RadLabel : RadControl
 	{
+		private bool borderVisible;
+
 		public RadLabel()
 		{
-			Host(new Label { AutoSize = true, BackColor = Color.Transparent }, true);
+			var label = new Label { AutoSize = true, BackColor = Color.Transparent };
+			// The border is drawn over the content: a label's own border style makes its window
+			// anew, and a double click across that change would count as two single clicks.
+			label.Paint += (s, e) => { if (borderVisible) ControlPaint.DrawBorder(e.Graphics, label.ClientRectangle, SystemColors.WindowFrame, ButtonBorderStyle.Solid); };
+			Host(label, true);
 			RootElement.Children.Add(new RadLabelElement());
 			AutoSize = true;
 			SizeToContent();
@@ -297,8 +303,8 @@ namespace Telerik.WinControls.UI
 
 		public bool BorderVisible
 		{
-			get { return Label.BorderStyle != BorderStyle.None; }
-			set { Label.BorderStyle = value ? BorderStyle.FixedSingle : BorderStyle.None; }
+			get { return borderVisible; }
+			set { borderVisible = value; Label.Invalidate(); }
 		}
 
 		public Image Image { get { return Label.Image; } set { Label.Image = value; SizeToContent(); } }

@@ -59,6 +59,35 @@ static class UserSteps
             && ProgramFixture.Field<FlowLayoutPanel>(palette, "palette").Controls.Count == count));
     }
 
+    /// <summary>Raises the mouse's own events on a control, in the order given.</summary>
+    internal static void Mouse(Control target, MouseEventArgs e, params string[] events)
+    {
+        foreach (string name in events)
+            typeof(Control).GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(target, new object[] { e });
+    }
+
+    /// <summary>
+    /// Clicks a palette's swatch, or double-clicks it, as the display sends a double click: both
+    /// clicks go to the window that the first one hit, found by its handle; before the second one
+    /// the program takes up the first (until taken holds).
+    /// </summary>
+    internal static void ClickSwatch(ProgramFixture program, PaletteLabel swatch, int clicks, Func<bool> taken = null)
+    {
+        IntPtr window = program.Ui(() => swatch.Controls[0].Handle);
+        for (int click = 1; click <= clicks; click++)
+        {
+            if (click == 2)
+                ProgramFixture.WaitFor(taken);
+            var e = new MouseEventArgs(MouseButtons.Left, click, 10, 10, 0);
+            program.Ui(() =>
+            {
+                Control target = Control.FromHandle(window);
+                Assert.True(target != null, "The window that the first click hit is gone.");
+                Mouse(target, e, "OnMouseDown", e.Clicks == 1 ? "OnMouseClick" : "OnMouseDoubleClick", "OnMouseUp");
+            });
+        }
+    }
+
     internal static void Undo(ProgramFixture program)
     {
         Pace();
@@ -148,8 +177,6 @@ public class MaterialJobTests
         program.Ui(() => MaterialWindow.Instance.DockState = DockState.Hidden);
         UserSteps.Click(program, palette, "edit_Click");
         Assert.True(program.Ui(() => MaterialWindow.Instance.DockState != DockState.Hidden && MaterialWindow.Instance.Visible));
-        // The user clicks into the window that came up.
-        program.Call(MaterialWindow.Instance, "MaterialWindow_Enter", MaterialWindow.Instance, EventArgs.Empty);
         Telerik.WinControls.UI.RadTextBox name = F<Telerik.WinControls.UI.RadTextBox>(MaterialWindow.Instance, "name");
         ProgramFixture.WaitFor(() => program.Ui(() => name.Text) == "Material 1");
     }
@@ -333,6 +360,76 @@ public class MaterialJobTests
         Assert.Equal(3, Count(model, "Color"));
     }
 
+    Model OpenRedAndGreen()
+    {
+        Model model = UserSteps.OpenScene(program, "@Color\nName=Red\nRGB=1,0,0\n@Color\nName=Green\nRGB=0,1,0\n");
+        UserSteps.ShowPalette(program, ColorPalette.Instance, 2);
+        // Once the palette lists the names, the first reading of the colours has reached the windows.
+        PaletteListBox list = F<PaletteListBox>(ColorPalette.Instance, "list");
+        ProgramFixture.WaitFor(() => program.Ui(() => list.Items[1].Text == "Green"));
+        ObjectSteps.Hide(program, ColorWindow.Instance);
+        return model;
+    }
+
+    PaletteLabel Swatch(int i)
+    {
+        return program.Ui(() => (PaletteLabel)F<FlowLayoutPanel>(ColorPalette.Instance, "palette").Controls[i]);
+    }
+
+    /// <summary>Makes a colour current and waits until the palette has followed, as the user sees it.</summary>
+    void MakeCurrent(Model model, int i)
+    {
+        program.Ui(() => model.Colors.Current = model.Colors[i]);
+        PaletteLabel swatch = Swatch(i);
+        ProgramFixture.WaitFor(() => program.Ui(() => swatch.Highlight));
+    }
+
+    /// <summary>Waits until the colour window shows the named colour, as the user sees it.</summary>
+    void ColourWindowShows(string name, System.Drawing.Color color)
+    {
+        ColorWindow window = ColorWindow.Instance;
+        ProgramFixture.WaitFor(() => program.Ui(() => window.Visible && F<JallaLin.UI.TextBox>(window, "name").Text == name
+            && F<RadColorSelector>(window, "selector").SelectedColor.ToArgb() == color.ToArgb()));
+    }
+
+    [Fact]
+    public void ColoursPaletteEditShowsTheCurrentColourFloatedOrDockedBehindATab()
+    {
+        Model model = OpenRedAndGreen();
+        ColorPalette palette = ColorPalette.Instance;
+        ColorWindow window = ColorWindow.Instance;
+        MakeCurrent(model, 1);
+        UserSteps.Click(program, palette, "edit_Click");
+        ColourWindowShows("Green", System.Drawing.Color.Lime);
+        Assert.Equal(DockState.Floating, program.Ui(() => window.DockState));
+        try
+        {
+            // Docked in the palette's strip, behind the palette's tab (clicked), the window does not
+            // follow the current colour until Edit brings it forward.
+            program.Ui(() => { window.DockState = DockState.Docked; palette.DockState = DockState.Docked; palette.DockManager.ActiveWindow = palette; });
+            Assert.True(program.Ui(() => window.DockTabStrip == palette.DockTabStrip && palette.DockTabStrip.ActiveWindow == palette));
+            MakeCurrent(model, 0);
+            UserSteps.Click(program, palette, "edit_Click");
+            ColourWindowShows("Red", System.Drawing.Color.Red);
+            Assert.Equal(window, program.Ui(() => window.DockTabStrip.ActiveWindow));
+        }
+        finally
+        {
+            program.Ui(() => { window.DockState = DockState.Hidden; palette.DockState = DockState.Hidden; });
+        }
+    }
+
+    [Fact]
+    public void ADoubleClickOnASwatchThatIsNotCurrentOpensItsWindow()
+    {
+        Model model = OpenRedAndGreen();
+        MakeCurrent(model, 0);
+        PaletteLabel green = Swatch(1);
+        UserSteps.ClickSwatch(program, green, 2, () => program.Ui(() => green.Highlight));
+        ColourWindowShows("Green", System.Drawing.Color.Lime);
+        Assert.Equal(DockState.Floating, program.Ui(() => ColorWindow.Instance.DockState));
+    }
+
     [Fact]
     public void AColourIsRenamedAndPickedInTheColourWindow()
     {
@@ -345,8 +442,6 @@ public class MaterialJobTests
         program.Ui(() => F<JallaLin.UI.TextBox>(window, "name").Text = "Sky");
         Assert.Equal("Sky", program.Ui(() => model.CallStr("Color", 0, "Name")));
         RadColorSelector selector = F<RadColorSelector>(window, "selector");
-        // The user clicks into the window, which takes up the model's current colour.
-        program.Call(window, "ColorWindow_Enter", window, EventArgs.Empty);
         ProgramFixture.WaitFor(() => program.Ui(() => selector.SelectedColor.ToArgb() == System.Drawing.Color.White.ToArgb()));
         program.Ui(() =>
         {

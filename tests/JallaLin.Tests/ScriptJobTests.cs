@@ -95,16 +95,14 @@ public class ScriptJobTests : IDisposable
     /// Right-clicks a row of a palette's list with the mouse's own events, and waits for the
     /// row's menu to open.
     /// </summary>
-    static ToolStripDropDown RightClick(ProgramFixture program, object palette, int row)
+    internal static ToolStripDropDown RightClick(ProgramFixture program, object palette, int row)
     {
         PaletteListBox list = ProgramFixture.Field<PaletteListBox>(palette, "list");
         program.Ui(() =>
         {
             ListBox rows = list.Controls.OfType<ListBox>().Single();
             System.Drawing.Rectangle r = rows.GetItemRectangle(row);
-            var e = new MouseEventArgs(MouseButtons.Right, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
-            foreach (string name in new[] { "OnMouseDown", "OnMouseUp" })
-                typeof(Control).GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rows, new object[] { e });
+            UserSteps.Mouse(rows, new MouseEventArgs(MouseButtons.Right, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0), "OnMouseDown", "OnMouseUp");
         });
         ToolStripDropDown menu = null;
         ProgramFixture.WaitFor(() => (menu = program.Ui(() => ProgramFixture.Field<ToolStripDropDown>(list.ItemMenu.DropDown, "Shown"))) != null, 5000);

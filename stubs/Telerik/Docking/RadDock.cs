@@ -297,6 +297,7 @@ namespace Telerik.WinControls.UI.Docking
 					window.floatBounds = bounds;
 					Form owner = FindForm();
 					if (owner != null && owner.Visible) f.Show(owner); else f.Show();
+					if (notify) FocusInto(window);
 					break;
 			}
 			window.state = state;
@@ -322,10 +323,20 @@ namespace Telerik.WinControls.UI.Docking
 			{
 				if (window.DockTabStrip != null) window.DockTabStrip.Select(window);
 				if (window.floating != null) window.floating.Activate();
+				FocusInto(window);
 			}
 			if (activeWindow == window) return;
 			activeWindow = window;
 			ActiveWindowChanged?.Invoke(this, new DockWindowEventArgs(window));
+		}
+
+		/// <summary>
+		/// Puts the keyboard focus into the window, on its first control as a form that is shown
+		/// does, so the window's Enter is raised as when the library floats or activates it.
+		/// </summary>
+		private static void FocusInto(DockWindow window)
+		{
+			if (!window.ContainsFocus && !window.SelectNextControl(null, true, true, true, false)) window.Select();
 		}
 
 		protected override void Dispose(bool disposing)
