@@ -556,6 +556,34 @@ namespace Telerik.WinControls.UI
 			if (selected != null && index < 0) OnSelectedIndexChanged();
 		}
 
+		/// <summary>The inner list takes in its new size after raising SizeChanged: its rows are shown once it is laid out.</summary>
+		protected override void OnLayout(LayoutEventArgs e)
+		{
+			base.OnLayout(e);
+			ShowRows();
+		}
+
+		/// <summary>
+		/// Brings the rows above the top row back into view while the rows from there to the last
+		/// fit, and the selected row when it lies above. Mono's ListBox keeps its top row when it
+		/// grows (one scrolled to in a list with less than a row of room), and its TopIndex setter
+		/// leaves it when every row fits: the rows are scrolled to by selecting them.
+		/// </summary>
+		private void ShowRows()
+		{
+			ListBox list = List;
+			int top = list.TopIndex, selected = list.SelectedIndex, used = 0;
+			for (int i = top; i < list.Items.Count; i++) used += list.GetItemHeight(i);
+			while (top > 0 && used + list.GetItemHeight(top - 1) <= list.ClientSize.Height) used += list.GetItemHeight(--top);
+			if (selected >= 0 && selected < top) top = selected;
+			if (top >= list.TopIndex) return;
+			updating = true;
+			list.SelectedIndex = -1;
+			list.SelectedIndex = top;
+			list.SelectedIndex = selected;
+			updating = false;
+		}
+
 		private void List_MeasureItem(object sender, MeasureItemEventArgs e)
 		{
 			var item = e.Index >= 0 && e.Index < Items.Count ? Items[e.Index] : null;

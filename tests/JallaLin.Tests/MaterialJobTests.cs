@@ -494,6 +494,35 @@ public class MaterialJobTests
     }
 
     [Fact]
+    public void TheListShownAfterAThumbnailWasPickedShowsEveryRowAndTheirMenus()
+    {
+        Model model = UserSteps.OpenScene(program, "@Picture\nName=first\nFileName=" + Path.Combine(Path.GetTempPath(), "first.avi")
+            + "\n@Picture\nName=second\nFileName=" + PictureFile() + "\n");
+        PicturePalette palette = PicturePalette.Instance;
+        UserSteps.ShowPalette(program, palette, 2);
+        PaletteListBox list = F<PaletteListBox>(palette, "list");
+        ListBox rows = program.Ui(() => list.Controls.OfType<ListBox>().Single());
+        PaletteLabel second = program.Ui(() => (PaletteLabel)F<FlowLayoutPanel>(palette, "palette").Controls[1]);
+        UserSteps.ClickSwatch(program, second, 1);
+        ProgramFixture.WaitFor(() => program.Ui(() => second.Highlight && rows.SelectedIndex == 1));
+        program.Ui(() => F<RadMenuItem>(palette, "listItem").PerformClick());
+        try
+        {
+            Assert.Equal(0, program.Ui(() => rows.TopIndex));
+            Assert.Equal(1, program.Ui(() => rows.SelectedIndex));
+            // The first picture, a video, is right-clicked in the list: its menu offers to repeat it.
+            ToolStripDropDown menu = ScriptJobTests.RightClick(program, palette, 0);
+            Assert.Equal(0, program.Ui(() => model.Pictures.Current.Index));
+            Assert.True(program.Ui(() => F<RadMenuItem>(palette, "repeat").Enabled));
+            program.Ui(() => menu.Close());
+        }
+        finally
+        {
+            program.Ui(() => F<RadMenuItem>(palette, "paletteItem").PerformClick());
+        }
+    }
+
+    [Fact]
     public void UnusedAsksThePlayerWithoutDeleting()
     {
         Model model = ModelWithMaterial();
