@@ -371,16 +371,16 @@ public class MaterialJobTests
         return model;
     }
 
-    PaletteLabel Swatch(int i)
+    PaletteLabel Swatch(object palette, int i)
     {
-        return program.Ui(() => (PaletteLabel)F<FlowLayoutPanel>(ColorPalette.Instance, "palette").Controls[i]);
+        return program.Ui(() => (PaletteLabel)F<FlowLayoutPanel>(palette, "palette").Controls[i]);
     }
 
     /// <summary>Makes a colour current and waits until the palette has followed, as the user sees it.</summary>
     void MakeCurrent(Model model, int i)
     {
         program.Ui(() => model.Colors.Current = model.Colors[i]);
-        PaletteLabel swatch = Swatch(i);
+        PaletteLabel swatch = Swatch(ColorPalette.Instance, i);
         ProgramFixture.WaitFor(() => program.Ui(() => swatch.Highlight));
     }
 
@@ -424,7 +424,7 @@ public class MaterialJobTests
     {
         Model model = OpenRedAndGreen();
         MakeCurrent(model, 0);
-        PaletteLabel green = Swatch(1);
+        PaletteLabel green = Swatch(ColorPalette.Instance, 1);
         UserSteps.ClickSwatch(program, green, 2, () => program.Ui(() => green.Highlight));
         ColourWindowShows("Green", System.Drawing.Color.Lime);
         Assert.Equal(DockState.Floating, program.Ui(() => ColorWindow.Instance.DockState));
@@ -502,7 +502,7 @@ public class MaterialJobTests
         UserSteps.ShowPalette(program, palette, 2);
         PaletteListBox list = F<PaletteListBox>(palette, "list");
         ListBox rows = program.Ui(() => list.Controls.OfType<ListBox>().Single());
-        PaletteLabel second = program.Ui(() => (PaletteLabel)F<FlowLayoutPanel>(palette, "palette").Controls[1]);
+        PaletteLabel second = Swatch(palette, 1);
         UserSteps.ClickSwatch(program, second, 1);
         ProgramFixture.WaitFor(() => program.Ui(() => second.Highlight && rows.SelectedIndex == 1));
         program.Ui(() => F<RadMenuItem>(palette, "listItem").PerformClick());
