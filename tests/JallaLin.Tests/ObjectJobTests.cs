@@ -247,6 +247,24 @@ public class ObjectJobTests
         finally { ObjectSteps.Hide(program, window); }
     }
 
+    // Job 19: the window shown from the status bar while an object is current loads it as it floats
+    [Fact]
+    public void ObjectWindowShownFromTheStatusBarShowsTheCurrentObject()
+    {
+        ObjectSteps.ModelWithObjects(program, 2);
+        ObjectWindow window = ObjectWindow.Instance;
+        ObjectSteps.Hide(program, window);
+        ObjectSteps.Edit(program, 1);
+        try
+        {
+            UserSteps.ShowFromMenu(program, window);
+            JallaLin.UI.TextBox name = F<JallaLin.UI.TextBox>(window, "name");
+            ProgramFixture.WaitFor(() => program.Ui(() => name.Text) == "Object 2");
+            Assert.True(program.Ui(() => name.Enabled));
+        }
+        finally { ObjectSteps.Hide(program, window); }
+    }
+
     // Job 20
     [Fact]
     public void TypingASizeAsksAndRescalesTheObject()

@@ -297,12 +297,12 @@ namespace Telerik.WinControls.UI.Docking
 					window.floatBounds = bounds;
 					Form owner = FindForm();
 					if (owner != null && owner.Visible) f.Show(owner); else f.Show();
-					if (notify) FocusInto(window);
 					break;
 			}
 			window.state = state;
 			PerformLayout();
 			if (!notify) return;
+			if (state == DockState.Floating) FocusInto(window);
 			DockStateChanged?.Invoke(this, new DockWindowEventArgs(window));
 			if (state == DockState.Floating)
 				TransactionCommitted?.Invoke(this, new RadDockTransactionEventArgs(new DockTransaction(DockTransactionType.Float, window)));
