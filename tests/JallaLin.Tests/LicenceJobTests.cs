@@ -207,10 +207,12 @@ public class LicenceJobTests
             program.Ui(() => check.Checked = !check.Checked);
             Assert.Equal(!old, program.Designer.PriberixSettings.GettingStarted);
 
+            ProgramFixture.WaitShown(form);
             form.BeginInvoke((Action)(() => Handler.Run(form, "LinkLabelOpen_LinkClicked", null, null)));
             Form dialog = null;
             ProgramFixture.WaitFor(() => (dialog = program.Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal && f.GetType().Assembly == typeof(Form).Assembly))) != null);
             Assert.True(program.Ui(() => form.IsDisposed));
+            ProgramFixture.WaitShown(dialog);
             dialog.Invoke((Action)(() => ((IButtonControl)dialog.CancelButton).PerformClick()));
             ProgramFixture.WaitFor(() => !program.Ui(() => dialog.Visible));
         }

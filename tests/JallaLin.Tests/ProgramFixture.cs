@@ -74,12 +74,24 @@ public sealed class ProgramFixture : IDisposable
     }
 
     /// <summary>
+    /// Waits until the form has been shown, as read on the UI thread. Mono reports a form Visible
+    /// as soon as it begins to show it, and runs the calls queued for the UI thread while it maps
+    /// its window: a dialog answered then is closed, and disposed, inside its own show, which then
+    /// waits for good on a window that is gone. Mono marks Shown raised at the end of the show.
+    /// </summary>
+    public static void WaitShown(Form form)
+    {
+        WaitFor(() => (bool)form.Invoke((Func<bool>)(() => Field<bool>(form, "shown_raised"))));
+    }
+
+    /// <summary>
     /// Waits for a dialog of type T to open, lets the test fill it, then closes it with the result.
     /// </summary>
     public T Answer<T>(DialogResult result, Action<T> fill = null) where T : Form
     {
         T form = null;
         WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible)) != null);
+        WaitShown(form);
         form.Invoke((Action)(() =>
         {
             if (fill != null)
@@ -98,6 +110,7 @@ public sealed class ProgramFixture : IDisposable
     {
         Form form = null;
         WaitFor(() => (form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal)) != null);
+        WaitShown(form);
         string text = (string)form.Invoke((Func<string>)(() => { form.DialogResult = result; return form.Text; }));
         WaitFor(() => !form.Visible);
         return text;
@@ -117,6 +130,7 @@ public sealed class ProgramFixture : IDisposable
             WaitFor(() => (file != null && !file.Visible) || (form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal && f.GetType().Assembly == typeof(Form).Assembly)) != null);
             if (file != null && !file.Visible)
                 return;
+            WaitShown(form);
             if (form.GetType().Name.Contains("MessageBox"))
             {
                 form.BeginInvoke((Action)(() => form.DialogResult = DialogResult.OK));

@@ -317,6 +317,7 @@ public class ScriptJobTests : IDisposable
             Begin(ScriptsWindow.Instance, "snippetsButton_Click");
             program.AnswerModal(DialogResult.OK);
             Assert.False(File.Exists(custom));
+            ProgramFixture.WaitShown(program.Ui(() => SnippetsForm.Instance));
             program.Ui(() => SnippetsForm.Instance.Close());
             SnippetsForm form = OpenSnippets();
             Assert.Equal("Camera", program.Ui(() => form.tree.Nodes[0].Nodes[0].Text));
