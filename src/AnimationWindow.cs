@@ -337,6 +337,8 @@ namespace JallaLin
                 record.Image = Icons.Animation_Rec;
             animation.Recording = boolNewValue;
             boolNewValue = animation.Recording;
+            currentLabel.Enabled = boolNewValue;
+            current.Enabled = boolNewValue;
         }
 
         private void fixedTimeStep_ToggleStateChanged(Object sender, StateChangedEventArgs args)
@@ -344,6 +346,8 @@ namespace JallaLin
             var boolNewValue = args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On;
             animation.FixedTimeStep = boolNewValue;
             boolNewValue = animation.FixedTimeStep;
+            frameRateLabel.Enabled = !boolNewValue;
+            frameRate.Enabled = !boolNewValue;
             fixedTimeStep.ToggleState = boolNewValue ? ToggleState.On : ToggleState.Off;
             // The old value is recorded as the negation of the accepted new value. This assumes
             // the toggle flipped the setting.
