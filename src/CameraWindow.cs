@@ -609,11 +609,11 @@ namespace JallaLin
 
 					doc.Load(imp.FileName);
 
-					// Only a document whose first node is Parameters, whose first child in turn is
+					// Only a document whose root element is Parameters, whose first child in turn is
 					// Camera, is applied; any other layout is ignored without a message.
-					if (doc.FirstChild.Name == "Parameters")
+					if (doc.DocumentElement.Name == "Parameters")
 					{
-						XmlNode parameters = doc.FirstChild;
+						XmlNode parameters = doc.DocumentElement;
 
 						if (parameters.FirstChild.Name == "Camera")
 						{
@@ -654,7 +654,10 @@ namespace JallaLin
 					doc.FirstChild.AppendChild(camera.Serialize(doc));
 					doc.Save(exp.FileName);
 				}
-				catch { /* do nothing special */ }
+				catch (Exception ex)
+				{
+					MessageBox.Show("The file could not be saved.\n" + ex.Message, Localization.Export_to_XML, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
 			}
 		}
 
