@@ -208,7 +208,7 @@ namespace JallaLin
 					// without notice.
 					if (((string)item.Value).Split(';')[0] == newCode) return; // has been added
 				}
-				var newitem = new RadListBoxItem { Text = dialog.SelectedName, Value = dialog.Filename, Tag = dialog.Tag};
+				var newitem = new RadListBoxItem { Text = dialog.SelectedName, Value = dialog.Filename, Tag = dialog.tag};
 				list.Items.Add(newitem);
 			}
 		}

@@ -130,7 +130,6 @@ public class WebJobTests : IDisposable
             {
                 d.SelectedName = "Chairs";
                 d.Filename = catalogue;
-                d.Tag = "Objects";
             });
             program.Answer<CatalogueDialog>(DialogResult.OK);
             Assert.Contains(catalogue + ";Chairs;Objects", program.Ui(() => (System.Collections.Generic.List<string>)Options.Instance["Web", "Catalogues"].Value));
