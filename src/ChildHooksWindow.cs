@@ -55,7 +55,7 @@ namespace JallaLin
 			// --- options tab ---
 			class_.ValueChanged += class_ValueChanged;
 			class_.Width = 90;
-			class_.Margin = new System.Windows.Forms.Padding(class_.Left, 2, 0, class_.Bottom);
+			class_.Margin = new System.Windows.Forms.Padding(class_.Margin.Left, 2, 0, class_.Margin.Bottom);
 			class_.Dock = DockStyle.Fill;
 			x.ValueChanged += position_ValueChanged;
 			x.Width = 105;
