@@ -166,6 +166,12 @@ namespace JallaLin
     // Model closed event handler.
     public void model_Closed(object sender, System.EventArgs args)
     {
+      if (colors != null)
+      {
+        colors.ListChanged -= event_ListChanged;
+        colors.CurrentChanged -= event_CurrentChanged;
+        colors = null;
+      }
       ResetColor();
       Disable();
     }
