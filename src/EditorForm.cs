@@ -271,9 +271,8 @@ namespace JallaLin
         }
 
         /// <summary>
-        /// Reads the Tag by splitting on '|': part 1 is the description, and part 2 is cut at the
-        /// first '&lt;' to drop the closing tag. A code containing '|' or '&lt;' is therefore
-        /// truncated; a missing Tag leaves the fields empty.
+        /// Reads the Tag by splitting on '|': part 1 is the description, and the code is read by
+        /// SnippetsForm.SnippetCode. A missing Tag leaves the fields empty.
         /// </summary>
         void EditorForm_Load(object sender, EventArgs e)
         {
@@ -281,7 +280,7 @@ namespace JallaLin
             {
                 Namebox.Text = SnippetsForm.Instance.tree.SelectedNode.Text;
                 Descriptionbox.Text = ((string)SnippetsForm.Instance.tree.SelectedNode.Tag).Split('|')[1];
-                CodeBox.Text = ((string)SnippetsForm.Instance.tree.SelectedNode.Tag).Trim().Split('|')[2].Split('<')[0];
+                CodeBox.Text = SnippetsForm.SnippetCode((string)SnippetsForm.Instance.tree.SelectedNode.Tag);
             }
             catch { }
         }

@@ -340,20 +340,20 @@ foreach(string C in ScriptsWindow.Instance.boxCode.Lines)
         if(ScriptsWindow.Instance.boxCode.GetLineFromCharIndex(l )+ 1  < ScriptsWindow.Instance.boxCode.Lines.Length )
         {
                 n= ScriptsWindow.Instance.boxCode.GetLineFromCharIndex(l)+1;
-                        A.Insert(n,((string)tree.SelectedNode.Tag).Trim().Split(new char[]{'|'})[2].Split(new char[]{'<'})[0]);
+                        A.Insert(n,SnippetCode((string)tree.SelectedNode.Tag));
          }
         if(ScriptsWindow.Instance.boxCode.GetLineFromCharIndex(l )+ 1  == ScriptsWindow.Instance.boxCode.Lines.Length )
          {
-              A.Add(((string)tree.SelectedNode.Tag).Trim().Split(new char[]{'|'})[2].Split(new char[]{'<'})[0]);  
+              A.Add(SnippetCode((string)tree.SelectedNode.Tag));  
          }
         if(ScriptsWindow.Instance.boxCode.GetLineFromCharIndex(l )+ 1  > ScriptsWindow.Instance.boxCode.Lines.Length )
          {  if( ScriptsWindow.Instance.boxCode.Text.Length >0)
             {
-            A[ScriptsWindow.Instance.boxCode.Text.Length-1]=((string)tree.SelectedNode.Tag).Trim().Split(new char[]{'|'})[2].Split(new char[]{'<'})[0];
+            A[ScriptsWindow.Instance.boxCode.Text.Length-1]=SnippetCode((string)tree.SelectedNode.Tag);
               }
               else
              {
-                  A.Add(((string)tree.SelectedNode.Tag).Trim().Split(new char[]{'|'})[2].Split(new char[]{'<'})[0]);
+                  A.Add(SnippetCode((string)tree.SelectedNode.Tag));
              }
          }
         ScriptsWindow.Instance.boxCode.ResetText();
@@ -424,7 +424,7 @@ private void NewSnippet_Click(object sender, EventArgs e)
                  
      okResult=false; 
      CodeBox.ResetText(); 
-     CodeBox.Text=((string)G.Tag).Trim().Split(new char[]{'|'})[2].Split(new char[]{'<'})[0];   
+     CodeBox.Text=SnippetCode((string)G.Tag);   
      }
 }
  /// <summary>
@@ -476,7 +476,7 @@ private void tree_NodeMouseUp(object sender, RadTreeViewMouseEventArgs e)
             if(e.Node.Nodes.Count >0  || (string)e.Node.Tag ==null)
             { CodeBox.ResetText(); return;}
                 {  
-CodeBox.Text =((string) e.Node.Tag).Trim().Split(new char[]{'|'})[2].Split(new char[]{'<'})[0];  }
+CodeBox.Text =SnippetCode((string)e.Node.Tag);  }
 }
 
 /// <summary>
@@ -726,7 +726,7 @@ private void SnippetsForm_Load(object sender, EventArgs e)
                         treeNode.Text = s;
                         // The Tag keeps the whole element with entities decoded, for example
                         // "<Loop>For|Repeats|for i</Loop>". The insert, preview and save code
-                        // later take field [2] and cut it at '<' to drop the closing tag.
+                        // later take its code through SnippetCode.
                         treeNode.Tag = xmlNode.InnerText!="||" ? xmlNode.OuterXml.Trim().Replace("&lt;","<").Replace("&gt;",">").Replace("&amp;","&") :null;
                         treeNode.ToolTipText = xmlNode.InnerText !="||"? xmlNode.InnerText.Trim().Split(new char[]{'|'})[1].Replace("&lt;","<").Replace("&gt;",">").Replace("&amp;","&"):null;
                         treeNode.Image =xmlNode.InnerText !="||"? Resources.Icons.Snippet_Doc_Icone:null;
@@ -776,6 +776,18 @@ private void SnippetsForm_Load(object sender, EventArgs e)
 
 
 
+
+/// <summary>
+/// The code of a snippet's Tag, "&lt;tag&gt;name|description|code&lt;/tag&gt;": everything after the
+/// second '|', cut at the last "&lt;/" to drop the closing tag, so a code holding '|' or '&lt;' is kept
+/// whole.
+/// </summary>
+internal static string SnippetCode(string tag)
+{
+    string code = tag.Trim().Split(new char[] { '|' }, 3)[2];
+    int end = code.LastIndexOf("</", StringComparison.Ordinal);
+    return end >= 0 ? code.Substring(0, end) : code;
+}
 
 public static SnippetsForm Instance
         {
@@ -845,7 +857,7 @@ private void Serialize(RadTreeNodeCollection nodes)
                  sr.WriteLine("</" + (string)node.Text  + ">" );
            
         }else if ( node.Tag != null)
-    {    T = '<'+((string)node.Tag).Substring(1, ((string)node.Tag).IndexOf('>')) +node.Text.Replace("&","&amp;").Replace("<","&lt;").Replace(">","&gt;") + '|' + ((string) node.Tag).Split(new char[]{'|'})[1].Replace("&","&amp;").Replace("<","&lt;").Replace(">","&gt;")+ '|' + ((string)node.Tag).Trim().Split(new char[]{'|'})[2].Split(new char[]{'<'})[0].Replace("&","&amp;").Replace("<","&lt;").Replace(">","&gt;") + "</" + ((string)node.Tag).Substring(1, ((string)node.Tag).IndexOf('>')) ;
+    {    T = '<'+((string)node.Tag).Substring(1, ((string)node.Tag).IndexOf('>')) +node.Text.Replace("&","&amp;").Replace("<","&lt;").Replace(">","&gt;") + '|' + ((string) node.Tag).Split(new char[]{'|'})[1].Replace("&","&amp;").Replace("<","&lt;").Replace(">","&gt;")+ '|' + SnippetCode((string)node.Tag).Replace("&","&amp;").Replace("<","&lt;").Replace(">","&gt;") + "</" + ((string)node.Tag).Substring(1, ((string)node.Tag).IndexOf('>')) ;
         
         node.Tag = T;
         

@@ -251,11 +251,12 @@ public class ScriptJobTests : IDisposable
 
             Begin(form, "NewSnippet_Click");
             EditorForm editor = OpenEditor();
+            const string fitCode = "if (a < b || c) player.Do(\"Camera FitViewToScene\");";
             editor.Invoke((Action)(() =>
             {
                 ProgramFixture.Field<RadTextBox>(editor, "Namebox").Text = "Fit";
                 ProgramFixture.Field<RadTextBox>(editor, "Descriptionbox").Text = "Fits the view";
-                ProgramFixture.Field<RadTextBox>(editor, "CodeBox").Text = "player.Do(\"Camera FitViewToScene\");";
+                ProgramFixture.Field<RadTextBox>(editor, "CodeBox").Text = fitCode;
                 ProgramFixture.Field<RadButton>(editor, "OK").PerformClick();
             }));
             ProgramFixture.WaitFor(() => !editor.Visible);
@@ -271,6 +272,10 @@ public class ScriptJobTests : IDisposable
             RadTreeNode fit = program.Ui(() => form.tree.Nodes[0].Nodes[0].Nodes[2]);
             Assert.Equal("Fit", program.Ui(() => fit.Text));
             Assert.Equal("Fits the view", program.Ui(() => fit.ToolTipText));
+            // Its code, with a '<' and a '|', is inserted whole.
+            program.Ui(() => form.tree.SelectedNode = fit);
+            program.Call(form, "insert_Click", null, none);
+            ProgramFixture.WaitFor(() => program.Ui(() => model.CallStr("Script", 0, "Code")).Contains(fitCode), 5000);
             program.Ui(() => form.Close());
         });
     }
