@@ -127,9 +127,9 @@ namespace JallaLin
                 }
             }
             // ItemChanged is sent only when exactly one element changed and no reset is pending.
-            // Otherwise a Reset is sent and the flag is cleared.
+            // If a reset is pending or several elements changed, a Reset is sent and the flag is cleared.
             if (!reset && n == 1) OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
-            else
+            else if (reset || n > 1)
             {
                 OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
                 reset = false;

@@ -551,8 +551,8 @@ public class MaterialJobTests
         Assert.Equal(new[] { "Reset -1", "ItemAdded 0", "ItemChanged 0" }, events);
         events.Clear();
         program.Ui(() => { list.Update(); list[0].Name = "x"; list.Update(); });
-        // An update that finds nothing changed still resets.
-        Assert.Equal(new[] { "Reset -1", "ItemChanged 0" }, events);
+        // An update that finds nothing changed sends nothing.
+        Assert.Equal(new[] { "ItemChanged 0" }, events);
         events.Clear();
         program.Ui(() => { model.CallIndex("Color", "New"); model.CallIndex("Color", "New"); list.Update(); });
         Assert.Equal(new[] { "Reset -1" }, events);
