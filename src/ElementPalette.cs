@@ -214,7 +214,7 @@ namespace JallaLin
 			// the list has items.
 			if (list.SelectedIndex != -1)
             { elements.Current = elements[list.SelectedIndex]; }
-			else
+			else if (elements.Count > 0)
             { elements.Current = elements[0]; }
 		}
 
@@ -224,10 +224,10 @@ namespace JallaLin
 			if (element != null)
 			{
 				elements.Current = element;
+				// The undo record holds a clone, so later edits to the live element do not change what
+				// undo restores.
+				Tracker.Instance.RecordObjectAdd(elements, (T)element.Clone());
 			}
-			// The undo record holds a clone, so later edits to the live element do not change what
-			// undo restores.
-			Tracker.Instance.RecordObjectAdd(elements, (T)element.Clone());
 		}
 
 		void copy_Click(object sender, EventArgs args)
