@@ -74,7 +74,7 @@ namespace JallaLin
             // The class box allows any non-negative int up to int.MaxValue.
             this.class_ = new IntegerEditBox { Maximum = int.MaxValue };
 			class_.Width = 90;
-            this.class_.Margin = new Padding(class_.Left, 2, 0, class_.Bottom);
+            this.class_.Margin = new Padding(class_.Margin.Left, 2, 0, class_.Margin.Bottom);
 			this.class_.Dock = DockStyle.Fill;
 			this.class_.ValueChanged += this.class_ValueChanged;
 
