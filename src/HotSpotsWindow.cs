@@ -53,7 +53,7 @@ namespace JallaLin
 			class_.Width = 90;
 			// Keeps the box's own left and bottom margins but forces a 2 pixel top gap and no
 			// right gap so it lines up with the label in row 3.
-			class_.Margin = new Padding(class_.Left, 2, 0, class_.Bottom);
+			class_.Margin = new Padding(class_.Margin.Left, 2, 0, class_.Margin.Bottom);
 			class_.Dock = DockStyle.Fill;        
 			class_.ValueChanged += 
 				new EventHandler(this.class_ValueChanged);
