@@ -51,16 +51,19 @@ namespace JallaLin
             get { return model.Materials[material]; }
             set
             {
-                // A material owned by another model is sent as "playerName:index" text, and the
-                // local index is set to -1, since the index would be meaningless in this model.
+                // A material owned by another model is sent as "playerName:index" text, kept for
+                // Apply, and the local index is set to -1, since the index would be meaningless in
+                // this model.
                 if (value != null && ((Element)value).Owner != model)
                 {
-                    model.Call(ClassName, index, "Material", ((Element)value).Owner.Player.Name + ":" + ((Element)value).Index);
+                    materialReference = ((Element)value).Owner.Player.Name + ":" + ((Element)value).Index;
+                    model.Call(ClassName, index, "Material", materialReference);
                     material = -1;
                 }
                 else
                 {
                     model.Call(ClassName, index, "Material", value);
+                    materialReference = null;
                     // For this model's materials, and for null, the index comes from the engine,
                     // not from the value that was passed in.
                     material = model.CallIndex(ClassName, index, "Material");
@@ -203,7 +206,10 @@ namespace JallaLin
             model.Call(ClassName, index, "CatchMaterial", catchMaterial);
             model.Call(ClassName, index, "Frozen", frozen);
             model.Call(ClassName, index, "Selectable", selectable);
-            model.Call(ClassName, index, "Material", Material);
+            if (material == -1 && materialReference != null)
+                model.Call(ClassName, index, "Material", materialReference);
+            else
+                model.Call(ClassName, index, "Material", Material);
             model.Call(ClassName, index, "MaterialGlobalReference", materialGlobalReference);
             // Local material placement applies only when a material in this model is set and it is
             // not a global reference; otherwise these values are not sent.
@@ -326,6 +332,7 @@ namespace JallaLin
         private bool frozen;
         private bool selectable;
         private int material;
+        private string materialReference;
         private bool materialGlobalReference;
         private Vect3 materialOrientation;
         private Vect3 materialPosition;
