@@ -742,9 +742,9 @@ namespace JallaLin
 					// With no resolver, loading the file never fetches external DTDs or entities.
 					xml.XmlResolver = null;
 					xml.Load(fd.FileName);
-					if (xml.FirstChild.Name == "Parameters")
+					if (xml.DocumentElement.Name == "Parameters")
 					{
-						System.Xml.XmlNode parameters = xml.FirstChild;
+						System.Xml.XmlNode parameters = xml.DocumentElement;
 						if (parameters.FirstChild.Name == "Instance") instance.Deserialize(parameters.FirstChild);
 					}
 				}
@@ -777,8 +777,9 @@ namespace JallaLin
 					xml.FirstChild.AppendChild(instance.Serialize(xml));
 					xml.Save(fd.FileName);
 				}
-				catch
+				catch (Exception ex)
 				{
+					MessageBox.Show("The file could not be saved.\n" + ex.Message, Localization.Export_to_XML, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 		}

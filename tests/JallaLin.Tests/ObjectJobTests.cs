@@ -506,6 +506,8 @@ public class ObjectJobTests
             Assert.Contains("<Position>1,2,3</Position>", File.ReadAllText(path));
 
             program.Ui(() => { model.Call("Instance", 0, "Position", "9,9,9"); model.Call("Instance", 0, "Scales", "1,1,1"); });
+            // An XML file as an editor saves it begins with a declaration.
+            File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" + File.ReadAllText(path));
             program.Designer.BeginInvoke((Action)(() => program.Call(window, "import_Click", null, EventArgs.Empty)));
             ProgramFixture.AnswerFile(path);
             ObjectSteps.Near(1, 2, 3, ObjectSteps.V(program, model, "Instance", 0, "Position"));
