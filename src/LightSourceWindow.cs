@@ -820,12 +820,13 @@ namespace JallaLin
         }
 
         /// <summary>
-        /// Controls are refreshed only while the panel can be seen, meaning it is floating or it is
-        /// the active tab of its dock strip. A hidden panel catches up in LightSourceWindow_Enter.
+        /// Controls are refreshed while the panel can be seen, meaning it is floating or it is
+        /// the active tab of its dock strip, or when the current light is cleared. A hidden panel
+        /// catches up in LightSourceWindow_Enter.
         /// </summary>
         private void event_CurrentChanged(object sender, System.EventArgs args)
         {
-            if (lights.Current != null && (this.DockState == Telerik.WinControls.UI.Docking.DockState.Floating || (this.DockState == Telerik.WinControls.UI.Docking.DockState.Docked && this.DockTabStrip.ActiveWindow == this)))
+            if (lights.Current == null || (this.DockState == Telerik.WinControls.UI.Docking.DockState.Floating || (this.DockState == Telerik.WinControls.UI.Docking.DockState.Docked && this.DockTabStrip.ActiveWindow == this)))
             {
                 UpdateControls();
             }
