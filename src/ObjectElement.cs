@@ -30,7 +30,7 @@ namespace JallaLin
         }
         public override void Apply()
         {
-            model.Call(ClassName, index, "Name", name);
+            model.Call(ClassName, index, "Name", "'" + name + "'");
         }
         public override void Poll()
         {
