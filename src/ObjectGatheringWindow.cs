@@ -886,7 +886,7 @@ namespace JallaLin
         }
         /// <summary>
         /// Writes the current object of the main model to a temp file under the startup folder and
-        /// opens it in the preview. Failures are ignored.
+        /// opens it in the preview. On a failure the owner password is put back.
         /// </summary>
         void Load()
         {
@@ -917,6 +917,11 @@ namespace JallaLin
                 catch
                 {
                     // Closed model and ObjectGatheringModel still not ready
+                    if (this.TempPWD != string.Empty)
+                    {
+                        Model.Active.SetOwnerPassword(this.TempPWD);
+                        this.TempPWD = string.Empty;
+                    }
                 }
             }
         }
@@ -1326,8 +1331,12 @@ namespace JallaLin
             }
             counts.Clear();
             BuildObjectsCollection();
-            // Throws KeyNotFoundException if the current object is not in the collection.
-            ind = counts[Model.Active.Objects.Current];
+            // ind keeps its value if the current object is not in the collection.
+            int found;
+            if (Model.Active.Objects.Current != null && counts.TryGetValue(Model.Active.Objects.Current, out found))
+            {
+                ind = found;
+            }
             CollectionBox.Value = NodesCount();
         }
         void save_Click(object sender, EventArgs e)
@@ -1340,10 +1349,12 @@ namespace JallaLin
         }
         /// <summary>
         /// Saves the current object, or every collected object into a subfolder named after the
-        /// chosen file. Any exception cancels the rest without a message.
+        /// chosen file. Any exception cancels the rest, puts the owner password and the designer's
+        /// updates back, and says that the file could not be saved.
         /// </summary>
         void saveOG()
         {
+            bool suspended = false;
             try
             {
                 if (this.SaveCurrentObjectCheck.ToggleState == ToggleState.On)
@@ -1384,12 +1395,14 @@ namespace JallaLin
 
                         Designer.Instance.SuspendLayout();
                         Designer.Instance.SuspendUpdate();
+                        suspended = true;
 
                         // Single-object files go into an "Objects" folder next to the chosen path.
                         Save(Path.GetDirectoryName(saveModelDialog.FileName) + "\\Objects\\" + Path.GetFileName(saveModelDialog.FileName));
 
                         Designer.Instance.ResumeUpdate(true);
                         Designer.Instance.ResumeLayout(true);
+                        suspended = false;
 
                         ObjectGatheringModel.Call("Camera", "Position", Position);
                         ObjectGatheringModel.Call("Camera", "Orientation", Orientation);
@@ -1440,6 +1453,7 @@ namespace JallaLin
 
                         Designer.Instance.SuspendLayout();
                         Designer.Instance.SuspendUpdate();
+                        suspended = true;
                         foreach (Object_ i in counts.Keys)
                         {
                             if (Model.Active.GetOwnerPasswordHash() != "")
@@ -1499,6 +1513,7 @@ namespace JallaLin
                         ObjectGatheringModel.Call("Camera", "FieldOfView", FieldOfView);
                         Designer.Instance.ResumeUpdate(true);
                         Designer.Instance.ResumeLayout(true);
+                        suspended = false;
                         if (warning)
                         {
                             WarningForm w = new WarningForm(warnings);
@@ -1512,6 +1527,17 @@ namespace JallaLin
             catch
             {
                 // File not saved, probably because it is open
+                if (this.TempPWD != string.Empty && Model.Active != null)
+                {
+                    Model.Active.SetOwnerPassword(this.TempPWD);
+                    this.TempPWD = string.Empty;
+                }
+                if (suspended)
+                {
+                    Designer.Instance.ResumeUpdate(true);
+                    Designer.Instance.ResumeLayout(true);
+                }
+                MessageBox.Show("The file could not be saved.", Localization.Save, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
         void Save(string path)
