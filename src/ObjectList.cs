@@ -124,9 +124,9 @@ namespace JallaLin {
                 reset = false;
             }
             else {
-                // An added item is reported at the new count index, e.g. growing from 3 to 4
-                // reports index 4.
-                if (added) OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, count));
+                // An added item is reported at the last index, e.g. growing from 3 to 4
+                // reports index 3.
+                if (added) OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, count - 1));
                 else if (removed) OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, count - 1));
                 foreach (int item in changed) OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, item));
             }
