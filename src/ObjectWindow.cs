@@ -472,12 +472,18 @@ namespace JallaLin
 
 		/// <summary>
 		/// Clears and disables the panel when the model closes. The handlers attached in
-		/// model_Opened are not detached here.
+		/// model_Opened are detached and the object list is released.
 		/// </summary>
 		public void model_Closed(object sender, EventArgs args)
 		{
 			Disable();
 			ResetObject();
+			if (objects != null)
+			{
+				objects.ListChanged -= new System.ComponentModel.ListChangedEventHandler(event_ListChanged);
+				objects.CurrentChanged -= new EventHandler(event_CurrentChanged);
+				objects = null;
+			}
 
 		}
 
