@@ -297,9 +297,9 @@ namespace JallaLin
         /// </summary>
         XmlElement GetNode(string class_, string attribute)
         {
-            // The class elements are searched under the document's first child, which is expected
-            // to be the <Options> root.
-            XmlNode element = doc.FirstChild;
+            // The class elements are searched under the document's root element, which is expected
+            // to be <Options>.
+            XmlNode element = doc.DocumentElement;
             XmlElement eClass = null;
             XmlElement eAttribute = null;
 
