@@ -461,10 +461,11 @@ namespace JallaLin
             BackColorButton.Enabled = EnableState;
             BackColor_bool = EnableState;
             // All three channels at -1 mean no colour has been chosen yet. Turning the option on
-            // then fills the box with white, without raising TextChanged and without changing
-            // backColor.
+            // then fills the box with white and sets backColor to white as well, without raising
+            // TextChanged.
             if (EnableState && backColor.X == -1 && backColor.Y == -1 && backColor.Z == -1)
             {
+                backColor = new Vect3(1, 1, 1);
                 BackColorBox.QuietText = "255" + ',' +
                                          "255" + ',' +
                                          "255";
