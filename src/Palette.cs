@@ -278,6 +278,8 @@ namespace JallaLin
 		private void list_SelectedIndexChanged(object sender, EventArgs args)
 		{
 			// Assumes the list index matches the element index.
+			if (list.SelectedIndex < 0)
+				return;
 			elements.Current = elements[list.SelectedIndex];
 		}
 		
