@@ -141,7 +141,7 @@ namespace JallaLin
 		public ParentHooksWindow() : base(true)
 		{
 			// Edit boxes margins and callbacks
-			class_.Margin = new Padding(class_.Left, 2, 0, class_.Bottom);
+			class_.Margin = new Padding(class_.Margin.Left, 2, 0, class_.Margin.Bottom);
 			class_.Dock = DockStyle.Fill;
 			class_.ValueChanged += class_ValueChanged;
 			x.Margin = new Padding(x.Margin.Left, x.Margin.Top, 0, x.Margin.Bottom);
