@@ -64,9 +64,9 @@ namespace JallaLin
             get { return model.Colors[color]; }
             set
             {
-                // Unlike the other setters, these two calls pass no index.
-                model.Call(ClassName, "Color", value);
-                color = model.CallIndex(ClassName, "Color");
+                // Like the other setters, these two calls pass this light's index.
+                model.Call(ClassName, Index, "Color", value);
+                color = model.CallIndex(ClassName, Index, "Color");
             }
         }
 
