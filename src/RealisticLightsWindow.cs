@@ -255,11 +255,11 @@ namespace JallaLin
 
             light.SunDirection = new Vect3(x.Value, y.Value, z.Value);
             Vect3 nevv = light.SunDirection;
-            // These assignments use Value, not QuietValue, so they may raise ValueChanged again;
-            // once the boxes match the stored value there is nothing further to change.
-            x.Value = nevv.X;
-            y.Value = nevv.Y;
-            z.Value = nevv.Z;
+            // These assignments use QuietValue, so they do not raise ValueChanged again while
+            // the boxes are brought in line with the stored value.
+            x.QuietValue = nevv.X;
+            y.QuietValue = nevv.Y;
+            z.QuietValue = nevv.Z;
 
             // Undo records old and accepted values keyed by class name, element index and property
             // name.
