@@ -207,6 +207,7 @@ namespace JallaLin
 			brightness = model.CallReal("Renderer", "Brightness");
 			bumpMapping = model.CallBool("Renderer", "BumpMapping");
 			gamma = model.CallReal("Renderer", "Gamma");
+			mipmapsScaling = model.CallReal("Renderer", "MipmapsScaling");
 			reflections = model.CallBool("Renderer", "Reflections");
 			shadingMode = model.CallEnum<ShadingMode>("Renderer", "Shading");
 			smoothShading = model.CallBool("Renderer", "SmoothShading");
