@@ -112,11 +112,13 @@ namespace JallaLin {
 				if ((bool)Options.Instance["File", "Refreshing_only_current_Object"].Value) {
 					Model.Active.Objects.Current.Save (SaveToWebString);
 				} else {
-					// If the full save fails, the preview is torn down and the method returns
-					// before the password is restored, so TempPWD still holds the hash.
+					// If the full save fails, the preview is torn down and the password is restored
+					// before the method returns.
 					if ((bool)Model.Active.CallBool("Model", "Save",SaveToWebString)==false) {
 						SaveToWebModelLabel.Dispose();
 						SaveToWebModel = null;
+						Model.Active.SetOwnerPassword (TempPWD);
+						TempPWD=string.Empty;
 						return;
 					}
 				}
@@ -127,7 +129,12 @@ namespace JallaLin {
 				// the real document marked as unsaved.
 				Model.Active.CallBool ("Model", "SetModified",true);
                 OpenPreviewModel ();
-                } catch(Exception) {
+                } catch(Exception ex) {
+                    if(!string.IsNullOrEmpty (TempPWD)) {
+                        Model.Active.SetOwnerPassword (TempPWD);
+                        TempPWD=string.Empty;
+                    }
+                    Telerik.WinControls.RadMessageBox.Show (ex.Message);
                     if(SaveToWebModelLabel!=null) {
                         SaveToWebModelLabel.Dispose ();
                     }
