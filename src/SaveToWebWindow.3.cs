@@ -352,11 +352,11 @@ namespace JallaLin
                     tmp_array.Clear();
                     count++;
                   }
-                  writer.WriteLine("\t\t\t           </td>");
-                  writer.WriteLine("\t\t\t        </tr>");
-                  writer.WriteLine("\t\t\t    </table>");
-                  writer.WriteLine("\t\t\t </td>");
                 }
+                writer.WriteLine("\t\t\t           </td>");
+                writer.WriteLine("\t\t\t        </tr>");
+                writer.WriteLine("\t\t\t    </table>");
+                writer.WriteLine("\t\t\t </td>");
               }
             }
             #endregion
@@ -1427,8 +1427,10 @@ namespace JallaLin
           }
         }
       }
-      catch
+      catch (Exception ex)
       {
+        RadMessageBox.SetThemeName("Dialog");
+        RadMessageBox.Show(ex.Message, "Save to Web", MessageBoxButtons.OK, RadMessageIcon.Error);
       }
 
     }
