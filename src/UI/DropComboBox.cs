@@ -182,7 +182,7 @@ namespace JallaLin.UI
                     Value = element
                 };
     
-                Items.Add(item);
+                Items.Insert(i, item);
             }
             else if (args.ListChangedType == ListChangedType.ItemDeleted)
             {
@@ -339,9 +339,10 @@ namespace JallaLin.UI
                 string name = element.Name;
 
                 item.Name = name;
-                // Item Values are not refreshed here, so they must still point at the elements at
-                // the same positions.
+                // Item Values are refreshed too, so they point at the elements at the same
+                // positions.
                 item.Text = name;
+                item.Value = element;
             }
            
             SelectedIndexChanged += new EventHandler(event_SelectedIndexChanged);

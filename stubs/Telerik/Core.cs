@@ -366,7 +366,7 @@ namespace Telerik.WinControls
 			OnChanged();
 		}
 
-		internal void Insert(int index, RadItem item)
+		public void Insert(int index, RadItem item)
 		{
 			Take(item);
 			list.Insert(index, item);
