@@ -83,7 +83,7 @@ namespace JallaLin
             {
                 // Paramos la accion de la web-browser
                 this.news.Stop();
-                string hipervinculo = this.news.Url.AbsoluteUri;
+                string hipervinculo = e.Url.AbsoluteUri;
                 try
                 {
                     // Abrimos una ventana del navegador determinado por el usuario
