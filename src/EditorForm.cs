@@ -168,9 +168,9 @@ namespace JallaLin
                     // Expects Parameters/Script with Name as the first child and Code as the
                     // second, the layout serialize writes; any other layout is ignored, and read
                     // or parse errors are swallowed.
-                    if (document.FirstChild.Name == "Parameters")
+                    if (document.DocumentElement.Name == "Parameters")
                     {
-                        XmlNode xml = document.FirstChild;
+                        XmlNode xml = document.DocumentElement;
                         if (xml.FirstChild.Name == "Script")
                         {
                             Namebox.Text = xml.FirstChild.ChildNodes[0].InnerText;
@@ -202,7 +202,10 @@ namespace JallaLin
                     doc.FirstChild.AppendChild(serialize(doc));               
                     doc.Save(fd.FileName);                    
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("The file could not be saved.\n" + ex.Message, Localization.Export_to_XML, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
         }
 

@@ -282,7 +282,10 @@ namespace JallaLin
           doc.DocumentElement.AppendChild(script.Serialize(doc));
           doc.Save(exp.FileName);
         }
-        catch { /* a file that cannot be written is skipped */ }
+        catch (Exception ex)
+        {
+          MessageBox.Show("The file could not be saved.\n" + ex.Message, Localization.Export_to_XML, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
       }
     }
 
