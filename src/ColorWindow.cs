@@ -201,19 +201,17 @@ namespace JallaLin
 
     void event_CurrentChanged(object sender, System.EventArgs args)
     {
-      if (colors.Current != null)
+      // The window refreshes only while it can be seen: when floating, or when docked as the
+      // active tab of its strip; a cleared colour resets and disables it at once.
+      if (
+        colors.Current == null ||
+        DockState == Telerik.WinControls.UI.Docking.DockState.Floating ||
+        (
+          DockState == Telerik.WinControls.UI.Docking.DockState.Docked &&
+          DockTabStrip.ActiveWindow == this
+        ))
       {
-        // The window refreshes only while it can be seen: when floating, or when docked as the
-        // active tab of its strip.
-        if (
-          DockState == Telerik.WinControls.UI.Docking.DockState.Floating ||
-          (
-            DockState == Telerik.WinControls.UI.Docking.DockState.Docked &&
-            DockTabStrip.ActiveWindow == this
-          ))
-        {
-          UpdateControls();
-        }
+        UpdateControls();
       }
     }
 

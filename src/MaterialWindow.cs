@@ -167,15 +167,13 @@ namespace JallaLin
         }
         /// <summary>
         /// Refreshes only while the window can be seen, floating or as the active tab of its dock
-        /// strip; a hidden tab is refreshed later by MaterialWindow_Enter.
+        /// strip, or when the current material is cleared; a hidden tab is refreshed later by
+        /// MaterialWindow_Enter.
         /// </summary>
         void event_CurrentChanged(object sender, EventArgs args)
         {
-            if (materials.Current != null)
-            {
-                if (this.DockState == DockState.Floating || (this.DockState == DockState.Docked && this.DockTabStrip.ActiveWindow == this))
-                    UpdateControls();
-            }
+            if (materials.Current == null || this.DockState == DockState.Floating || (this.DockState == DockState.Docked && this.DockTabStrip.ActiveWindow == this))
+                UpdateControls();
         }        
         /// <summary>
         /// Once the preview engine is ready it loads the built-in sphere model, and that load
