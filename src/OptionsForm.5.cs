@@ -786,8 +786,8 @@ namespace JallaLin
 		  
 		  /// <summary>
 		  /// Enabling the colour with the -1,-1,-1 sentinel still stored puts "255,255,255" in the
-		  /// box. QuietText means the TextChanged parser does not run, so the stored vector stays
-		  /// at -1.
+		  /// box and white in the stored vector. QuietText means the TextChanged parser does not
+		  /// run.
 		  /// </summary>
 		  void CheckBackColorOG_ToggleStateChanged(object sender, StateChangedEventArgs args)
 		  {
@@ -799,6 +799,7 @@ namespace JallaLin
 		     
 		      if(boolCheck && backColorBoxOG_Vect3.X==-1 && backColorBoxOG_Vect3.Y==-1 && backColorBoxOG_Vect3.Z==-1)
 				{
+					backColorBoxOG_Vect3=new Vect3(1, 1, 1);
 					BackColorBoxOG.QuietText=255+","+255+","+255;
 				}
 		  }

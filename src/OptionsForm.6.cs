@@ -94,10 +94,11 @@ namespace JallaLin
             BackColorLabelMG.Enabled = value;
             BackColorBoxMG.Enabled = value;
             BackColorButtonMG.Enabled = value;
-            // A vector of (-1,-1,-1) means no colour has been chosen; the first enable shows white
-            // (255,255,255) without raising TextChanged.
+            // A vector of (-1,-1,-1) means no colour has been chosen; the first enable shows and
+            // keeps white (255,255,255) without raising TextChanged.
             if (value && backColorBoxMG_Vect3.X == -1 && backColorBoxMG_Vect3.Y == -1 && backColorBoxMG_Vect3.Z == -1)
             {
+                backColorBoxMG_Vect3 = new Vect3(1, 1, 1);
                 BackColorBoxMG.QuietText = (255).ToString() + "," + (255).ToString() + "," + (255).ToString();
             }
         }
