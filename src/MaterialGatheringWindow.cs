@@ -819,7 +819,7 @@ namespace JallaLin
         /// <summary>
         /// Writes the active model's current object to a temp file and then opens it in the
         /// preview. Any exception is swallowed, so on failure the preview just keeps its previous
-        /// state.
+        /// state, and the owner password is put back.
         /// </summary>
         private void Load()
         {
@@ -848,7 +848,14 @@ namespace JallaLin
                     Model.Active.CallBool("Model", "SetModified", true);
                     OpenPreviewModel();
                 }
-                catch { }
+                catch
+                {
+                    if (this.TempPWD != string.Empty)
+                    {
+                        Model.Active.SetOwnerPassword(this.TempPWD);
+                        this.TempPWD = string.Empty;
+                    }
+                }
             }
         }
 
@@ -1558,7 +1565,19 @@ namespace JallaLin
                 }
                 this.DockManager.Refresh();
             }
-            catch { }
+            catch
+            {
+                // File not saved, probably because it is open
+                if (this.TempPWD != string.Empty && Model.Active != null)
+                {
+                    Model.Active.SetOwnerPassword(this.TempPWD);
+                    this.TempPWD = string.Empty;
+                }
+                if (Model.Active != null) Model.Active.Player.RefreshDisplay = true;
+                this.MaterialGatheringModel.Player.RefreshDisplay = true;
+                ModelWindow.Instance.ResumeLayout(false);
+                MessageBox.Show("The file could not be saved.", Localization.Save, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
         }
 
         /// <summary>
