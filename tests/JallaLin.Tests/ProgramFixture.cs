@@ -58,8 +58,12 @@ public sealed class ProgramFixture : IDisposable
 
     public static void WaitFor(Func<bool> condition, int milliseconds = 20000)
     {
-        for (DateTime end = DateTime.Now.AddMilliseconds(milliseconds); !condition(); Thread.Sleep(50))
+        for (DateTime end = DateTime.Now.AddMilliseconds(milliseconds); ; Thread.Sleep(50))
         {
+            // Application.OpenForms, read here off the UI thread, throws when the UI thread opens
+            // or closes a form during the read: it is read again.
+            try { if (condition()) return; }
+            catch (InvalidOperationException) when (DateTime.Now <= end) { }
             ReportCrash();
             if (DateTime.Now > end)
                 throw new TimeoutException();
