@@ -9,7 +9,7 @@ using Telerik.WinControls.UI.Docking;
 using Xunit;
 
 /// <summary>
-/// Jobs 82-83: object and material gathering save catalogue .kmo files with their thumbnails.
+/// Object and material gathering save catalogue .kmo files with their thumbnails.
 /// </summary>
 [Collection("Program")]
 public class GatheringJobTests : IDisposable

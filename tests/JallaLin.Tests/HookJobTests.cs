@@ -75,7 +75,6 @@ public class HookJobTests
         ObjectSteps.Settle(program, model);
     }
 
-    // Job 63
     [Fact]
     public void DisplayTogglesShowAndHideHooksSpotsAndSegments()
     {
@@ -98,7 +97,6 @@ public class HookJobTests
         program.Ui(() => F<RadToggleButtonElement>(RibbonBar.Instance, "hotSpotsVisible").ToggleState = ToggleState.Off);
     }
 
-    // Job 64
     [Fact]
     public void ParentHookIsCreatedOnTheChosenEdgeAndUndone()
     {
@@ -112,7 +110,6 @@ public class HookJobTests
         Assert.Equal(0, Count(model, "ParentHook"));
     }
 
-    // Job 65
     [Fact]
     public void ChildHookIsCreatedOnTheChosenSideAndUndone()
     {
@@ -125,7 +122,6 @@ public class HookJobTests
         Assert.Equal(0, Count(model, "ChildHook"));
     }
 
-    // Job 66
     [Fact]
     public void HotSpotsAreCreatedFourOrEightASideInOneUndoStep()
     {
@@ -145,7 +141,6 @@ public class HookJobTests
         Assert.Equal(4, Count(model, "HotSpot"));
     }
 
-    // Job 67
     [Fact]
     public void HotSegmentsAreCreatedOnEdgesOrAroundFaces()
     {
@@ -160,7 +155,6 @@ public class HookJobTests
         Assert.Equal(1, Count(model, "HotSegment"));
     }
 
-    // Job 68
     [Fact]
     public void ParentHooksWindowEditsCopiesAndDeletesHooksWithUndo()
     {
@@ -212,7 +206,6 @@ public class HookJobTests
         }
     }
 
-    // Job 69
     [Fact]
     public void ChildHooksWindowEditsAHookAndItsMovesWithUndo()
     {
@@ -244,7 +237,6 @@ public class HookJobTests
         Assert.Equal(0, program.Ui(() => model.CallInt("ChildHook", 0, "Class")));
     }
 
-    // Job 70
     [Fact]
     public void HotSpotsWindowEditsCopiesAndDeletesSpotsWithUndo()
     {
@@ -273,7 +265,6 @@ public class HookJobTests
         Assert.Equal(0, program.Ui(() => model.CallInt("HotSpot", 0, "Class")));
     }
 
-    // Job 71
     [Fact]
     public void HotSegmentsWindowEditsClassStartAndEndWithUndo()
     {

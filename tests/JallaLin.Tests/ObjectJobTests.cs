@@ -151,7 +151,6 @@ public class ObjectJobTests
         return model;
     }
 
-    // Job 15
     [Fact]
     public void EditPrevAndNextPickTheObjectFromTheTree()
     {
@@ -167,7 +166,6 @@ public class ObjectJobTests
         ProgramFixture.WaitFor(() => program.Ui(() => model.Control.Text) == "Object 1");
     }
 
-    // Job 16
     [Fact]
     public void NewCopyAndRemoveMakeAndTakeObjects()
     {
@@ -184,7 +182,6 @@ public class ObjectJobTests
         Assert.DoesNotContain("Name=Object 2", scene);
     }
 
-    // Job 17
     [Fact]
     public void DestroyTakesTheObjectWithWhatItInstancesAndOtherTakesTheRest()
     {
@@ -205,7 +202,6 @@ public class ObjectJobTests
         Assert.Equal("Object 4", program.Ui(() => model.CallStr("Object", 0, "Name")));
     }
 
-    // Job 18
     [Fact]
     public void PickableIsSetOnTheSubtreeAndClearedBelowOnly()
     {
@@ -221,7 +217,6 @@ public class ObjectJobTests
         Assert.False(program.Ui(() => model.CallBool("Object", 0, "Pickable") || model.CallBool("Object", 1, "Pickable")));
     }
 
-    // Job 19
     [Fact]
     public void ObjectWindowEditsTheCurrentObjectWithUndo()
     {
@@ -247,7 +242,7 @@ public class ObjectJobTests
         finally { ObjectSteps.Hide(program, window); }
     }
 
-    // Job 19: the window shown from the status bar while an object is current loads it as it floats
+    // The window shown from the status bar while an object is current loads it as it floats
     [Fact]
     public void ObjectWindowShownFromTheStatusBarShowsTheCurrentObject()
     {
@@ -265,7 +260,6 @@ public class ObjectJobTests
         finally { ObjectSteps.Hide(program, window); }
     }
 
-    // Job 20
     [Fact]
     public void TypingASizeAsksAndRescalesTheObject()
     {
@@ -295,7 +289,6 @@ public class ObjectJobTests
         finally { ObjectSteps.Hide(program, window); }
     }
 
-    // Job 21
     [Fact]
     public void ObjectButtonCentresAndRotatesTheObject()
     {
@@ -308,7 +301,6 @@ public class ObjectJobTests
         ObjectSteps.Near(0, 0, 0, ObjectSteps.V(program, model, "Object", 0, "GetCenter"));
     }
 
-    // Job 22
     [Fact]
     public void CreateInstanceFromTheTreeMenuOrByDragIntoTheView()
     {
@@ -328,7 +320,6 @@ public class ObjectJobTests
         Assert.Equal(0, Count(model, "Instance"));
     }
 
-    // Job 23
     [Fact]
     public void CopyMakesASecondInstanceThatUndoRemoves()
     {
@@ -341,7 +332,6 @@ public class ObjectJobTests
         Assert.Equal(1, Count(model, "Instance"));
     }
 
-    // Job 24
     [Fact]
     public void DeleteButtonAndDeleteKeyRemoveTheInstanceUndoably()
     {
@@ -362,7 +352,6 @@ public class ObjectJobTests
         Assert.Equal(1, Count(model, "Instance"));
     }
 
-    // Job 25
     [Fact]
     public void AccessOpensTheInstancesObject()
     {
@@ -372,7 +361,6 @@ public class ObjectJobTests
         ProgramFixture.WaitFor(() => program.Ui(() => model.Control.Text) == "Object 2");
     }
 
-    // Job 26
     [Fact]
     public void InstanceToolsRecordTheirMovesForUndo()
     {
@@ -403,7 +391,6 @@ public class ObjectJobTests
         return model;
     }
 
-    // Job 27
     [Fact]
     public void InstanceWindowTypesTheInstancesParametersWithUndo()
     {
@@ -438,7 +425,6 @@ public class ObjectJobTests
         finally { ObjectSteps.Hide(program, window); }
     }
 
-    // Job 28
     [Fact]
     public void InstanceWindowSetsTheMaterialMapping()
     {
@@ -491,7 +477,6 @@ public class ObjectJobTests
         finally { ObjectSteps.Hide(program, window); }
     }
 
-    // Job 29
     [Fact]
     public void InstanceParametersGoOutAndComeBackAsXmlAndAsJavaScript()
     {
@@ -521,7 +506,6 @@ public class ObjectJobTests
         finally { File.Delete(path); ObjectSteps.Hide(program, window); }
     }
 
-    // Job 30
     [Fact]
     public void PaletteElementsDroppedIntoTheViewApplyToTheScene()
     {

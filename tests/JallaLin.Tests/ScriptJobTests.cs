@@ -10,7 +10,7 @@ using Telerik.WinControls.UI.Docking;
 using Xunit;
 
 /// <summary>
-/// Jobs 72-78: the scripts palette, the script editor, experiencing mode, event scripts and the
+/// The scripts palette, the script editor, experiencing mode, event scripts and the
 /// snippet library.
 /// </summary>
 [Collection("Program")]

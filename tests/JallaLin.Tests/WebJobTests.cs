@@ -9,8 +9,8 @@ using Telerik.WinControls.UI.Docking;
 using Xunit;
 
 /// <summary>
-/// Jobs 79-81: the Save to Web window's preview and its Save, which writes the page package.
-/// Job 80: the preview's tool, shading, default view and fit view, and the player size.
+/// The Save to Web window's preview and its Save, which writes the page package.
+/// The preview's tool, shading, default view and fit view, and the player size.
 /// </summary>
 [Collection("Program")]
 public class WebJobTests : IDisposable
