@@ -1048,7 +1048,7 @@ namespace JallaLin
         }
         void SavePreview_ToggleStateChanged(object sender, StateChangedEventArgs args)
         {
-            bool check = (args.ToggleState == ToggleState.On) ? true : false;
+            bool check = (args.ToggleState == ToggleState.On);
             this.WidthLabel.Enabled = check;
             this.WidthEditBox.Enabled = check;
             this.HeightLabel.Enabled = check;

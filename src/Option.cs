@@ -172,7 +172,7 @@ namespace JallaLin
 			}
 			else if (default_ is string)
 			{
-				Value = (string)node.FirstChild.Value;
+				Value = node.FirstChild.Value;
 			}
 			else if (default_ is Size)
 			{

@@ -44,7 +44,7 @@ namespace JallaLin
         /// </summary>
         private void CheckPWDMG_ToggleStateChanged(object sender, StateChangedEventArgs args)
         {
-            bool value = args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On ? true : false;
+            bool value = args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On;
             OptionsForm.checkPWDMG_bool = value;
         }
 
@@ -88,7 +88,7 @@ namespace JallaLin
         /// </summary>
         private void CheckBackColorMG_ToggleStateChanged(object sender, StateChangedEventArgs args)
         {
-            bool value = args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On ? true : false;
+            bool value = args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On;
 
             OptionsForm.checkBackColorMG_bool = value;
             BackColorLabelMG.Enabled = value;

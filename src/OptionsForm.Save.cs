@@ -440,19 +440,19 @@ namespace JallaLin
 		/// </summary>
 		private void AssignMaterialAutoOrientation_ToggleStateChanged(object sender, StateChangedEventArgs args)
 		{
-			bool AssignMaterialAutoOrientation = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On) ? true : false;
+			bool AssignMaterialAutoOrientation = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On);
 			AssignMaterialAutoOrientation_bool = AssignMaterialAutoOrientation;
 			if (Model.Active != null) Model.Active.ToolsPreferences.AssignMaterialAutoOrientation = AssignMaterialAutoOrientation;
 		}
 		private void AssignMaterialGlobalReference_ToggleStateChanged(object sender, StateChangedEventArgs args)
 		{
-			bool AssignMaterialGlobalReference = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On) ? true : false;
+			bool AssignMaterialGlobalReference = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On);
 			AssignMaterialGlobalReference_bool = AssignMaterialGlobalReference;
 			if (Model.Active != null) Model.Active.ToolsPreferences.AssignMaterialGlobalReference = AssignMaterialGlobalReference;
 		}
 		private void experiencingMode_ToggleStateChanged(object sender, StateChangedEventArgs args)
 		{
-			bool experiencingMode = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On) ? true : false;
+			bool experiencingMode = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On);
 			experiencingMode_bool = experiencingMode;
 			if (Model.Active != null) Model.Active.Call("ToolsPreferences", "DebugExperiencing", experiencingMode);
 		}
@@ -467,9 +467,9 @@ namespace JallaLin
 		}
 		private void _3DSImporter_AutoSmoothing_ToggleStateChanged(object sender, StateChangedEventArgs args)
 		{
-			bool autoSmoothing = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On) ? true : false;
-			// This writes _3DSImporter_autoSmoothing_bool with a lower-case a, while save_Click
-			// reads _3DSImporter_AutoSmoothing_bool.
+			bool autoSmoothing = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On);
+			// _3DSImporter_autoSmoothing_bool, with a lower-case a, is the property over
+			// _3DSImporter_AutoSmoothing_bool, the field that save_Click reads.
 			_3DSImporter_autoSmoothing_bool = autoSmoothing;
 			// QuietToggleState changes the toggle without raising this handler again. The
 			// smoothing-angle controls are enabled only while auto smoothing is on.
@@ -480,13 +480,13 @@ namespace JallaLin
 		}
 		private void _3DSImporter_CenterScene_ToggleStateChanged(object sender, StateChangedEventArgs args)
 		{
-			bool _3DSImporter_CenterScene = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On) ? true : false;
+			bool _3DSImporter_CenterScene = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On);
 			_3DSImporter_CenterScene_bool = _3DSImporter_CenterScene;
 			if (Model.Active != null) Model.Active._3DSImporter.CenterScene = _3DSImporter_CenterScene;
 		}
 		private void _3DSImporter_FixBadParity_ToggleStateChanged(object sender, StateChangedEventArgs args)
 		{
-			bool _3DSImporter_FixBadParity = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On) ? true : false;
+			bool _3DSImporter_FixBadParity = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On);
 			_3DSImporter_FixBadParity_bool = _3DSImporter_FixBadParity;
 			if (Model.Active != null) Model.Active._3DSImporter.FixBadParity = _3DSImporter_FixBadParity;
 		}
@@ -508,7 +508,7 @@ namespace JallaLin
 		}
 		private void _3DSImporter_MergeTriangles_ToggleStateChanged(object sender, StateChangedEventArgs args)
 		{
-			bool _3DSImporter_MergeTriangles = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On) ? true : false;
+			bool _3DSImporter_MergeTriangles = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On);
 			_3DSImporter_MergeTriangles_bool = _3DSImporter_MergeTriangles;
 			if (Model.Active != null) Model.Active._3DSImporter.MergeTriangles = _3DSImporter_MergeTriangles;
 		}
@@ -527,13 +527,13 @@ namespace JallaLin
 		}
 		private void _3DSImporter_TwoSidedFaces_ToggleStateChanged(object sender, StateChangedEventArgs args)
 		{
-			bool _3DSImporter_TwoSidedFaces = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On) ? true : false;
+			bool _3DSImporter_TwoSidedFaces = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On);
 			_3DSImporter_TwoSidedFaces_bool = _3DSImporter_TwoSidedFaces;
 			if (Model.Active != null) Model.Active._3DSImporter.TwoSidedFaces = _3DSImporter_TwoSidedFaces;
 		}
 		private void _3DSImporter_UnifyNormals_ToggleStateChanged(object sender, StateChangedEventArgs args)
 		{
-			bool _3DSImporter_UnifyNormals = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On) ? true : false;
+			bool _3DSImporter_UnifyNormals = (args.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On);
 			_3DSImporter_UnifyNormals_bool = _3DSImporter_UnifyNormals;
 			if (Model.Active != null) Model.Active._3DSImporter.UnifyNormals = _3DSImporter_UnifyNormals;
 		}

@@ -114,7 +114,7 @@ namespace JallaLin {
 				} else {
 					// If the full save fails, the preview is torn down and the password is restored
 					// before the method returns.
-					if ((bool)Model.Active.CallBool("Model", "Save",SaveToWebString)==false) {
+					if (Model.Active.CallBool("Model", "Save",SaveToWebString)==false) {
 						SaveToWebModelLabel.Dispose();
 						SaveToWebModel = null;
 						Model.Active.SetOwnerPassword (TempPWD);
