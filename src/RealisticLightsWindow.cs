@@ -254,16 +254,16 @@ namespace JallaLin
             Vect3 old = light.SunDirection;
 
             light.SunDirection = new Vect3(x.Value, y.Value, z.Value);
-            Vect3 nevv = light.SunDirection;
+            Vect3 accepted = light.SunDirection;
             // These assignments use QuietValue, so they do not raise ValueChanged again while
             // the boxes are brought in line with the stored value.
-            x.QuietValue = nevv.X;
-            y.QuietValue = nevv.Y;
-            z.QuietValue = nevv.Z;
+            x.QuietValue = accepted.X;
+            y.QuietValue = accepted.Y;
+            z.QuietValue = accepted.Z;
 
             // Undo records old and accepted values keyed by class name, element index and property
             // name.
-            Tracker.Instance.RecordModel("RealisticLight", light.Index, "SunDirection", old, nevv);
+            Tracker.Instance.RecordModel("RealisticLight", light.Index, "SunDirection", old, accepted);
         }
 
         void intensity_ValueChanged(object sender, EventArgs e)
