@@ -1574,7 +1574,7 @@ namespace JallaLin
                     this.TempPWD = string.Empty;
                 }
                 if (Model.Active != null) Model.Active.Player.RefreshDisplay = true;
-                this.MaterialGatheringModel.Player.RefreshDisplay = true;
+                if (this.MaterialGatheringModel != null) this.MaterialGatheringModel.Player.RefreshDisplay = true;
                 ModelWindow.Instance.ResumeLayout(false);
                 MessageBox.Show("The file could not be saved.", Localization.Save, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
