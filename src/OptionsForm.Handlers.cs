@@ -431,21 +431,16 @@ namespace JallaLin
     	    // Update active model
     	    if(Model.Active!=null)
     	    {
-    	    	// The enum member is x4 while the label is "4x", so the ToString() write-back
-    	    	// below turns "4x" into "x4". The "4x" checks in both handlers then no longer
-    	    	// match once a model is open.
     	    	if(renderer_AntialiasingMethod.Text=="4x")
     	    		Model.Active.Renderer.Antialiasingmethod=AntialiasingMethod.x4;
     	    	
     	    	if(renderer_AntialiasingMethod.Text=="Adaptive")
     	    		Model.Active.Renderer.Antialiasingmethod=AntialiasingMethod.Adaptive;
     	    	
-    	    	// Update dialog
-    	    	renderer_AntialiasingMethod.Text=Model.Active.Renderer.Antialiasingmethod.ToString();
+    	    	// Update dialog: the enum member x4 is listed as "4x"
+    	    	renderer_AntialiasingMethod.Text=Model.Active.Renderer.Antialiasingmethod==AntialiasingMethod.x4 ? "4x" : Model.Active.Renderer.Antialiasingmethod.ToString();
     	    }
     	    
-			// Written after the model read-back, so with a model open this holds the enum name
-			// rather than the list label.
 			renderer_AntialiasingMethod_string=renderer_AntialiasingMethod.Text;
     	    renderer_AntialiasingFilterRadius.Enabled=(renderer_AntialiasingFilter.Text!="Box");
     	    renderer_AntialiasingSensitivity.Enabled=(renderer_AntialiasingMethod.Text!="4x");

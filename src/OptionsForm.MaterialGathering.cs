@@ -11,13 +11,9 @@ namespace JallaLin
 {
     partial class OptionsForm : RadForm
     {
-        /// <summary>
-        /// Reads FileExtensionBoxOG rather than FileExtensionBoxMG, so the stored extension follows
-        /// whichever control is named OG.
-        /// </summary>
         private void FileExtensionBoxMG_TextChanged(object sender, EventArgs e)
         {
-            string value = FileExtensionBoxOG.Text;
+            string value = FileExtensionBoxMG.Text;
             OptionsForm.fileExtensionMG_string = value;
         }
 
@@ -206,9 +202,7 @@ namespace JallaLin
                     {
                         if (IsNumeric(BackColorBoxMG.Text.Split(',', '.')[2]))
                         {
-                            // IsNumeric passing does not guarantee int.Parse succeeds, so a part
-                            // that is numeric but not an integer, or beyond int range, throws
-                            // here.
+                            // IsNumeric has parsed each part as an int, so these parses succeed.
                             if (int.Parse(BackColorBoxMG.Text.Split(',', '.')[0]) >= 0)
                             {
                                 if (int.Parse(BackColorBoxMG.Text.Split(',', '.')[0]) <= 255)

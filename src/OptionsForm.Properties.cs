@@ -731,10 +731,9 @@ namespace JallaLin
 		
         /// <summary>
         /// Returns true only when the text parses as a 32-bit int with int.Parse, so "12" and " 12
-        /// " pass but "1.5", "1e3" and an empty string fail with a FormatException and give false.
-        /// A null argument throws ArgumentNullException and a value past the int range, such as
-        /// "3000000000", throws OverflowException; neither is caught here, so both reach the
-        /// caller.
+        /// " pass but "1.5", "1e3", an empty string and a value past the int range, such as
+        /// "3000000000", give false. A null argument throws ArgumentNullException, which reaches
+        /// the caller.
         /// </summary>
         public static bool IsNumeric(string valore)
         {
@@ -745,6 +744,10 @@ namespace JallaLin
                 return true;
             }
             catch (FormatException)
+            {
+                return false;
+            }
+            catch (OverflowException)
             {
                 return false;
             }

@@ -106,6 +106,39 @@ public class OptionsJobTests
         }
     }
 
+    /// <summary>
+    /// With a model open, the 4x method keeps its label and turns the sensitivity off; the material
+    /// gathering page keeps the suffix typed in its own box, and refuses a colour part past the int
+    /// range as it refuses any other bad text.
+    /// </summary>
+    [Fact]
+    public void RenderingAndMaterialGatheringPagesKeepWhatIsTyped()
+    {
+        program.NewModel();
+        OptionsForm form = Open();
+        Telerik.WinControls.UI.RadComboBox method = ProgramFixture.Field<Telerik.WinControls.UI.RadComboBox>(form, "renderer_AntialiasingMethod");
+        JallaLin.UI.TextBox suffix = ProgramFixture.Field<JallaLin.UI.TextBox>(form, "FileExtensionBoxMG");
+        JallaLin.UI.TextBox color = ProgramFixture.Field<JallaLin.UI.TextBox>(form, "BackColorBoxMG");
+        string oldSuffix = program.Ui(() => suffix.Text);
+        string oldColor = OptionsForm.backColorBoxMG_Vect3.ToString();
+        try
+        {
+            program.Ui(() => method.SelectedIndex = 0);
+            Assert.Equal("4x", program.Ui(() => method.Text));
+            Assert.Equal("4x", OptionsForm.renderer_antialiasingMethod_string);
+            Assert.False(program.Ui(() => ProgramFixture.Field<JallaLin.UI.FloatEditBox>(form, "renderer_AntialiasingSensitivity").Enabled));
+            program.Ui(() => suffix.Text = "_MX");
+            Assert.Equal("_MX", OptionsForm.fileExtensionMG_string);
+            program.Ui(() => color.Text = "1,2,99999999999");
+            Assert.Equal(oldColor, OptionsForm.backColorBoxMG_Vect3.ToString());
+        }
+        finally
+        {
+            program.Ui(() => { method.SelectedIndex = 1; suffix.Text = oldSuffix; });
+            program.Call(form, "ok_Click", null, EventArgs.Empty);
+        }
+    }
+
     [Fact]
     public void LoadKeepsReadableValuesAndGivesMissingOrUnreadableOnesTheirDefaults()
     {
