@@ -61,7 +61,7 @@ namespace JallaLin
 		{
 			base.Apply();
 
-			model.Call(ClassName, index, "Code", code);
+			model.Call(ClassName, index, "Code", "'" + code + "'");
 		}
 		
 		public override void Poll()
@@ -110,11 +110,11 @@ namespace JallaLin
 			
 			foreach (XmlNode child in node.ChildNodes)
 			{
-				// Expects each child to hold a single text node.
+				// Each child holds a single text node, or none when its text is empty.
 				XmlNode value = child.FirstChild;
 				if (child.Name == "Code")
 				{
-					string val = value.Value;
+					string val = value == null ? "" : value.Value;
 					// Sent inside an outer pair of quotes, as the Code setter sends it.
 					string result = "'" + val + "'";
 					// Writes to the active model rather than to this element's own model, and

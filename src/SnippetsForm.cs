@@ -740,8 +740,9 @@ private void SnippetsForm_Load(object sender, EventArgs e)
         /// On closing, the tree is saved to custom_snippets.xml. If the root has no children, the
         /// defaults are copied over the custom file instead, so an emptied index comes back as the
         /// default set on the next load. The root is always written as "Snippets_Index", the
-        /// escaped form of the "Snippets Index" label given at load. Errors are swallowed, and the
-        /// writer is closed in finally.
+        /// escaped form of the "Snippets Index" label given at load. The tree is written to a
+        /// ".tmp" file beside it, which replaces the custom file only once it is whole. Errors are
+        /// swallowed, and the writer is closed in finally.
         /// </summary>
         private void SnippetsForm_FormClosing(object sender, FormClosingEventArgs args)
         {
@@ -749,7 +750,7 @@ private void SnippetsForm_Load(object sender, EventArgs e)
           {
             if (tree.Nodes[0].Nodes.Count > 0)
             {
-                sr = new StreamWriter(Application.StartupPath + @"\Resources\custom_snippets.xml",false, Encoding.UTF8);
+                sr = new StreamWriter(Application.StartupPath + @"\Resources\custom_snippets.xml.tmp",false, Encoding.UTF8);
                 sr.WriteLine("<Snippets_Index>");
                 // Updates are suspended because Serialize rewrites the Text and Tag of every node
                 // it visits.
@@ -759,6 +760,9 @@ private void SnippetsForm_Load(object sender, EventArgs e)
                     Serialize(rootNode.Nodes);}
               
                 sr.WriteLine("</Snippets_Index>");
+                sr.Close();
+                File.Copy(Application.StartupPath + @"\Resources\custom_snippets.xml.tmp", Application.StartupPath + @"\Resources\custom_snippets.xml", true);
+                File.Delete(Application.StartupPath + @"\Resources\custom_snippets.xml.tmp");
 
             } else { File.Copy(Application.StartupPath + @"\Resources\default_snippets.xml",Application.StartupPath + @"\Resources\custom_snippets.xml",true); }
 

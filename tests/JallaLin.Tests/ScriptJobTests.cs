@@ -150,6 +150,7 @@ public class ScriptJobTests : IDisposable
     [Theory]
     [InlineData("Say 'hi' now")]
     [InlineData("player.Do(\"Camera Perspective 1\");")]
+    [InlineData("")]
     public void EditorExportThenImportGivesTheSameCode(string code)
     {
         Model model = program.NewModel();
@@ -327,6 +328,25 @@ public class ScriptJobTests : IDisposable
             SnippetsForm form = OpenSnippets();
             Assert.Equal("Camera", program.Ui(() => form.tree.Nodes[0].Nodes[0].Text));
             program.Ui(() => form.Close());
+        });
+    }
+
+    /// <summary>
+    /// A snippet with no code part can't be written back on closing: the custom file is kept as it
+    /// was, not cut short.
+    /// </summary>
+    [Fact]
+    public void SnippetLibraryKeepsItsFileWhenTheTreeCannotBeWritten()
+    {
+        WithDefaultSnippets(custom =>
+        {
+            const string text = "<Snippets_Index>\n<Mine>\n<member>Hello|Says hello</member>\n</Mine>\n</Snippets_Index>\n";
+            File.WriteAllText(custom, text);
+            SnippetsForm form = OpenSnippets();
+            Assert.Equal("Hello", program.Ui(() => form.tree.Nodes[0].Nodes[0].Nodes[0].Text));
+            program.Ui(() => form.Close());
+            File.Delete(custom + ".tmp");
+            Assert.Equal(text, File.ReadAllText(custom));
         });
     }
 
