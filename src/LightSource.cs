@@ -207,7 +207,12 @@ namespace JallaLin
                     Attenuation1 = value.Attenuation1;
                     Attenuation2 = value.Attenuation2;
                     CastShadows = value.CastShadows;
-                    // A missing source color is copied as white.
+                    // A missing source color is copied as white, into a new color when this light
+                    // has none.
+                    if (this.Color == null)
+                    {
+                        this.Color = model.Colors.New();
+                    }
                     if (value.Color != null)
                     {
                         this.Color.RGB = value.Color.RGB;
@@ -324,6 +329,8 @@ namespace JallaLin
             noAttenuationRange = model.CallReal(ClassName, index, "NoAttenuationRange");
             range = model.CallReal(ClassName, index, "Range");
             softening = model.CallReal(ClassName, index, "Softening");
+            rgb = model.CallVect3(ClassName, index, "RGB");
+            lightsource = model.CallIndex(ClassName, index, "LightSource");
 
             UpdatePreview();
         }
