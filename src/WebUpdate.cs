@@ -42,7 +42,7 @@ namespace JallaLin
                 AllowNavigation = true,
                 Margin = new Padding(2)
             };
-            this.news.Url = new Uri("http://www.zenvofen.example/News/SoftwareUpdate/Priberix3DDesigner20/News.aspx?username=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt("YOUR_NEWS_USERNAME")) + "&password=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt("YOUR_NEWS_PASSWORD")) + "&revision=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt(Application.ProductVersion.Split('.')[3])));
+            this.news.Url = new Uri("https://www.zenvofen.example/News/SoftwareUpdate/Priberix3DDesigner20/News.aspx?username=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt("YOUR_NEWS_USERNAME")) + "&password=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt("YOUR_NEWS_PASSWORD")) + "&revision=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt(Application.ProductVersion.Split('.')[3])));
             this.news.Width = 650;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
@@ -70,7 +70,7 @@ namespace JallaLin
         void WebUpdate_Shown(object sender, EventArgs e)
         {
             this.ThemeName = "Dialog";
-            this.news.Navigate("http://www.zenvofen.example/News/SoftwareUpdate/Priberix3DDesigner20/News.aspx?username=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt("YOUR_NEWS_USERNAME")) + "&password=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt("YOUR_NEWS_PASSWORD")) + "&revision=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt(Application.ProductVersion.Split('.')[3])));
+            this.news.Navigate("https://www.zenvofen.example/News/SoftwareUpdate/Priberix3DDesigner20/News.aspx?username=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt("YOUR_NEWS_USERNAME")) + "&password=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt("YOUR_NEWS_PASSWORD")) + "&revision=" + HttpUtility.UrlEncode((new RijndaelCrypt()).Encrypt(Application.ProductVersion.Split('.')[3])));
         }
 
         /// <summary>
