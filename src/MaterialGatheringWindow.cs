@@ -1412,8 +1412,8 @@ namespace JallaLin
                         this.TempPWD = string.Empty;
                         Model.Active.Objects.Current = obj;
                         Model.Active.CallBool("Model", "SetModified", true);
-                        // Only OBJ is destroyed here. The user's current object was restored on
-                        // the line above.
+                        // Destroying OBJ deep-deletes INST too, as only OBJ instances it. The
+                        // user's current object was restored on the line above.
                         Model.Active.Objects.Destroy(OBJ);
                         this.MaterialGatheringModel.Call("Model", "Open", "'" + this.MaterialGatheringString + "'");
                         ModelActiveVersion = Model.Active.GetVersion();
